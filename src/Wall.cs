@@ -1,0 +1,65 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Audio;
+
+
+namespace Garsato
+{
+    /// <summary>
+    /// A solid segment that is never opened, damaged or repaired.
+    /// </summary>
+    public class Wall : Divider
+    {
+        public Wall()
+        {
+
+        }
+        public Wall(int x, int y, World.Material walMat)
+        {
+            switch (walMat)
+            {
+                case World.Material.Wood:
+                    frameMat = walMat;
+                    divType = World.DivType.Wall;
+                    // 16 pixels wide and centred on the tile's left edge, e.g. x = 3 gives X =
+                    // 376.
+                    pos = new Rectangle(x * 128 - (128 / 16), y * 128, 128 / 8, 128);
+                    colRect = pos;
+                    insideFrame = new Rectangle(0, 0, 128 / 8, 128);
+                    outsideFrame = new Rectangle(0, 256, 128 / 8, 128);
+                    // HP is set but never changes, since Damage and Repair do nothing.
+                    maxHP = 500;
+                    HP = 500;
+                    break;
+                case World.Material.Concrete:
+                    frameMat = walMat;
+                    divType = World.DivType.Wall;
+                    pos = new Rectangle(x * 128 - (128 / 16), y * 128, 128 / 8, 128);
+                    colRect = pos;
+                    insideFrame = new Rectangle(128, 0, 128 / 8, 128);
+                    outsideFrame = new Rectangle(128, 256, 128 / 8, 128);
+                    maxHP = 500;
+                    HP = 500;
+                    break;
+            }
+        }
+
+        public override void Interact()
+        {
+
+        }
+
+        /// <summary>
+        /// Always false: a wall never breaks.
+        /// </summary>
+        public override bool Damage(int dam)
+        {
+            return false;
+        }
+
+        public override void Repair(int rep)
+        {
+
+        }
+    }
+}
