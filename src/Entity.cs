@@ -9,6 +9,7 @@ namespace Garsato
         public enum Animation { idle, walk, spawn, melee };
         public World.CharType charType;
         public Vector2 pos;
+        public const int maxWidth = 32;
         public Rectangle colRect = new Rectangle(0, 0, 32, 64);
         public Rectangle headRect = new Rectangle(0, 0, 10, 10);
         public Rectangle bodRect = new Rectangle(0, 0, 16, 50);

@@ -5,7 +5,6 @@ using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -285,7 +284,7 @@ namespace Garsato
                 starMap,				// target
                 screenBounds,		// where it goes exactly
                 null,
-                new Color(255, 255, 255, world.darkness.A));      // for blending stuff
+                new Color(255, 255, 255, (int)world.darkness.A));      // for blending stuff
 
             // Source window slides up the gradient by 3 px per darkness step. At alpha 0 it starts
             // at y = 512; at alpha 100 it starts at y = 212.

@@ -421,7 +421,7 @@ namespace Garsato
                     if (X > 0 && Y > 0 && X < worldWidth && Y < worldHeight)
                     {
                         // Dividers framed with fence are left out, so shots pass through fences.
-                        if (divider[X, Y].divType != DividerType.None && divider[X, Y].frameMat != Material.Fence)
+                        if (divider[X, Y].divType != DivType.None && divider[X, Y].frameMat != Material.Fence)
                         {
                             rcct = new BoundingBox(new Vector3(divider[X, Y].colRect.X, divider[X, Y].colRect.Y, 0), new Vector3(divider[X, Y].colRect.X + divider[X, Y].colRect.Width, divider[X, Y].colRect.Y + divider[X, Y].colRect.Height, 0));
                             float? d = ray.Intersects(rcct);
@@ -644,7 +644,7 @@ namespace Garsato
                 {
                     if (X > 0 && Y > 0 && X < worldWidth && Y < worldHeight)
                     {
-                        if (divider[X, Y].divType != DividerType.None && divider[X, Y].frameMat != Material.Fence)
+                        if (divider[X, Y].divType != DivType.None && divider[X, Y].frameMat != Material.Fence)
                         {
                             rcct = new BoundingBox(new Vector3(divider[X, Y].colRect.X, divider[X, Y].colRect.Y, 0), new Vector3(divider[X, Y].colRect.X + divider[X, Y].colRect.Width, divider[X, Y].colRect.Y + divider[X, Y].colRect.Height, 0));
                             float? d = ray.Intersects(rcct);
