@@ -377,7 +377,7 @@ namespace Garsato
                 FileStream fs;
                 StreamWriter output;
                 Directory.CreateDirectory("Settings");
-                fs = new FileStream("Settings\\settings.ini", FileMode.Create);
+                fs = new FileStream("Settings/settings.ini", FileMode.Create);
                 output = new StreamWriter(fs);
                     output.WriteLine("SFX_VOLUME=" + (int)world.SFX_Volume);
                     output.WriteLine("MUSIC_VOLUME=" + (int)world.Music_Volume);
@@ -647,8 +647,7 @@ namespace Garsato
                     if (ms.LeftButton == ButtonState.Pressed && !leftPressed)
                     {
                         leftPressed = true;
-                        // Repair is applied as negative damage of 25 to the selected divider.
-                        world.divider[(int)DivSelected.X, (int)DivSelected.Y].Damage(-25);
+                        world.divider[(int)DivSelected.X, (int)DivSelected.Y].Repair(25);
                         ChangeState(lastGameState);
                     }
                 }

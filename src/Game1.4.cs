@@ -36,7 +36,10 @@ namespace Garsato
                 // Acts only on the first frame of a press. leftPressed is cleared only once the
                 // button is released, at the bottom of this method.
                 if (ms.LeftButton == ButtonState.Pressed && !leftPressed)
+                {
                     ChangeState(GameState.LoadSave);
+                    leftPressed = true;
+                }
 
             }
             else if (mousePos.Intersects(button2))
@@ -133,9 +136,9 @@ namespace Garsato
                 {
                     // Checked first because Directory.Delete throws when the folder does not
                     // exist. Passing true removes the folder's files as well.
-                    if (Directory.Exists("Saves\\Save" + (saveSelected + 1)))
+                    if (Directory.Exists("Saves/Save" + (saveSelected + 1)))
                     {
-                        Directory.Delete("Saves\\Save" + (saveSelected + 1), true);
+                        Directory.Delete("Saves/Save" + (saveSelected + 1), true);
                     }
 
                     // Clears the in-memory profile so the slot shows as empty without reloading
@@ -385,7 +388,7 @@ namespace Garsato
                     // The empty catch keeps the game running in that case.
                     try
                     {
-                        Process.Start("https://docs.google.com/forms/d/FEEDBACK_FORM_ID/viewform");
+                        Process.Start(new ProcessStartInfo("https://docs.google.com/forms/d/FEEDBACK_FORM_ID/viewform") { UseShellExecute = true });
                     }
                     catch
                     {

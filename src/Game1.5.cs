@@ -37,9 +37,9 @@ namespace Garsato
                     spriteBatch.DrawString(segoeFont, s, new Vector2((viewport.Width / 2) + 295 - (s.Length * 8), offsetY + 30), Color.White);
 
                     // World Save Data Size
-                    if (File.Exists("Saves\\Save" + (i + 1) + "\\Save" + (i + 1) + "_World.sav"))
+                    if (File.Exists("Saves/Save" + (i + 1) + "/Save" + (i + 1) + "_World.sav"))
                     {
-                        FileInfo fi = new FileInfo("Saves\\Save" + (i + 1) + "\\Save" + (i + 1) + "_World.sav");
+                        FileInfo fi = new FileInfo("Saves/Save" + (i + 1) + "/Save" + (i + 1) + "_World.sav");
                         // Integer division by 1048576 (1024 * 1024) truncates, so any world file
                         // under 1 MB shows as "Size: 0MB" and a 2.9 MB file shows as "Size: 2MB".
                         spriteBatch.DrawString(segoeFont, "Size: " + (fi.Length / 1048576) + "MB", new Vector2((viewport.Width / 2) + 297 - ("Size: " + (fi.Length / 1048576) + "MB").Length * 8, offsetY + 85), Color.White);

@@ -77,7 +77,7 @@ namespace Garsato{
 									}
 									if (world.sharedItems[sto].itemType != World.ItemType.None)
 									{
-										spriteBatch.Draw(tempTexture, new Rectangle(invRect.X + (invRect.Width / 2) - 124 + v + (sto * 50) - ((sto / 4) * (200)) + 9, invRect.Y + y + (50 * (sto / 4)) + 8, 40, 40), world.sharedItems[sto].iconFrame, Color.White);
+										spriteBatch.Draw(tempTexture, new Rectangle(invRect.X + (invRect.Width / 2) - 124 + v + (sto * 50) - ((sto / 5) * (200)) + 9, invRect.Y + y + (50 * (sto / 5)) + 8, 40, 40), world.sharedItems[sto].iconFrame, Color.White);
 									}
 									// Counts are shown only above 1, so single items have no
 									// number.

@@ -281,10 +281,10 @@ namespace Garsato
 
         void LoadSettings()
         {
-            bool fileExist = File.Exists("Settings\\settings.ini");
+            bool fileExist = File.Exists("Settings/settings.ini");
             if (fileExist)
             {
-                StreamReader reader = new StreamReader("Settings\\settings.ini");
+                StreamReader reader = new StreamReader("Settings/settings.ini");
                 string line = "";
 
                 float valueFloat = 0.0f;
@@ -370,17 +370,17 @@ namespace Garsato
             FileStream data;
             SaveProfile save = new SaveProfile();
             // create NEW profile save
-            Directory.CreateDirectory("Saves\\" + savePath);
-            if (File.Exists("Saves\\" + savePath + "\\" + savePath + "_Profile.sav"))
+            Directory.CreateDirectory("Saves/" + savePath);
+            if (File.Exists("Saves/" + savePath + "/" + savePath + "_Profile.sav"))
             {
                 // Truncate empties an existing file so a shorter save leaves no old XML behind.
                 // OpenOrCreate is only reached when the file is missing, so it always creates a
                 // new one.
-                data = new FileStream("Saves\\" + savePath + "\\" + savePath + "_Profile.sav", FileMode.Truncate);
+                data = new FileStream("Saves/" + savePath + "/" + savePath + "_Profile.sav", FileMode.Truncate);
             }
             else
             {
-                data = new FileStream("Saves\\" + savePath + "\\" + savePath + "_Profile.sav", FileMode.OpenOrCreate);
+                data = new FileStream("Saves/" + savePath + "/" + savePath + "_Profile.sav", FileMode.OpenOrCreate);
             }
             
             XmlSerializer sr = new XmlSerializer(typeof(SaveProfile), new Type[] { typeof(Player) });
@@ -405,14 +405,14 @@ namespace Garsato
             // create world save
             SaveFile saveFile = new SaveFile();
 
-            Directory.CreateDirectory("Saves\\" + savePath);
-            if (File.Exists("Saves\\" + savePath + "\\" + savePath + "_World.sav"))
+            Directory.CreateDirectory("Saves/" + savePath);
+            if (File.Exists("Saves/" + savePath + "/" + savePath + "_World.sav"))
             {
-                data = new FileStream("Saves\\" + savePath + "\\" + savePath + "_World.sav", FileMode.Truncate);
+                data = new FileStream("Saves/" + savePath + "/" + savePath + "_World.sav", FileMode.Truncate);
             }
             else
             {
-                data = new FileStream("Saves\\" + savePath + "\\" + savePath + "_World.sav", FileMode.OpenOrCreate);
+                data = new FileStream("Saves/" + savePath + "/" + savePath + "_World.sav", FileMode.OpenOrCreate);
             }
             
             XmlSerializer writer = new XmlSerializer(typeof(SaveFile),
@@ -451,9 +451,9 @@ namespace Garsato
             {
                 // Slots are numbered from 1 on disk, Save1 to Save5, while profile[] runs from 0
                 // to 4. A slot without a profile file keeps whatever profile[i] already held.
-                if (File.Exists("Saves\\Save" + (i + 1) + "\\Save" + (i + 1) + "_Profile.sav"))
+                if (File.Exists("Saves/Save" + (i + 1) + "/Save" + (i + 1) + "_Profile.sav"))
                 {
-                    reader = new StreamReader("Saves\\Save" + (i + 1) + "\\Save" + (i + 1) + "_Profile.sav");
+                    reader = new StreamReader("Saves/Save" + (i + 1) + "/Save" + (i + 1) + "_Profile.sav");
                     profile[i] = (SaveProfile)read.Deserialize(reader);
                     reader.Close();
                 }
@@ -462,16 +462,16 @@ namespace Garsato
 
         void LoadGame(string loadPath)
         {
-            if (File.Exists("Saves\\" + loadPath + "\\" + loadPath + "_Profile.sav"))
+            if (File.Exists("Saves/" + loadPath + "/" + loadPath + "_Profile.sav"))
             {
-                if (File.Exists("Saves\\" + loadPath + "\\" + loadPath + "_World.sav"))
+                if (File.Exists("Saves/" + loadPath + "/" + loadPath + "_World.sav"))
                 {
                     SaveFile loadFile = new SaveFile();
 
                     XmlSerializer read = new XmlSerializer(typeof(SaveFile),
                                     new Type[] { typeof(Wall), typeof(Window), typeof(Door), typeof(Player) });
 
-                    StreamReader reader = new StreamReader("Saves\\" + loadPath + "\\" + loadPath + "_World.sav");
+                    StreamReader reader = new StreamReader("Saves/" + loadPath + "/" + loadPath + "_World.sav");
                     loadFile = (SaveFile)read.Deserialize(reader);
 
                     int index = 0;
@@ -497,7 +497,7 @@ namespace Garsato
 
                     read = new XmlSerializer(typeof(SaveProfile), new Type[] { typeof(Player) });
 
-                    reader = new StreamReader("Saves\\" + loadPath + "\\" + loadPath + "_Profile.sav");
+                    reader = new StreamReader("Saves/" + loadPath + "/" + loadPath + "_Profile.sav");
 
                     loadProf = (SaveProfile)read.Deserialize(reader);
 
@@ -535,7 +535,7 @@ namespace Garsato
 
                     XmlSerializer read = new XmlSerializer(typeof(SaveProfile), new Type[] { typeof(Player) });
 
-                    StreamReader reader = new StreamReader("Saves\\" + loadPath + "\\" + loadPath + "_Profile.sav");
+                    StreamReader reader = new StreamReader("Saves/" + loadPath + "/" + loadPath + "_Profile.sav");
 
                     loadProf = (SaveProfile)read.Deserialize(reader);
 

@@ -23,5 +23,18 @@ namespace Garsato.Tests
                 Assert.True(run.Get<SpriteFont>("segoeFont").MeasureString(run.Get<string>("versionNumber")).X > 0);
             }
         }
+    
+        [Fact]
+        public void StartPressHeldIntoTheLoadScreenSelectsNoSlot()
+        {
+            using (var run = new GameRun())
+            {
+                run.Mouse(run.W / 2, run.H / 2 - 50, left: true);
+                run.Update("UpdateMainMenu");
+                Assert.Equal(Game1.GameState.LoadSave, run.Get<Game1.GameState>("gameState"));
+                run.Update("UpdateLoadSave"); // the same press, still held, over the third row
+                Assert.Equal(0, run.Get<int>("saveSelected"));
+            }
+        }
     }
 }
