@@ -32,6 +32,7 @@ namespace Garsato.Tests
         }
 
         public World World => Get<World>("world");
+        public Survivor Player => World.survivor[World.pcSurvivor];
         public int W => Get<Viewport>("viewport").Width;
         public int H => Get<Viewport>("viewport").Height;
 
@@ -46,7 +47,24 @@ namespace Garsato.Tests
         }
 
         /// <summary>Runs one of Game1's per-state update methods, such as "UpdateMainMenu".</summary>
-        public void Update(string method) => Call(method, new GameTime(TimeSpan.FromSeconds(1), TimeSpan.FromMilliseconds(16)));
+        public void Update(string method, int times = 1, double seconds = 0.016)
+        {
+            for (int i = 0; i < times; i++)
+                Call(method, new GameTime(TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(seconds)));
+        }
+
+        /// <summary>Draws one frame through Game1.Draw for the current state.</summary>
+        public void Draw() => Call("Draw", new GameTime(TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(0.016)));
+
+        /// <summary>Puts the mouse at a world position, as UpdatePlay leaves it for the next frame.</summary>
+        public void Aim(int x, int y) => Set("mousePos", new Rectangle(x, y, 1, 1));
+
+        public static void Put(Entity e, int x, int y)
+        {
+            e.pos = new Vector2(x, y);
+            e.colRect.X = x;
+            e.colRect.Y = y;
+        }
 
         public void Mouse(int x, int y, bool left = false, bool right = false) =>
             Set("ms", new MouseState(x, y, 0, left ? ButtonState.Pressed : ButtonState.Released, ButtonState.Released,
