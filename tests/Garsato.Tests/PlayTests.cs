@@ -159,6 +159,9 @@ namespace Garsato.Tests
                 Assert.Equal("Building must be completely secured before sleeping", world.systemMessage);
 
                 world.building[c.buildingID].secured = true;
+                foreach (Zombie z in world.zombie)
+                    z.isAlive = false; // the room is cleared; one zombie stays out on the street
+                world.zombie[0] = new Zombie(WorldTests.Street(world) * 128, 6328, 0, 0, 0, false);
                 TimeSpan clock = world.inGameTime;
                 run.Keys();
                 run.Aim(at.X, at.Y);
