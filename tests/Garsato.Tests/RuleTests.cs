@@ -130,7 +130,7 @@ namespace Garsato.Tests
             using (var run = new GameRun())
             {
                 Directory.CreateDirectory("Settings");
-                File.WriteAllText(Path.Combine("Settings", "settings.ini"), "SFX_VOLUME=40\nNOTE\nMUSIC_VOLUME=70\nFULLSCREEN=true\n");
+                File.WriteAllText(Path.Combine("Settings", "settings.ini"), "FULLSCREEN=true\nSFX_VOLUME=40\nNOTE\nMUSIC_VOLUME=70\n");
                 run.Call("LoadSettings");
                 Assert.Equal(40, run.World.SFX_Volume);
                 Assert.Equal(30, run.World.Music_Volume);

@@ -208,13 +208,13 @@ namespace Garsato.Tests
             int home = Enumerable.Range(5, 80).First(b => world.building[b].W > 0 && world.building[b - 2].W > 0 && world.building[b + 2].W > 0);
             GameRun.Put(p, world.building[home].O * 128 + 40, 6328);
             var before = world.survivor.Where(s => s.isAlive).ToList();
-            for (int i = 0; i < 60 && world.survivor.Count(s => s.isAlive) == before.Count; i++)
+            for (int i = 0; i < 20; i++)
                 world.spawnSurvivor();
-            Survivor found = world.survivor.First(s => s.isAlive && !before.Contains(s));
-            int b2 = world.cell[found.colRect.X / 128, found.colRect.Y / 128].buildingID;
-            Assert.Contains(b2, new[] { home - 2, home + 2 });
-            Assert.NotNull(found.gun);
-            Assert.Equal(-1, found.squadPosition);
+            var found = world.survivor.Where(s => s.isAlive && !before.Contains(s)).ToList();
+            Assert.NotEmpty(found);
+            Assert.All(found, s => Assert.Contains(world.cell[s.colRect.X / 128, s.colRect.Y / 128].buildingID, new[] { home - 2, home + 2 }));
+            Assert.All(found, s => Assert.NotNull(s.gun));
+            Assert.All(found, s => Assert.Equal(-1, s.squadPosition));
 
             int x = Street(world) * 128;
             GameRun.Put(p, x, 6328);
