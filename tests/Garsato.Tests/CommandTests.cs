@@ -11,15 +11,6 @@ namespace Garsato.Tests
     {
         static readonly GameTime Frame = new GameTime(TimeSpan.FromSeconds(1), TimeSpan.FromMilliseconds(16));
 
-        static Point Find(World world, Func<Divider, bool> match)
-        {
-            for (int x = 0; x < World.worldWidth; x++)
-                for (int y = 0; y < World.worldHeight; y++)
-                    if (match(world.divider[x, y]))
-                        return new Point(x, y);
-            throw new InvalidOperationException("the generated world has no such divider");
-        }
-
         static GameRun Commanding()
         {
             var run = new GameRun();
@@ -114,7 +105,7 @@ namespace Garsato.Tests
             using (var run = Commanding())
             {
                 World world = run.World;
-                Point p = Find(world, d => d is Window && (world.cell[d.pos.Center.X / 128, d.pos.Y / 128].blocked || world.cell[d.pos.Center.X / 128 - 1, d.pos.Y / 128].blocked));
+                Point p = WorldTests.Find(world, d => d is Window && (world.cell[d.pos.Center.X / 128, d.pos.Y / 128].blocked || world.cell[d.pos.Center.X / 128 - 1, d.pos.Y / 128].blocked));
                 Divider window = world.divider[p.X, p.Y];
                 window.Damage(window.maxHP);
                 Assert.True(window.broken);

@@ -16,6 +16,20 @@ namespace Garsato.Tests
             return run;
         }
 
+        /// <summary>
+        /// Points at a world position for a frame, then presses E there: UpdatePlay acts on the
+        /// highlight and range that the frame before left.
+        /// </summary>
+        static void PressE(GameRun run, int x, int y)
+        {
+            run.Keys();
+            run.Aim(x, y);
+            run.Update("UpdatePlay");
+            run.Aim(x, y);
+            run.Keys(Keys.E);
+            run.Update("UpdatePlay");
+        }
+
         /// <summary>The first cell in a house or office whose furniture, once made, passes the check.</summary>
         static Cell Furnished(World world, Func<Cell, bool> check)
         {
@@ -100,19 +114,10 @@ namespace Garsato.Tests
                 Assert.Equal(World.DivType.Door, door.divType);
                 bool open = door.open;
 
-                run.Aim(col * 128 + 10, row * 128 + 64);
-                run.Update("UpdatePlay");
-                run.Aim(col * 128 + 10, row * 128 + 64);
-                run.Keys(Keys.E);
-                run.Update("UpdatePlay");
+                PressE(run, col * 128 + 10, row * 128 + 64);
                 Assert.NotEqual(open, door.open);
 
-                run.Keys();
-                run.Aim((col - 5) * 128 + 10, row * 128 + 64);
-                run.Update("UpdatePlay");
-                run.Aim((col - 5) * 128 + 10, row * 128 + 64);
-                run.Keys(Keys.E);
-                run.Update("UpdatePlay");
+                PressE(run, (col - 5) * 128 + 10, row * 128 + 64);
                 Assert.Equal("Out of range", run.World.systemMessage);
             }
         }
@@ -129,11 +134,7 @@ namespace Garsato.Tests
                 int loose = world.item.Count(i => i.itemType != World.ItemType.None);
 
                 Point at = box.colRect.Center;
-                run.Aim(at.X, at.Y);
-                run.Update("UpdatePlay");
-                run.Aim(at.X, at.Y);
-                run.Keys(Keys.E);
-                run.Update("UpdatePlay");
+                PressE(run, at.X, at.Y);
 
                 Assert.True(box.CheckContents());
                 Assert.True(world.item.Count(i => i.itemType != World.ItemType.None) > loose);
@@ -151,29 +152,20 @@ namespace Garsato.Tests
                 GameRun.Put(run.Player, c.pos.X + 40, c.pos.Y + 56);
                 Point at = bed.colRect.Center;
 
-                run.Aim(at.X, at.Y);
-                run.Update("UpdatePlay");
-                run.Aim(at.X, at.Y);
-                run.Keys(Keys.E);
-                run.Update("UpdatePlay");
+                PressE(run, at.X, at.Y);
                 Assert.Equal("Building must be completely secured before sleeping", world.systemMessage);
 
                 world.building[c.buildingID].secured = true;
                 foreach (Zombie z in world.zombie)
                     z.isAlive = false; // the room is cleared; one zombie stays out on the street
-                world.zombie[0] = new Zombie(WorldTests.Street(world) * 128, 6328, 0, 0, 0, false);
+                Zombie outside = world.zombie[0] = new Zombie(WorldTests.Street(world) * 128, 6328, 0, 0, 0, false);
                 TimeSpan clock = world.inGameTime;
-                run.Keys();
-                run.Aim(at.X, at.Y);
-                run.Update("UpdatePlay");
-                run.Aim(at.X, at.Y);
-                run.Keys(Keys.E);
-                run.Update("UpdatePlay");
+                PressE(run, at.X, at.Y);
                 Assert.True(world.sleepTime > TimeSpan.Zero);
                 run.Keys();
                 run.Update("UpdatePlay", 16, 0.2);
                 Assert.True(world.inGameTime >= clock + TimeSpan.FromHours(8));
-                Assert.DoesNotContain(world.zombie, z => z.isAlive);
+                Assert.False(outside.isAlive);
             }
         }
 

@@ -242,15 +242,19 @@ namespace Garsato.Tests
         {
             var world = new World();
             Survivor p = world.survivor[0];
-            int b = Enumerable.Range(2, 98).First(i => world.building[i].bTheme == World.BuildingTheme.House && world.building[i].H == 1);
+            int b = Enumerable.Range(2, 98).First(i => world.building[i].bTheme == World.BuildingTheme.House);
             World.Building house = world.building[b];
-            GameRun.Put(p, (house.O + 1) * 128 + 40, 6328);
             world.DoBuildings(Time(0.016));
             Assert.False(world.building[b].secured);
-            for (int c = house.O + 1; c <= house.O + house.W; c++)
-                if (world.divider[c, 49] is Door && !world.divider[c, 49].open)
-                    world.divider[c, 49].Interact(); // the player opens the inner doors
-            world.SpotCells(p, Time(0.016));
+            // The player walks through every floor, opening the inner doors.
+            for (int row = World.worldHeight - house.H; row < World.worldHeight; row++)
+            {
+                for (int c = house.O + 1; c <= house.O + house.W; c++)
+                    if (world.divider[c, row] is Door && !world.divider[c, row].open)
+                        world.divider[c, row].Interact();
+                GameRun.Put(p, (house.O + 1) * 128 + 40, row * 128 + 56);
+                world.SpotCells(p, Time(0.016));
+            }
             world.DoBuildings(Time(0.016));
             Assert.True(world.building[b].secured);
 
