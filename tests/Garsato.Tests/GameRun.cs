@@ -22,11 +22,10 @@ namespace Garsato.Tests
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "garsato-" + Guid.NewGuid().ToString("N"));
         public readonly Game1 Game;
 
-        public GameRun(Action<string> before = null)
+        public GameRun()
         {
             Directory.CreateDirectory(Folder);
             Directory.SetCurrentDirectory(Folder);
-            before?.Invoke(Folder);
             Game = new Game1();
             Game.RunOneFrame();
         }
