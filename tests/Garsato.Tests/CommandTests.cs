@@ -9,8 +9,6 @@ namespace Garsato.Tests
 {
     public class CommandTests
     {
-        static readonly GameTime Frame = new GameTime(TimeSpan.FromSeconds(1), TimeSpan.FromMilliseconds(16));
-
         static GameRun Commanding()
         {
             var run = new GameRun();
@@ -27,7 +25,7 @@ namespace Garsato.Tests
             Rectangle view = run.Get<Rectangle>("screenBounds");
             run.Mouse(x - view.X, y - view.Y, left, right);
             run.Aim(x, y);
-            run.Call("DoHUD", Frame, run.Player);
+            run.Call("DoHUD", GameRun.Time(0.016), run.Player);
         }
 
         /// <summary>A press and a release at a world position.</summary>

@@ -45,15 +45,18 @@ namespace Garsato.Tests
             catch (TargetInvocationException e) { throw e.InnerException; }
         }
 
+        /// <summary>A frame of the given length, one second into the game.</summary>
+        public static GameTime Time(double seconds) => new GameTime(TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(seconds));
+
         /// <summary>Runs one of Game1's per-state update methods, such as "UpdateMainMenu".</summary>
         public void Update(string method, int times = 1, double seconds = 0.016)
         {
             for (int i = 0; i < times; i++)
-                Call(method, new GameTime(TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(seconds)));
+                Call(method, Time(seconds));
         }
 
         /// <summary>Draws one frame through Game1.Draw for the current state.</summary>
-        public void Draw() => Call("Draw", new GameTime(TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(0.016)));
+        public void Draw() => Call("Draw", Time(0.016));
 
         /// <summary>Puts the mouse at a world position, as UpdatePlay leaves it for the next frame.</summary>
         public void Aim(int x, int y) => Set("mousePos", new Rectangle(x, y, 1, 1));

@@ -10,8 +10,6 @@ namespace Garsato.Tests
 {
     public class RuleTests
     {
-        static GameTime Time(double seconds) => new GameTime(TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(seconds));
-
         [Fact]
         public void ReloadTakesOwnAmmoFirstThenTheSharedStockOnlyForTheSquad()
         {
@@ -107,7 +105,7 @@ namespace Garsato.Tests
             var world = new World();
             world.inGameTime = new TimeSpan(hour, minute, 0);
             world.daytime = daytime;
-            world.UpdateTOD(Time(1.1));
+            world.UpdateTOD(GameRun.Time(1.1));
             Assert.Equal(alpha, world.darkness.A);
         }
 
@@ -116,11 +114,11 @@ namespace Garsato.Tests
         {
             var world = new World();
             world.inGameTime = new TimeSpan(23, 59, 0);
-            world.UpdateTOD(Time(1.1));
+            world.UpdateTOD(GameRun.Time(1.1));
             Assert.Equal("AM", world.daytime);
             Assert.Equal(12, world.hours);
             world.inGameTime = new TimeSpan(1, 11, 59, 0);
-            world.UpdateTOD(Time(1.1));
+            world.UpdateTOD(GameRun.Time(1.1));
             Assert.Equal("PM", world.daytime);
         }
 

@@ -9,8 +9,6 @@ namespace Garsato.Tests
 {
     public class WorldTests
     {
-        static GameTime Time(double seconds) => new GameTime(TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(seconds));
-
         /// <summary>A street column with open ground for some cells on either side.</summary>
         internal static int Street(World world)
         {
@@ -90,7 +88,7 @@ namespace Garsato.Tests
                 Zombie z = ZombieAt(world, x + 150, 6328);
                 int clip = s.gun.clip;
                 s.attack = true;
-                world.DoSurvivors(Vector2.Zero, new Vector2(z.bodRect.Center.X, z.bodRect.Center.Y), view, Time(2));
+                world.DoSurvivors(Vector2.Zero, new Vector2(z.bodRect.Center.X, z.bodRect.Center.Y), view, GameRun.Time(2));
                 Assert.True(z.HP < 100, guns[g].gunType + " missed");
                 Assert.Equal(clip - 1, s.gun.clip);
                 Assert.Contains(world.bullet, b => b.isAlive);
@@ -102,7 +100,7 @@ namespace Garsato.Tests
             Divider door = world.divider[p.X, p.Y];
             GameRun.Put(s, door.pos.X - 150, 6328);
             s.attack = true;
-            world.DoSurvivors(Vector2.Zero, new Vector2(door.colRect.Center.X, door.colRect.Center.Y), view, Time(2));
+            world.DoSurvivors(Vector2.Zero, new Vector2(door.colRect.Center.X, door.colRect.Center.Y), view, GameRun.Time(2));
             Assert.Equal(door.maxHP - s.gun.damage, door.HP);
         }
 
@@ -116,7 +114,7 @@ namespace Garsato.Tests
             Zombie z = ZombieAt(world, x + 24, 6328);
             s.meleeAttack = true;
             for (int i = 0; i < 6; i++)
-                world.survivorMelee(s, Time(0.05));
+                world.survivorMelee(s, GameRun.Time(0.05));
             Assert.Equal(100 - s.melee.damage, z.HP);
 
             s.inv[s.inv.Length - 1] = s.inv[9];
@@ -130,7 +128,7 @@ namespace Garsato.Tests
             s.meleeTime = TimeSpan.Zero;
             s.swung = false;
             for (int i = 0; i < 6; i++)
-                world.survivorMelee(s, Time(0.05));
+                world.survivorMelee(s, GameRun.Time(0.05));
             Assert.Equal(door.maxHP - 100 + s.melee.damage, door.HP);
         }
 
@@ -145,7 +143,7 @@ namespace Garsato.Tests
             var drop = new[] { new Item(world.ammo[0], 20), new Item(s.inv[9], 1), new Item(), new Item() };
             world.DropItems(s.colRect.X, s.colRect.Y, drop, true);
             for (int i = 0; i < 100; i++)
-                world.DoItems(Time(0.016));
+                world.DoItems(GameRun.Time(0.016));
             foreach (Item loose in world.item.Where(i => i.itemType != World.ItemType.None).ToList())
             {
                 GameRun.Put(s, loose.pos.X, s.colRect.Y); // walks over it
@@ -163,9 +161,9 @@ namespace Garsato.Tests
             world.DisplayMessage("Hello");
             Assert.Equal("Hello", world.systemMessage);
             for (int i = 0; i < 3; i++)
-                world.DoMessage(Time(0.5));
+                world.DoMessage(GameRun.Time(0.5));
             Assert.Equal(200, world.smColor.A);
-            world.DoMessage(Time(0.5));
+            world.DoMessage(GameRun.Time(0.5));
             Assert.Equal(100, world.smColor.A);
             Assert.True(world.smDispTime <= TimeSpan.Zero);
         }
@@ -177,16 +175,16 @@ namespace Garsato.Tests
             Survivor s = world.survivor[0];
             int col = Street(world);
             world.zpspawn = 1;
-            world.spawnZombies(s, col, 49, Time(0.016));
+            world.spawnZombies(s, col, 49, GameRun.Time(0.016));
             Assert.Equal(1, world.zombie.Count(z => z.isAlive));
             Assert.True(world.cell[col, 49].spawnTime > TimeSpan.Zero);
 
             GameRun.Put(s, col * 128, 6328);
-            world.DoSurvivors(Vector2.Zero, Vector2.Zero, new Rectangle(col * 128 - 512, 5900, 1024, 768), Time(0.016));
+            world.DoSurvivors(Vector2.Zero, Vector2.Zero, new Rectangle(col * 128 - 512, 5900, 1024, 768), GameRun.Time(0.016));
             Zombie z = ZombieAt(world, col * 128 + 150, 6328);
             z.alertedTime = TimeSpan.FromSeconds(2);
             for (int i = 0; i < 10; i++)
-                world.DoZombies(Time(0.016));
+                world.DoZombies(GameRun.Time(0.016));
             Assert.Equal(0, z.following);
             Assert.True(z.colRect.X < col * 128 + 150);
 
@@ -220,7 +218,7 @@ namespace Garsato.Tests
             GameRun.Put(p, x, 6328);
             GameRun.Put(s1, x + 600, 6328);
             for (int i = 0; i < 30; i++)
-                world.DoSurvivors(Vector2.Zero, Vector2.Zero, new Rectangle(x - 512, 5900, 1024, 768), Time(0.016));
+                world.DoSurvivors(Vector2.Zero, Vector2.Zero, new Rectangle(x - 512, 5900, 1024, 768), GameRun.Time(0.016));
             Assert.True(s1.colRect.X < x + 560);
         }
 
@@ -229,11 +227,11 @@ namespace Garsato.Tests
         {
             var world = new World();
             world.inGameTime = new TimeSpan(20, 29, 0);
-            world.UpdateTOD(Time(1.1));
+            world.UpdateTOD(GameRun.Time(1.1));
             Assert.Equal(8, world.hours);
             Assert.Equal(30, world.minutes);
             Assert.Equal(30, world.darkness.A);
-            world.UpdateTOD(Time(0.5));
+            world.UpdateTOD(GameRun.Time(0.5));
             Assert.Equal(30, world.minutes);
         }
 
@@ -244,7 +242,7 @@ namespace Garsato.Tests
             Survivor p = world.survivor[0];
             int b = Enumerable.Range(2, 98).First(i => world.building[i].bTheme == World.BuildingTheme.House);
             World.Building house = world.building[b];
-            world.DoBuildings(Time(0.016));
+            world.DoBuildings(GameRun.Time(0.016));
             Assert.False(world.building[b].secured);
             // The player walks through every floor, opening the inner doors.
             for (int row = World.worldHeight - house.H; row < World.worldHeight; row++)
@@ -253,14 +251,14 @@ namespace Garsato.Tests
                     if (world.divider[c, row] is Door && !world.divider[c, row].open)
                         world.divider[c, row].Interact();
                 GameRun.Put(p, (house.O + 1) * 128 + 40, row * 128 + 56);
-                world.SpotCells(p, Time(0.016));
+                world.SpotCells(p, GameRun.Time(0.016));
             }
-            world.DoBuildings(Time(0.016));
+            world.DoBuildings(GameRun.Time(0.016));
             Assert.True(world.building[b].secured);
 
             world.building[b].survInside = false;
             for (int i = 0; i < 6; i++)
-                world.DoBuildings(Time(1));
+                world.DoBuildings(GameRun.Time(1));
             Assert.False(world.building[b].secured);
             Assert.Contains(house.part, c => !world.cell[(int)c.X, (int)c.Y].safe);
         }
@@ -274,7 +272,7 @@ namespace Garsato.Tests
             Zombie z = ZombieAt(world, x, 6328);
             z.inv[0] = new Item(world.ammo[2], 8);
             z.HP = 0;
-            world.DoZombies(Time(0.016));
+            world.DoZombies(GameRun.Time(0.016));
             Assert.False(z.isAlive);
             Assert.Equal(1, world.zKills);
             Assert.Contains(world.item, i => i.itemType == World.ItemType.Ammo && i.itemID == 2);
@@ -284,7 +282,7 @@ namespace Garsato.Tests
             Survivor p = world.survivor[0];
             GameRun.Put(p, x, 6328);
             p.HP = 0;
-            world.DoSurvivors(Vector2.Zero, Vector2.Zero, view, Time(0.016));
+            world.DoSurvivors(Vector2.Zero, Vector2.Zero, view, GameRun.Time(0.016));
             Assert.False(world.survivor[1].isAlive);
             Assert.DoesNotContain(1, world.squad);
             Assert.Contains(world.item, i => i.itemType == World.ItemType.Gun);
