@@ -678,17 +678,14 @@ namespace Garsato
                                                             && world.sharedItems[originSlot.slotNum].itemType != World.ItemType.Gun
                                                             && world.sharedItems[originSlot.slotNum].itemType != World.ItemType.Melee)
                                                         {
-                                                            // Dropping a stack back onto its own slot with Ctrl
-                                                            // held halves it and then adds the half back. For
-                                                            // example, 7 becomes 3 and then 6, because the
-                                                            // rounding-down remainder of 1 is lost.
                                                             if (destinationSlot.surv == originSlot.surv && destinationSlot.slotNum == originSlot.slotNum)//Same
                                                             {
                                                                 if (world.sharedItems[destinationSlot.slotNum].itemType != World.ItemType.None && ctrlDown)
                                                                 {
-                                                                    dragee.quantity /= 2;
+                                                                    int temp11 = dragee.quantity / 2;
+                                                                    dragee.quantity -= temp11;
                                                                     world.sharedItems[originSlot.slotNum] = new Item(dragee, dragee.quantity);
-                                                                    world.sharedItems[destinationSlot.slotNum].quantity += dragee.quantity;
+                                                                    world.sharedItems[destinationSlot.slotNum].quantity += temp11;
                                                                 }
                                                             }
                                                             else
@@ -782,16 +779,14 @@ namespace Garsato
                                                                         && world.survivor[originSlot.surv].inv[originSlot.slotNum].itemType != World.ItemType.Gun
                                                                         && world.survivor[originSlot.surv].inv[originSlot.slotNum].itemType != World.ItemType.Melee)
                                                                     {
-                                                                        // Same-slot Ctrl-drop halves the stack. An odd count
-                                                                        // loses one item, for example 5 becomes 2 and then
-                                                                        // 4.
                                                                         if (destinationSlot.surv == originSlot.surv && destinationSlot.slotNum == originSlot.slotNum)//Same
                                                                         {
                                                                             if (world.survivor[destinationSlot.surv].inv[destinationSlot.slotNum].itemType != World.ItemType.None && ctrlDown)
                                                                             {
-                                                                                dragee.quantity /= 2;
+                                                                                int temp11 = dragee.quantity / 2;
+                                                                                dragee.quantity -= temp11;
                                                                                 world.survivor[originSlot.surv].inv[originSlot.slotNum] = new Item(dragee, dragee.quantity);
-                                                                                world.survivor[destinationSlot.surv].inv[destinationSlot.slotNum].quantity += dragee.quantity;
+                                                                                world.survivor[destinationSlot.surv].inv[destinationSlot.slotNum].quantity += temp11;
                                                                             }
                                                                         }
                                                                         else

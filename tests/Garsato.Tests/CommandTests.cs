@@ -9,7 +9,7 @@ namespace Garsato.Tests
 {
     public class CommandTests
     {
-        static GameRun Commanding()
+        internal static GameRun Commanding()
         {
             var run = new GameRun();
             run.Call("ChangeState", Game1.GameState.Play);
@@ -20,7 +20,7 @@ namespace Garsato.Tests
         }
 
         /// <summary>One DoHUD frame with the cursor at a world position, as UpdateCommandMode maps it.</summary>
-        static void Hud(GameRun run, int x, int y, bool left = false, bool right = false)
+        internal static void Hud(GameRun run, int x, int y, bool left = false, bool right = false)
         {
             Rectangle view = run.Get<Rectangle>("screenBounds");
             run.Mouse(x - view.X, y - view.Y, left, right);
@@ -125,7 +125,7 @@ namespace Garsato.Tests
         }
     
         /// <summary>The world position of an inventory slot, found through DoHUD's own hover test.</summary>
-        static Point Slot(GameRun run, int surv, int slot)
+        internal static Point Slot(GameRun run, int surv, int slot)
         {
             Rectangle view = run.Get<Rectangle>("screenBounds"), inv = run.Get<Rectangle>("invRect");
             for (int x = inv.X; x < inv.Right; x += 8)

@@ -123,6 +123,31 @@ namespace Garsato.Tests
         }
 
         [Fact]
+        public void ACtrlDropBackOntoItsOwnSlotKeepsAnOddStackWhole()
+        {
+            using (var run = CommandTests.Commanding())
+            {
+                World world = run.World;
+                Survivor p = run.Player;
+                CommandTests.Hud(run, p.colRect.Center.X, p.colRect.Center.Y, right: true);
+                CommandTests.Hud(run, p.colRect.Center.X, p.colRect.Center.Y);
+                run.Draw();
+                world.sharedItems[0].quantity = 109;
+                p.inv[0] = new Item(world.ammo[0], 7);
+                run.Set("ctrlDown", true);
+                foreach (Point at in new[] { CommandTests.Slot(run, -2, 0), CommandTests.Slot(run, 0, 0) })
+                {
+                    CommandTests.Hud(run, at.X, at.Y, left: true);
+                    CommandTests.Hud(run, at.X, at.Y, left: true);
+                    CommandTests.Hud(run, at.X, at.Y);
+                    CommandTests.Hud(run, at.X, at.Y);
+                }
+                Assert.Equal(109, world.sharedItems[0].quantity);
+                Assert.Equal(7, p.inv[0].quantity);
+            }
+        }
+
+        [Fact]
         public void SettingsSkipTheKeyAfterARowWithoutEqualsAndTakeFullScreenOnlyOnTrue()
         {
             using (var run = new GameRun())
