@@ -551,12 +551,13 @@ namespace Garsato
             {
                 world.highlightDivider = Vector2.Zero;
 
-                if (mousePos.X > 0 && mousePos.Y > 0 && mousePos.X < (500 * 128 - 32) && mousePos.Y < (50 * 128))
+                if (mousePos.X >= 64 && mousePos.Y > 0 && mousePos.X < (500 * 128 - 64) && mousePos.Y < (50 * 128))
                 {
                     // Clicks snap to the nearest cell edge. The left half of a cell looks at that
                     // cell and the one to its left, and the right half looks at that cell and the
                     // one to its right, so a divider is highlighted only next to a blocked cell.
-                    // The bounds check above keeps X / 128 ± 1 inside the array.
+                    // The bounds check above leaves out the outer halves of the first and last
+                    // columns, which keeps X / 128 ± 1 inside the array.
                     int divX = mousePos.X % 128;
 
                     if ((divX < 64 && (world.cell[(int)(mousePos.X / 128), (int)(mousePos.Y / 128)].blocked || world.cell[(int)(mousePos.X / 128 - 1), (int)(mousePos.Y / 128)].blocked)) || (divX >= 64 && (world.cell[(int)(mousePos.X / 128 + 1), (int)(mousePos.Y / 128)].blocked || world.cell[(int)(mousePos.X / 128), (int)(mousePos.Y / 128)].blocked)))

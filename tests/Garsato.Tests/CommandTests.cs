@@ -111,6 +111,8 @@ namespace Garsato.Tests
                 Survivor s1 = world.survivor[1];
                 Click(run, s1.colRect.Center.X, s1.colRect.Center.Y);
                 Click(run, s1.colRect.X + 52, s1.colRect.Y); // the build icon beside it
+                Hud(run, 10, p.Y * 128 + 64); // the map's edges have no cell beyond them
+                Hud(run, World.worldWidth * 128 - 40, p.Y * 128 + 64);
                 Click(run, p.X * 128 - 10, p.Y * 128 + 64);
                 Assert.True(run.Get<bool>("showBuiMenu"));
                 Assert.Equal(new Vector2(p.X, p.Y), run.Get<Vector2>("DivSelected"));
