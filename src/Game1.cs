@@ -2,6 +2,7 @@
 
 using System;
 using System.IO;
+using System.Linq;
 using System.Xml.Serialization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
@@ -144,15 +145,15 @@ namespace Garsato
             screenBounds = new Rectangle(0, 0, viewport.Width, viewport.Height);
 
             world = new World();
-            screenResOption = new DisplayMode[50];
+            screenResOption = new DisplayMode[adapter.SupportedDisplayModes.Count()];
 
             foreach (DisplayMode dispMode in adapter.SupportedDisplayModes)
             {
                 if (dispMode.Width > 1000)
                 {
                     // Only modes wider than 1000 pixels are kept, packed from index 0, so unused
-                    // entries past dispModes stay null. The array has 50 slots; an adapter
-                    // reporting more than 50 such modes would overrun it.
+                    // entries past dispModes stay null. The array has a slot for every mode the
+                    // adapter reports.
                     screenResOption[dispModes] = dispMode;
                     dispModes++;
                 }
