@@ -35,9 +35,9 @@ namespace Garsato
                     // two cloud images.
                     cloud[i].pos = new Vector2(screenBounds.Width + rand.Next(0,1000),rand.Next(0,500));
                     cloud[i].frame = new Rectangle(0, 128 * rand.Next(0,2), 256, 128);
-                    // Gives a speed between -0.1 and 0.4, so a cloud can drift either way. One
-                    // that drifts right keeps going until the check below retires it.
-                    cloud[i].speed = -.1 + ((double)rand.NextDouble() / 2);
+                    // Gives a speed between -0.6 and -0.1, as at the start, so every cloud drifts
+                    // left until the check below retires it.
+                    cloud[i].speed = -.6 + ((double)rand.NextDouble() / 2);
                     cloud[i].isAlive = true;
                 }
                 else
