@@ -329,6 +329,8 @@ namespace Garsato
                     spriteLegs.Y = 448 + legType * 32;
                     break;
                 case Animation.walk:
+                    // Walk legs use the constructor's row; idle moves them to the rows from 448.
+                    spriteLegs.Y = 128 + legType * 32;
                     if (lastFrameTime > TimeSpan.FromSeconds(.15))
                     {
                         lastFrameTime = TimeSpan.Zero;

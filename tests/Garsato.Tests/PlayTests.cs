@@ -53,12 +53,17 @@ namespace Garsato.Tests
             using (var run = Playing())
             {
                 Survivor p = run.Player;
+                Game1.Cloud[] clouds = run.Get<Game1.Cloud[]>("cloud");
+                for (int i = 0; i < clouds.Length; i++)
+                    clouds[i].isAlive = false;
                 run.Update("UpdatePlay", 20);
                 Assert.True(p.onGround);
+                Assert.All(clouds, c => Assert.True(c.speed < 0)); // respawned clouds drift left
                 int x = p.colRect.X, y = p.colRect.Y;
                 run.Keys(Keys.D);
                 run.Update("UpdatePlay", 10);
                 Assert.True(p.colRect.X > x + 20);
+                Assert.Equal(128 + p.legType * 32, p.spriteLegs.Y); // the walk row, not the idle one
                 run.Keys(Keys.W);
                 run.Update("UpdatePlay");
                 Assert.True(p.colRect.Y < y);
