@@ -227,10 +227,10 @@ namespace Garsato
                                 if (world.survivor[temp].gun.laserSight)
                                     spriteBatch.Draw(pixel, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 16, (int)world.survivor[temp].laserDistance, 1),
                                         null, Color.Red, world.survivor[temp].armRotation, new Vector2(0, 0), SpriteEffects.None, 0);
-                                // Here the flash uses the 32x32 cell 32 below the icon frame, not
-                                // the 64x64 cell used in the main loop.
+                                // The flash uses the same 64x64 cell below the icon frame as the
+                                // main loop.
                                 if (world.survivor[temp].mfFrames > 0)
-                                    spriteBatch.Draw(gunTextures, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 16, 40, 40), new Rectangle(world.survivor[temp].gun.iconFrame.X, world.survivor[temp].gun.iconFrame.Y + 32, 32, 32), white, world.survivor[temp].armRotation, new Vector2(-24, 32), SpriteEffects.FlipVertically, 0f);
+                                    spriteBatch.Draw(gunTextures, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 16, 40, 40), new Rectangle(world.survivor[temp].gun.iconFrame.X, world.survivor[temp].gun.iconFrame.Y + 64, 64, 64), white, world.survivor[temp].armRotation, new Vector2(-24, 32), SpriteEffects.FlipVertically, 0f);
                                 // Gun overlay uses the same origin as the main draw so it stays
                                 // aligned.
                                 spriteBatch.Draw(gunTextures, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 16, 40, 40), world.survivor[temp].gun.iconFrame, white, world.survivor[temp].armRotation, new Vector2(-3, 32), SpriteEffects.FlipVertically, 0f);
@@ -240,12 +240,14 @@ namespace Garsato
                             if (world.survivor[temp].melee != null)
                             {
 
-                                // Hand-held melee condition matches the main loop; the slung
-                                // position uses origin (16, 16) and has no Hammer case.
+                                // Hand-held and slung positions, the Hammer's included, match the
+                                // main loop.
                                 if ((world.survivor[temp].meleeTime > TimeSpan.Zero && world.survivor[temp].meleeTime < TimeSpan.FromSeconds(world.survivor[temp].melee.attackTime)) || world.survivor[temp].gun == null)
                                     spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 20, 32, 32), world.survivor[temp].melee.iconFrame, white, world.survivor[temp].armRotation + 1.6f, world.survivor[temp].melee.offset, SpriteEffects.FlipVertically, 0f);
+                                else if (world.survivor[temp].melee.name == "Hammer")
+                                    spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[temp].colRect.X + 22, world.survivor[temp].colRect.Y + 45, 32, 32), world.survivor[temp].melee.iconFrame, white, 1.5f, new Vector2(32, 32), SpriteEffects.FlipVertically, 0f);
                                 else
-                                    spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[temp].colRect.X + 24, world.survivor[temp].colRect.Y + 20, 32, 32), world.survivor[temp].melee.iconFrame, white, 1.5f, new Vector2(16, 16), SpriteEffects.FlipVertically, 0f);
+                                    spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[temp].colRect.X + 24, world.survivor[temp].colRect.Y + 20, 32, 32), world.survivor[temp].melee.iconFrame, white, 1.5f, new Vector2(32, 32), SpriteEffects.FlipVertically, 0f);
                             }
 
                             //Draw Arms
@@ -270,10 +272,10 @@ namespace Garsato
                                 if (world.survivor[temp].gun.laserSight)
                                     spriteBatch.Draw(pixel, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 16, (int)world.survivor[temp].laserDistance, 1),
                                         null, Color.Red, world.survivor[temp].armRotation, new Vector2(0, 0), SpriteEffects.None, 0);
-                                // Flash cell 32 below the icon frame, sized 32x32, as in the
+                                // Flash cell 64 below the icon frame, sized 64x64, as in the
                                 // left-facing highlight.
                                 if (world.survivor[temp].mfFrames > 0)
-                                    spriteBatch.Draw(gunTextures, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 16, 40, 40), new Rectangle(world.survivor[temp].gun.iconFrame.X, world.survivor[temp].gun.iconFrame.Y + 32, 32, 32), white, world.survivor[temp].armRotation, new Vector2(-24, 32), SpriteEffects.None, 0f);
+                                    spriteBatch.Draw(gunTextures, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 16, 40, 40), new Rectangle(world.survivor[temp].gun.iconFrame.X, world.survivor[temp].gun.iconFrame.Y + 64, 64, 64), white, world.survivor[temp].armRotation, new Vector2(-24, 32), SpriteEffects.None, 0f);
                                 // Gun drawn after the flash, as in the main loop.
                                 spriteBatch.Draw(gunTextures, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 16, 40, 40), world.survivor[temp].gun.iconFrame, white, world.survivor[temp].armRotation, new Vector2(-3, 32), SpriteEffects.None, 0f);
                             }
@@ -285,8 +287,10 @@ namespace Garsato
                                 // the left-facing plus 1.6.
                                 if ((world.survivor[temp].meleeTime > TimeSpan.Zero && world.survivor[temp].meleeTime < TimeSpan.FromSeconds(world.survivor[temp].melee.attackTime)) || world.survivor[temp].gun == null)
                                     spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 20, 32, 32), world.survivor[temp].melee.iconFrame, white, world.survivor[temp].armRotation - 1.6f, world.survivor[temp].melee.offset, SpriteEffects.None, 0f);
+                                else if (world.survivor[temp].melee.name == "Hammer")
+                                    spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[temp].colRect.X + 10, world.survivor[temp].colRect.Y + 45, 32, 32), world.survivor[temp].melee.iconFrame, white, 1.65f, new Vector2(32, 32), SpriteEffects.None, 0f);
                                 else
-                                    spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[temp].colRect.X + 8, world.survivor[temp].colRect.Y + 20, 32, 32), world.survivor[temp].melee.iconFrame, white, 1.65f, new Vector2(16, 16), SpriteEffects.None, 0f);
+                                    spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[temp].colRect.X + 8, world.survivor[temp].colRect.Y + 20, 32, 32), world.survivor[temp].melee.iconFrame, white, 1.65f, new Vector2(32, 32), SpriteEffects.None, 0f);
                             }
 
                             //Draw Arms
