@@ -56,8 +56,8 @@ namespace Garsato
 
                             // The icons sit around the selected survivor. Members with a squad
                             // position get all three icons. Survivors outside the squad (position
-                            // -1) get only the conCom icon above them, and defCom is shrunk to
-                            // zero size so it cannot be hit.
+                            // -1) get only the conCom icon above them, and defCom and buiCom are
+                            // shrunk to zero size so they cannot be hit.
                             if (world.survivor[world.selectedSurvivor].squadPosition != -1)
                             {
                                 conCom.pos.X = world.survivor[world.selectedSurvivor].colRect.X + 4;
@@ -84,6 +84,8 @@ namespace Garsato
 
                                 defCom.pos.Width = 0;
                                 defCom.pos.Height = 0;
+                                buiCom.pos.Width = 0;
+                                buiCom.pos.Height = 0;
                             }
 
                             // defCom is also guarded by the squad check, because a zero-size
