@@ -313,9 +313,9 @@ namespace Garsato{
 						spriteBatch.Draw(charSprite, new Rectangle(invRect.X + (invRect.Width / 2) + 92 + v, invRect.Y + y + 178, 32, 32), world.survivor[world.squad[numr]].spriteBody, Color.White);
 						spriteBatch.Draw(charSprite, new Rectangle(invRect.X + (invRect.Width / 2) + 92 + v, invRect.Y + y + 207, 32, 32), new Rectangle(0, world.survivor[world.squad[numr]].spriteLegs.Y, 32, 32), Color.White);
 						spriteBatch.Draw(charSprite, new Rectangle(invRect.X + (invRect.Width / 2) + 108 + v, invRect.Y + y + 186, 16, 16), world.survivor[world.squad[numr]].spriteHead, Color.White, 0f, new Vector2(14, 28), SpriteEffects.None, 0);
-						// The pose depends on what is equipped. With a gun, the melee weapon is
-						// drawn first at 1.6 radians so the gun and the arm sprite (body frame +
-						// 64 in x) cover it.
+						// The pose depends on what is equipped. With a gun, the gun is drawn
+						// first, then the melee weapon at 1.6 radians and the arm sprite (body
+						// frame + 64 in x), in the same order as the other portraits.
 						if (world.survivor[world.squad[numr]].gun != null)
 						{
 							spriteBatch.Draw(gunTextures, new Rectangle(invRect.X + (invRect.Width / 2) + 107 + v, invRect.Y + y + 192, 40,40), world.survivor[world.squad[numr]].gun.iconFrame, Color.White, 0f, new Vector2(-3, 32), SpriteEffects.None, 0);
