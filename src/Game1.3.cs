@@ -991,8 +991,8 @@ namespace Garsato
                                 if (ms.LeftButton == ButtonState.Pressed && !leftPressed)
                                 {
                                     // This sends only the member chosen in the formation grid back
-                                    // into formation. squadSelected is -1 until a slot has been
-                                    // pressed.
+                                    // into formation. Opening the menu sets squadSelected to 0, the
+                                    // player, until a slot is pressed.
                                     world.survivor[squadSelected].inFormation = true;
                                     leftPressed = true;
                                 }
