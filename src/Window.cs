@@ -49,7 +49,8 @@ namespace Garsato
         }
 
         /// <summary>
-        /// Open and closed are one sprite column apart, so Interact must strictly alternate.
+        /// Open and closed are one sprite column apart, so Interact must strictly alternate. A
+        /// broken window keeps only its sill solid when closed.
         /// </summary>
         public override void Interact()
         {
@@ -57,8 +58,11 @@ namespace Garsato
             {
                 open = false;
                 insideFrame.X -= 128 / 8;
-                colRect.Height = 128;
-                colRect.Y = pos.Y;
+                if (!broken)
+                {
+                    colRect.Height = 128;
+                    colRect.Y = pos.Y;
+                }
             }
             else
             {

@@ -92,6 +92,11 @@ namespace Garsato.Tests
             window.Repair(1);
             Assert.False(window.broken);
             Assert.Equal(128, window.colRect.Height);
+
+            window.Interact();
+            Assert.True(window.Damage(window.maxHP));       // broken while open
+            window.Interact();
+            Assert.Equal(16, window.colRect.Height);          // closing it leaves the sill
         }
 
         [Theory]
