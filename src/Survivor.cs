@@ -70,9 +70,9 @@ namespace Garsato
             headType = h;
             bodyType = b;
             legType = l;
-            // Head column is h % 32 * 32, so h = 33 gives X = 32; the Y uses h / 32 without
-            // scaling, so h = 33 gives Y = 1.
-            spriteHead = new Rectangle(h % 32 * 32, h / 32, 32, 32);
+            // Head column is h % 32 * 32 and the row h / 32 * 32, so h = 33 gives X = 32 and
+            // Y = 32.
+            spriteHead = new Rectangle(h % 32 * 32, h / 32 * 32, 32, 32);
             // Body rows start at 64 and legs at 128, one 32-pixel row per type, e.g. b = 2 gives Y
             // = 128.
             spriteBody = new Rectangle(0, b * 32 + 64, 32, 32);

@@ -34,9 +34,9 @@ namespace Garsato
             bodyType = b;
             legType = l;
 
-            // Head sprites are 16x16 cells; the source X wraps at h % 32 while Y uses h / 16, so
-            // for h 20 the source is (320, 1).
-            spriteHead = new Rectangle((h % 32) * 16, h / 16, 16, 16);
+            // Head sprites are 16x16 cells, 32 to a row; the source X wraps at h % 32 and Y steps
+            // a 16-pixel row every 32 heads, so for h 40 the source is (128, 16).
+            spriteHead = new Rectangle((h % 32) * 16, h / 32 * 16, 16, 16);
             spriteBody = new Rectangle(b * 32, 64, 32, 32);
             spriteLegs = new Rectangle(0, 128 + l * 32, 32, 32);
 
