@@ -469,6 +469,7 @@ namespace Garsato
                                     minRayDist = (float)(d * s.targetDistance);
                                     s.laserDistance = (float)d * rayDist;
                                     hitZombie = null;
+                                    hitDivider = null;
                                     hitMaterial = cell[X, Y].cellMat;
                                     // hitCell is never cleared when a nearer zombie or divider is
                                     // found later. hitZombie and hitDivider are checked first
@@ -686,6 +687,7 @@ namespace Garsato
                                     minRayDist = (float)(d * s.targetDistance);
                                     s.laserDistance = (float)d * rayDist;
                                     hitZombie = null;
+                                    hitDivider = null;
                                     hitMaterial = cell[X, Y].cellMat;
                                     hitCell = true;
                                 }

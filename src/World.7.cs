@@ -180,6 +180,7 @@ namespace Garsato
                                         shotDistance = (float)(distance * s.targetDistance);
                                         s.laserDistance = (float)distance * range;
                                         hitZombie = null;
+                                        hitDivider = null;
                                         hitMat = cell[x, y].cellMat;
                                         hitCell = true;
                                     }
@@ -316,6 +317,7 @@ namespace Garsato
                 shotDistance = 2000;
                 hitZombie = null;
                 hitDivider = null;
+                hitCell = false;
                 hitMat = Material.None;
 
                 for (int i = 0; i < zombie.Length; i++) // Zombie check
@@ -411,6 +413,7 @@ namespace Garsato
                                         shotDistance = (float)(distance * s.targetDistance);
                                         s.laserDistance = (float)distance * range;
                                         hitZombie = null;
+                                        hitDivider = null;
                                         hitMat = cell[x, y].cellMat;
                                         hitCell = true;
                                     }
@@ -442,7 +445,7 @@ namespace Garsato
                 {
                     // Setting `dist` to 2000 ends piercing at a divider. No later pass can find a
                     // hit that is both above 2000 and below `shotDistance`, which starts at 2000.
-                    // A blocked cell does not do this.
+                    // A blocked cell does the same below.
                     dist = 2000;
                     if (shotType == 1)
                     {
@@ -466,6 +469,7 @@ namespace Garsato
                 }
                 else if (hitCell)
                 {
+                    dist = 2000;
                     CreateParticles((int)s.colRect.X + 16 + (int)((shot.X) * s.laserDistance), (int)s.colRect.Y + 16 + (int)((shot.Y) * s.laserDistance), -shot.X, -shot.Y, hitMat, ParticleSpray.Shot, s.gun.damage);
                 }
                 if (s.laserDistance == 0)

@@ -102,6 +102,22 @@ namespace Garsato.Tests
             s.attack = true;
             world.DoSurvivors(Vector2.Zero, new Vector2(door.colRect.Center.X, door.colRect.Center.Y), view, GameRun.Time(2));
             Assert.Equal(door.maxHP - s.gun.damage, door.HP);
+
+            // Straight up through a floor: no gun reaches the door above it, though the door
+            // comes first in the scan, and the sniper's later passes do not pierce the floor.
+            int c = x / 128 + 2;
+            world.cell[c - 1, 48].Change(World.CellType.Wall, World.Material.Wood);
+            world.cell[c, 48].Change(World.CellType.Wall, World.Material.Wood);
+            Divider above = world.divider[c, 47] = new Door(c, 47, World.Material.Wood);
+            for (int g = 0; g < 4; g++)
+            {
+                s.inv[s.inv.Length - 2] = new Item(guns[g], 1);
+                world.SetWeapons(s);
+                GameRun.Put(s, c * 128 - 12, 6328);
+                s.attack = true;
+                world.DoSurvivors(Vector2.Zero, new Vector2(c * 128 + 4, 6080), view, GameRun.Time(2));
+                Assert.True(above.maxHP == above.HP, guns[g].gunType + " hit the door above the floor");
+            }
         }
 
         [Fact]
