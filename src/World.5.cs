@@ -97,7 +97,7 @@ namespace Garsato
             {
                 case ItemType.None:
                     int i = rand.Next(0, 100);
-                    if (i <= worldHeight)
+                    if (i <= 50)
                     {
                         for (int j = 0; j < ammo.Length; j++)
                         {
