@@ -122,7 +122,7 @@ namespace Garsato
                 }
                 // Returns true when a hit crosses into a lower stage, e.g. 300 HP at 80% down to
                 // 60% returns true once.
-                if (perBefore >= 75)
+                if (perBefore > 75)
                 {
                     return true;
                 }
