@@ -150,7 +150,7 @@ namespace Garsato
                                         }
                                     }
                                 }
-                            if ((item[i].itemType == ItemType.Ammo) || ((item[i].itemType == ItemType.Health) && (move)))
+                            if ((item[i].itemType == ItemType.Ammo) || ((item[i].itemType == ItemType.Health) && (!move)))
                             {
                                 // The last two inventory slots are held for the equipped gun and
                                 // melee weapon (see SetWeapons), so pickups never go into them.
