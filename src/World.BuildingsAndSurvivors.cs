@@ -30,7 +30,7 @@ namespace Garsato
                         // Every cell of this house shares one outside frame; the X is a multiple
                         // of cellSize in [0, cellSize*3], so it picks one of four columns in the
                         // sprite row at Y = cellSize*3.
-                        Rectangle out_Frame = new Rectangle(rand.Next(0, cellSize * 4) / cellSize * cellSize, cellSize * 3, cellSize, cellSize);
+                        Rectangle exteriorFrame = new Rectangle(rand.Next(0, cellSize * 4) / cellSize * cellSize, cellSize * 3, cellSize, cellSize);
                         // The paved strip spreads x cells past each side of the house. x can be
                         // -1, which makes the strip one cell narrower than the house on each side.
                         int x = rand.Next(-1, 5);
@@ -54,50 +54,51 @@ namespace Garsato
                                 // Half the roofs take their sprite half from Y = cellSize/2 and
                                 // half from Y = cellSize*3/2. Either way only a half-cell-tall
                                 // strip of the frame is drawn.
-                                int rand1 = rand.Next(0, 2);
-                                if (rand1 == 0)
+                                int roofFrameY = rand.Next(0, 2);
+                                if (roofFrameY == 0)
                                 {
-                                    rand1 = cellSize / 2;
+                                    roofFrameY = cellSize / 2;
                                 }
                                 else
                                 {
-                                    rand1 = cellSize * 3 / 2;
+                                    roofFrameY = cellSize * 3 / 2;
                                 }
                                 for (int j = xOrigin; j <= xOrigin + width; j++)
                                 {
                                     building[id].part.Add(new Vector2(j, i));
                                     cell[j, i].buildingID = id;
                                     cell[j, i].Change(CellType.Roof, Material.Wood);
-                                    cell[j, i].outsideFrame = out_Frame;
-                                    cell[j, i].outsideFrame.Y = rand1;
+                                    cell[j, i].outsideFrame = exteriorFrame;
+                                    cell[j, i].outsideFrame.Y = roofFrameY;
                                     cell[j, i].outsideFrame.Height = cellSize / 2;
                                 }
                             }
                             else
                             {
                                 int wall = 0;
-                                bool tp = false;
+                                bool medCabinetPlaced = false;
                                 // One cell per floor gets a ladder. It lies in [xOrigin, xOrigin +
                                 // width - 1], so it is never the rightmost column.
                                 int ladder = xOrigin + rand.Next(0, width);
-                                // Each pass fills one room of rand1 + 1 cells and adds that to
+                                // Each pass fills one room of roomSpan + 1 cells and adds that to
                                 // wall. The loop ends once every column up to xOrigin + width has
                                 // been covered, so the floor spans width + 1 cells.
                                 for (int j = xOrigin; wall <= width; j++)
                                 {
-                                    int rand1 = rand.Next(0, width);
+                                    int roomSpan = rand.Next(0, width);
                                     int type = 0;
                                     // The room is clamped so it cannot run past the last column.
                                     // For example, with width 4 and wall 3, a roll of 3 is cut to
                                     // 1, which fills columns 3 and 4.
-                                    if (wall + rand1 > width)
-                                        rand1 = width - wall;
+                                    if (wall + roomSpan > width)
+                                        roomSpan = width - wall;
                                     // A one-cell room gets the med cabinet or boxes. Once a med
-                                    // cabinet has been placed (tp), later one-cell rooms on this
-                                    // floor get boxes. tp is reset on each floor.
-                                    if (rand1 < 1)
+                                    // cabinet has been placed (medCabinetPlaced), later one-cell
+                                    // rooms on this floor get boxes. medCabinetPlaced is reset on
+                                    // each floor.
+                                    if (roomSpan < 1)
                                     {
-                                        if (!tp)
+                                        if (!medCabinetPlaced)
                                             type = rand.Next(0, 2);
                                         else
                                             type = 1;
@@ -109,13 +110,13 @@ namespace Garsato
                                         type = rand.Next(2, 5);
                                     }
                                     int rm = xOrigin + wall;
-                                    for (int k = rm; k <= rm + rand1; k++)
+                                    for (int k = rm; k <= rm + roomSpan; k++)
                                     {
                                         int roll;
                                         building[id].part.Add(new Vector2(k, i));
                                         cell[k, i].buildingID = id;
                                         cell[k, i].Change(CellType.Wall, Material.Wood);
-                                        cell[k, i].outsideFrame = out_Frame;
+                                        cell[k, i].outsideFrame = exteriorFrame;
                                         wall++;
                                         switch (type)
                                         {
@@ -126,7 +127,7 @@ namespace Garsato
                                                 cell[k, i].insideFrame.X = cellSize * 3;
                                                 cell[k, i].insideFrame.Y = 0;
                                                 cell[k, i].cpt = PropType.MedCabinet;
-                                                tp = true;
+                                                medCabinetPlaced = true;
                                                 break;
                                             case 1:
                                                 cell[k, i].insideFrame.X = 0;
@@ -183,12 +184,12 @@ namespace Garsato
                                         // A door goes on the right edge of the room's last cell.
                                         // On the building's last column this door is then replaced
                                         // by the outer-wall code below.
-                                        if (k == rm + rand1)
+                                        if (k == rm + roomSpan)
                                         {
                                             // Divider sprites are indexed by X offset from the
                                             // frame: +0 wall, +16 window, +48 door.
                                             divider[k + 1, i] = new Door(k + 1, i, Material.Wood);
-                                            divider[k + 1, i].outsideFrame.X = out_Frame.X + 48;
+                                            divider[k + 1, i].outsideFrame.X = exteriorFrame.X + 48;
                                         }
                                         // Outer left edge: the ground floor always gets a door so
                                         // the house can be entered, and upper floors get a wall or
@@ -198,19 +199,19 @@ namespace Garsato
                                             if (i == 49)
                                             {
                                                 divider[k, i] = new Door(k, i, Material.Wood);
-                                                divider[k, i].outsideFrame.X = out_Frame.X + 48;
+                                                divider[k, i].outsideFrame.X = exteriorFrame.X + 48;
                                             }
                                             else
                                             {
                                                 if (rand.Next(0, 2) < 1)
                                                 {
                                                     divider[k, i] = new Wall(k, i, Material.Wood);
-                                                    divider[k, i].outsideFrame.X = out_Frame.X;
+                                                    divider[k, i].outsideFrame.X = exteriorFrame.X;
                                                 }
                                                 else
                                                 {
                                                     divider[k, i] = new Window(k, i, Material.Wood);
-                                                    divider[k, i].outsideFrame.X = out_Frame.X + 16;
+                                                    divider[k, i].outsideFrame.X = exteriorFrame.X + 16;
                                                 }
                                             }
                                         }
@@ -219,19 +220,19 @@ namespace Garsato
                                             if (i == 49)
                                             {
                                                 divider[k + 1, i] = new Door(k + 1, i, Material.Wood);
-                                                divider[k + 1, i].outsideFrame.X = out_Frame.X + 48;
+                                                divider[k + 1, i].outsideFrame.X = exteriorFrame.X + 48;
                                             }
                                             else
                                             {
                                                 if (rand.Next(0, 2) < 1)
                                                 {
                                                     divider[k + 1, i] = new Wall(k + 1, i, Material.Wood);
-                                                    divider[k + 1, i].outsideFrame.X = out_Frame.X;
+                                                    divider[k + 1, i].outsideFrame.X = exteriorFrame.X;
                                                 }
                                                 else
                                                 {
                                                     divider[k + 1, i] = new Window(k + 1, i, Material.Wood);
-                                                    divider[k + 1, i].outsideFrame.X = out_Frame.X + 16;
+                                                    divider[k + 1, i].outsideFrame.X = exteriorFrame.X + 16;
                                                 }
                                             }
                                         }
@@ -260,7 +261,7 @@ namespace Garsato
                         building[id].W = width;
                         building[id].H = height;
                         building[id].O = xOrigin;
-                        Rectangle out_Frame = new Rectangle(rand.Next(0, 2) * cellSize, cellSize * 3, cellSize, cellSize);
+                        Rectangle exteriorFrame = new Rectangle(rand.Next(0, 2) * cellSize, cellSize * 3, cellSize, cellSize);
                         // The ground strip can be up to two cells narrower than the building on
                         // each side, or up to four cells wider.
                         int x = rand.Next(-2, 5);
@@ -277,14 +278,14 @@ namespace Garsato
                         {
                             if (i == 49 - height)
                             {
-                                int rand1 = cellSize * 1 / 2;
+                                int roofFrameY = cellSize / 2;
                                 for (int j = xOrigin; j <= xOrigin + width; j++)
                                 {
                                     building[id].part.Add(new Vector2(j, i));
                                     cell[j, i].buildingID = id;
                                     cell[j, i].Change(CellType.Roof, Material.Concrete);
-                                    cell[j, i].outsideFrame = out_Frame;
-                                    cell[j, i].outsideFrame.Y = rand1;
+                                    cell[j, i].outsideFrame = exteriorFrame;
+                                    cell[j, i].outsideFrame.Y = roofFrameY;
                                     cell[j, i].outsideFrame.Height = cellSize / 2;
                                 }
                             }
@@ -292,22 +293,22 @@ namespace Garsato
                             {
                                 int ladder = xOrigin + rand.Next(0, width);
                                 int wall = 0;
-                                bool help = false;
+                                bool serviceRoomPlaced = false;
                                 for (int j = xOrigin; wall <= width; j++)
                                 {
-                                    int rand1 = rand.Next(0, width);
+                                    int roomSpan = rand.Next(0, width);
                                     int type = 0;
-                                    if (wall + rand1 > width)
-                                        rand1 = width - wall;
+                                    if (wall + roomSpan > width)
+                                        roomSpan = width - wall;
                                     // One-cell rooms are storage (type 0). Rooms of five or more
                                     // cells, and every room after a type 0 or type 1 room on the
                                     // same floor, become desk rooms (type 3). Other rooms draw
                                     // type 1 to 3.
-                                    if (rand1 < 1)
+                                    if (roomSpan < 1)
                                     {
                                         type = 0;
                                     }
-                                    else if (rand1 >= 4 || help)
+                                    else if (roomSpan >= 4 || serviceRoomPlaced)
                                     {
                                         type = 3;
                                     }
@@ -316,24 +317,24 @@ namespace Garsato
                                         type = rand.Next(1, 4);
                                     }
                                     int rm = xOrigin + wall;
-                                    for (int k = rm; k <= rm + rand1; k++)
+                                    for (int k = rm; k <= rm + roomSpan; k++)
                                     {
                                         int roll;
                                         building[id].part.Add(new Vector2(k, i));
                                         cell[k, i].buildingID = id;
                                         cell[k, i].Change(CellType.Wall, Material.Concrete);
-                                        cell[k, i].outsideFrame = out_Frame;
+                                        cell[k, i].outsideFrame = exteriorFrame;
                                         wall++;
                                         switch (type)
                                         {
-                                            // Type 0 and type 1 both set help, so at most the
-                                            // first small rooms on a floor can be storage or
-                                            // washrooms, and the rest are offices.
+                                            // Type 0 and type 1 both set serviceRoomPlaced, so
+                                            // at most the first small rooms on a floor can be
+                                            // storage or washrooms, and the rest are offices.
                                             case 0:
                                                 cell[k, i].insideFrame.X = cellSize * 3;
                                                 cell[k, i].insideFrame.Y = cellSize;
                                                 cell[k, i].cpt = PropType.Boxes;
-                                                help = true;
+                                                serviceRoomPlaced = true;
                                                 break;
                                             case 1:
                                                 cell[k, i].insideFrame.X = cellSize * 3;
@@ -346,7 +347,7 @@ namespace Garsato
                                                     cell[k, i].cpt = PropType.Toilet;
                                                 else
                                                     cell[k, i].cpt = PropType.Sink;
-                                                help = true;
+                                                serviceRoomPlaced = true;
                                                 break;
                                             case 2:
                                                 cell[k, i].insideFrame.X = cellSize;
@@ -375,24 +376,24 @@ namespace Garsato
                                                     cell[k, i].cpt = PropType.WaterCooler;
                                                 break;
                                         }
-                                        if (k == rm + rand1)
+                                        if (k == rm + roomSpan)
                                         {
                                             divider[k + 1, i] = new Door(k + 1, i, Material.Concrete);
-                                            divider[k + 1, i].outsideFrame.X = out_Frame.X + 48;
+                                            divider[k + 1, i].outsideFrame.X = exteriorFrame.X + 48;
                                         }
                                         if (k == xOrigin)
                                         {
                                             if (i == 49)
                                             {
                                                 divider[k, i] = new Door(k, i, Material.Concrete);
-                                                divider[k, i].outsideFrame.X = out_Frame.X + 48;
+                                                divider[k, i].outsideFrame.X = exteriorFrame.X + 48;
                                             }
                                             else
                                             {
                                                 // Office outer edges above the ground floor are
                                                 // always windows, never plain walls.
                                                 divider[k, i] = new Window(k, i, Material.Concrete);
-                                                divider[k, i].outsideFrame.X = out_Frame.X + 16;
+                                                divider[k, i].outsideFrame.X = exteriorFrame.X + 16;
                                             }
                                         }
                                         else if (k == xOrigin + width)
@@ -400,12 +401,12 @@ namespace Garsato
                                             if (i == 49)
                                             {
                                                 divider[k + 1, i] = new Door(k + 1, i, Material.Concrete);
-                                                divider[k + 1, i].outsideFrame.X = out_Frame.X + 48;
+                                                divider[k + 1, i].outsideFrame.X = exteriorFrame.X + 48;
                                             }
                                             else
                                             {
                                                 divider[k + 1, i] = new Window(k + 1, i, Material.Concrete);
-                                                divider[k + 1, i].outsideFrame.X = out_Frame.X + 16;
+                                                divider[k + 1, i].outsideFrame.X = exteriorFrame.X + 16;
                                             }
                                         }
                                         // In an office, the ladder cell's side dividers are turned
@@ -420,12 +421,12 @@ namespace Garsato
                                             if (divider[k, i].divType != DivType.Window)
                                             {
                                                 divider[k, i] = new Door(k, i, Material.Concrete);
-                                                divider[k, i].outsideFrame.X = out_Frame.X + 48;
+                                                divider[k, i].outsideFrame.X = exteriorFrame.X + 48;
                                             }
                                             if (divider[k + 1, i].divType != DivType.Window)
                                             {
                                                 divider[k + 1, i] = new Door(k + 1, i, Material.Concrete);
-                                                divider[k + 1, i].outsideFrame.X = out_Frame.X + 48;
+                                                divider[k + 1, i].outsideFrame.X = exteriorFrame.X + 48;
                                             }
                                         }
                                     }
@@ -435,18 +436,18 @@ namespace Garsato
                     }
                     break;
                 case BuildingTheme.SafeHouse:
-                    // The safe house has a fixed 3-floor, 6-wide shape. damonUp is declared
+                    // The safe house has a fixed 3-floor, 6-wide shape. roomIndex is declared
                     // outside the floor loop, so its layout runs on across all floors and is not
                     // reset per floor.
                     height = 3;
                     width = 6;
-                    int damonUp = 0;
+                    int roomIndex = 0;
                     if (xOrigin + width < 495)
                     {
                         building[id].W = width;
                         building[id].H = height;
                         building[id].O = xOrigin;
-                        Rectangle out_Frame = new Rectangle(0, cellSize * 3, cellSize, cellSize);
+                        Rectangle exteriorFrame = new Rectangle(0, cellSize * 3, cellSize, cellSize);
                         int x = 2;
                         // Ground cells two columns either side of the safe house become Pavement
                         // as well as getting a new tile.
@@ -462,14 +463,14 @@ namespace Garsato
                         {
                             if (i == 49 - height)
                             {
-                                int rand1 = cellSize * 1 / 2;
+                                int roofFrameY = cellSize / 2;
                                 for (int j = xOrigin; j <= xOrigin + width; j++)
                                 {
                                     building[id].part.Add(new Vector2(j, i));
                                     cell[j, i].buildingID = id;
                                     cell[j, i].Change(CellType.Roof, Material.Concrete);
                                     cell[j, i].outsideFrame = new Rectangle(0, cellSize * 3, cellSize, cellSize); ;
-                                    cell[j, i].outsideFrame.Y = rand1;
+                                    cell[j, i].outsideFrame.Y = roofFrameY;
                                     cell[j, i].outsideFrame.Height = cellSize / 2;
                                 }
                             }
@@ -479,62 +480,62 @@ namespace Garsato
                                 int ladder = xOrigin + rand.Next(0, width);
                                 for (int j = xOrigin; wall <= width; j++)
                                 {
-                                    int rand1 = 0, type = 0;
-                                    // damonUp steps through nine fixed rooms, three per floor.
+                                    int roomSpan = 0, type = 0;
+                                    // roomIndex steps through nine fixed rooms, three per floor.
                                     // Each floor is 2 + 0 + 2 more cells, plus one for each of the
                                     // three rooms, which covers all 7 columns. Case 0 and case 2
                                     // start the first and second floors, and the rest follow in
                                     // order.
-                                    switch (damonUp)
+                                    switch (roomIndex)
                                     {
                                         case 0:
-                                            rand1 = 2;
+                                            roomSpan = 2;
                                             type = 2;
-                                            damonUp += 1;
+                                            roomIndex += 1;
                                             break;
                                         case 1:
-                                            rand1 = 0;
+                                            roomSpan = 0;
                                             type = 0;
-                                            damonUp += 1;
+                                            roomIndex += 1;
                                             break;
                                         case 2:
-                                            rand1 = 2;
+                                            roomSpan = 2;
                                             type = 2;
-                                            damonUp += 1;
+                                            roomIndex += 1;
                                             break;
                                         case 3:
-                                            rand1 = 2;
+                                            roomSpan = 2;
                                             type = 2;
-                                            damonUp += 1;
+                                            roomIndex += 1;
                                             break;
                                         case 4:
-                                            rand1 = 0;
+                                            roomSpan = 0;
                                             type = 0;
-                                            damonUp += 1;
+                                            roomIndex += 1;
                                             break;
                                         case 5:
-                                            rand1 = 2;
+                                            roomSpan = 2;
                                             type = 1;
-                                            damonUp += 1;
+                                            roomIndex += 1;
                                             break;
                                         case 6:
-                                            rand1 = 2;
+                                            roomSpan = 2;
                                             type = 3;
-                                            damonUp += 1;
+                                            roomIndex += 1;
                                             break;
                                         case 7:
-                                            rand1 = 0;
+                                            roomSpan = 0;
                                             type = 0;
-                                            damonUp += 1;
+                                            roomIndex += 1;
                                             break;
                                         case 8:
-                                            rand1 = 2;
+                                            roomSpan = 2;
                                             type = 3;
-                                            damonUp += 1;
+                                            roomIndex += 1;
                                             break;
                                     }
                                     int rm = xOrigin + wall;
-                                    for (int k = rm; k <= rm + rand1; k++)
+                                    for (int k = rm; k <= rm + roomSpan; k++)
                                     {
                                         int roll;
                                         building[id].part.Add(new Vector2(k, i));
@@ -584,9 +585,10 @@ namespace Garsato
                                                 cell[k, i].insideFrame.X = cellSize;
                                                 cell[k, i].insideFrame.Y = cellSize;
                                                 roll = rand.Next(0, 100);
-                                                // damonUp is already 9 during the final room, so the
-                                                // roll is forced to 60, which makes that room a bed.
-                                                if (damonUp == 9)
+                                                // roomIndex is already 9 during the final room, so
+                                                // the roll is forced to 60, which makes that room
+                                                // a bed.
+                                                if (roomIndex == 9)
                                                     roll = 60;
                                                 if (roll < 30)
                                                     cell[k, i].cpt = PropType.Dresser;
@@ -596,17 +598,17 @@ namespace Garsato
                                                     cell[k, i].cpt = PropType.TV;
                                                 break;
                                         }
-                                        if (k == rm + rand1)
+                                        if (k == rm + roomSpan)
                                         {
                                             divider[k + 1, i] = new Door(k + 1, i, Material.Concrete);
-                                            divider[k + 1, i].outsideFrame.X = out_Frame.X + 48;
+                                            divider[k + 1, i].outsideFrame.X = exteriorFrame.X + 48;
                                         }
                                         if (k == xOrigin)
                                         {
                                             if (i == 49)
                                             {
                                                 divider[k, i] = new Door(k, i, Material.Concrete);
-                                                divider[k, i].outsideFrame.X = out_Frame.X + 48;
+                                                divider[k, i].outsideFrame.X = exteriorFrame.X + 48;
                                                 // Fence gates sit two cells out from the left door
                                                 // and two past the right door, at k - 2 and k + 3.
                                                 // This lines up with the two-cell pavement margin.
@@ -615,7 +617,7 @@ namespace Garsato
                                             else
                                             {
                                                 divider[k, i] = new Window(k, i, Material.Concrete);
-                                                divider[k, i].outsideFrame.X = out_Frame.X + 16;
+                                                divider[k, i].outsideFrame.X = exteriorFrame.X + 16;
                                             }
                                         }
                                         else if (k == xOrigin + width)
@@ -623,13 +625,13 @@ namespace Garsato
                                             if (i == 49)
                                             {
                                                 divider[k + 1, i] = new Door(k + 1, i, Material.Concrete);
-                                                divider[k + 1, i].outsideFrame.X = out_Frame.X + 48;
+                                                divider[k + 1, i].outsideFrame.X = exteriorFrame.X + 48;
                                                 divider[k + 3, i] = new Door(k + 3, i, Material.Fence);
                                             }
                                             else
                                             {
                                                 divider[k + 1, i] = new Window(k + 1, i, Material.Concrete);
-                                                divider[k + 1, i].outsideFrame.X = out_Frame.X + 16;
+                                                divider[k + 1, i].outsideFrame.X = exteriorFrame.X + 16;
                                             }
                                         }
                                     }

@@ -12,7 +12,7 @@ namespace Garsato
     {
         public void Wander(Entity s)
         {
-            int temp;
+            int offset;
             // Wandering happens only while the entity stands in the destination's cell row, within
             // two leashes of it horizontally, and is not attacking.
             if ((s.colRect.Y / cellSize == (int)(s.destination.Y / cellSize) && s.colRect.X >= s.destination.X - s.leash * 2 && s.colRect.X <= s.destination.X + s.leash * 2) && !s.attack)
@@ -21,13 +21,13 @@ namespace Garsato
                 if (rand.Next(0, 100) < 1)
                 {
                     // About 1 frame in 100 picks a new offset of -200 to 199 pixels.
-                    temp = rand.Next(-200, 200);
+                    offset = rand.Next(-200, 200);
                     // Row 49 is exempt from the building bounds check. On any other row the new X
                     // must stay strictly inside the building that owns the destination cell, using
                     // its O and W in cells.
-                    if ((int)(s.destination.Y / cellSize) == 49 || (s.destination.X + temp > building[cell[(int)(s.destination.X / cellSize), ((int)(s.destination.Y / cellSize))].buildingID].O * cellSize && s.destination.X + temp < (building[cell[(int)(s.destination.X / cellSize), ((int)(s.destination.Y / cellSize))].buildingID].O + building[cell[(int)(s.destination.X / cellSize), ((int)(s.destination.Y / cellSize))].buildingID].W) * cellSize))
+                    if ((int)(s.destination.Y / cellSize) == 49 || (s.destination.X + offset > building[cell[(int)(s.destination.X / cellSize), ((int)(s.destination.Y / cellSize))].buildingID].O * cellSize && s.destination.X + offset < (building[cell[(int)(s.destination.X / cellSize), ((int)(s.destination.Y / cellSize))].buildingID].O + building[cell[(int)(s.destination.X / cellSize), ((int)(s.destination.Y / cellSize))].buildingID].W) * cellSize))
                     {
-                        s.destination.X += temp;
+                        s.destination.X += offset;
                         // Wandering moves at half the maximum speed.
                         s.speed = s.maxSpeed / 2;
                         // Clamps the result to the world's edges. The right edge is pulled back 16
@@ -306,7 +306,7 @@ namespace Garsato
             visionRange.Y = s.colRect.Y + 32 - visionRange.Height / 2;
             float minRayDist = 2000;
             int rayDist = 2000;
-            BoundingBox rcct;
+            BoundingBox targetBox;
             Zombie hitZombie = null;
             Divider hitDivider = null;
             bool hitCell = false;
@@ -331,28 +331,28 @@ namespace Garsato
             // a zombie body or a divider frame. It is meaningful only together with hitZombie or
             // hitDivider.
             int rayHit = 0;
-            // rccr is the square, rayDist on a side, reaching from the muzzle toward the target's
-            // quadrant. Only cells inside it are tested against the ray, so a spread ray that
-            // crosses into the other quadrant can pass through walls it does not scan.
+            // rayBounds is the square, rayDist on a side, reaching from the muzzle toward the
+            // target's quadrant. Only cells inside it are tested against the ray, so a spread ray
+            // that crosses into the other quadrant can pass through walls it does not scan.
             if (s.colRect.X + 16 < s.target.X)
             {
-                rccr.X = s.colRect.X + 16;
-                rccr.Width = rayDist;
+                rayBounds.X = s.colRect.X + 16;
+                rayBounds.Width = rayDist;
             }
             else
             {
-                rccr.X = s.colRect.X + 16 - rayDist;
-                rccr.Width = rayDist;
+                rayBounds.X = s.colRect.X + 16 - rayDist;
+                rayBounds.Width = rayDist;
             }
             if (s.colRect.Y + 16 < s.target.Y)
             {
-                rccr.Y = s.colRect.Y + 16;
-                rccr.Height = rayDist;
+                rayBounds.Y = s.colRect.Y + 16;
+                rayBounds.Height = rayDist;
             }
             else
             {
-                rccr.Y = s.colRect.Y + 16 - rayDist;
-                rccr.Height = rayDist;
+                rayBounds.Y = s.colRect.Y + 16 - rayDist;
+                rayBounds.Height = rayDist;
             }
 
             for (int i = 0; i < zombie.Length; i++)
@@ -360,9 +360,9 @@ namespace Garsato
                 float? d = null;
                 if (zombie[i].isAlive)
                 {
-                    rcct = new BoundingBox(new Vector3(zombie[i].colRect.X, zombie[i].colRect.Y, 0), new Vector3(zombie[i].colRect.X + zombie[i].colRect.Width, zombie[i].colRect.Y + zombie[i].colRect.Height, 0));
+                    targetBox = new BoundingBox(new Vector3(zombie[i].colRect.X, zombie[i].colRect.Y, 0), new Vector3(zombie[i].colRect.X + zombie[i].colRect.Width, zombie[i].colRect.Y + zombie[i].colRect.Height, 0));
 
-                    d = ray.Intersects(rcct);
+                    d = ray.Intersects(targetBox);
                     if (d != null)
                     {
                         // Candidates are ranked by d times targetDistance, not by pixel distance;
@@ -373,9 +373,9 @@ namespace Garsato
                             // The head box is tested before the body box, and the body only
                             // replaces it when strictly nearer, so where both sit at the same
                             // distance the head hit (rayHit 1) is kept.
-                            rcct = new BoundingBox(new Vector3(zombie[i].headRect.X, zombie[i].headRect.Y, 0), new Vector3(zombie[i].headRect.X + zombie[i].headRect.Width, zombie[i].headRect.Y + zombie[i].headRect.Height, 0));
+                            targetBox = new BoundingBox(new Vector3(zombie[i].headRect.X, zombie[i].headRect.Y, 0), new Vector3(zombie[i].headRect.X + zombie[i].headRect.Width, zombie[i].headRect.Y + zombie[i].headRect.Height, 0));
 
-                            d = ray.Intersects(rcct);
+                            d = ray.Intersects(targetBox);
                             if (d != null)
                             {
                                 if (d * s.targetDistance < minRayDist)
@@ -392,8 +392,8 @@ namespace Garsato
                             // The body test reuses the same minRayDist, so a body box lying in
                             // front of the head along the ray overrides a head hit from the same
                             // zombie.
-                            rcct = new BoundingBox(new Vector3(zombie[i].bodRect.X, zombie[i].bodRect.Y, 0), new Vector3(zombie[i].bodRect.X + zombie[i].bodRect.Width, zombie[i].bodRect.Y + zombie[i].bodRect.Height, 0));
-                            d = ray.Intersects(rcct);
+                            targetBox = new BoundingBox(new Vector3(zombie[i].bodRect.X, zombie[i].bodRect.Y, 0), new Vector3(zombie[i].bodRect.X + zombie[i].bodRect.Width, zombie[i].bodRect.Y + zombie[i].bodRect.Height, 0));
+                            d = ray.Intersects(targetBox);
                             if (d != null)
                             {
                                 if (d * s.targetDistance < minRayDist)
@@ -414,17 +414,17 @@ namespace Garsato
             // The loop runs to Right and Bottom inclusive. Indices at or below zero or at or past
             // the world size are skipped by the bounds test inside, so column 0 and row 0 are
             // never tested.
-            for (int X = rccr.X / cellSize; X <= rccr.Right / cellSize; X++)
+            for (int X = rayBounds.X / cellSize; X <= rayBounds.Right / cellSize; X++)
             {
-                for (int Y = rccr.Y / cellSize; Y <= rccr.Bottom / cellSize; Y++)
+                for (int Y = rayBounds.Y / cellSize; Y <= rayBounds.Bottom / cellSize; Y++)
                 {
                     if (X > 0 && Y > 0 && X < worldWidth && Y < worldHeight)
                     {
                         // Dividers framed with fence are left out, so shots pass through fences.
                         if (divider[X, Y].divType != DivType.None && divider[X, Y].frameMat != Material.Fence)
                         {
-                            rcct = new BoundingBox(new Vector3(divider[X, Y].colRect.X, divider[X, Y].colRect.Y, 0), new Vector3(divider[X, Y].colRect.X + divider[X, Y].colRect.Width, divider[X, Y].colRect.Y + divider[X, Y].colRect.Height, 0));
-                            float? d = ray.Intersects(rcct);
+                            targetBox = new BoundingBox(new Vector3(divider[X, Y].colRect.X, divider[X, Y].colRect.Y, 0), new Vector3(divider[X, Y].colRect.X + divider[X, Y].colRect.Width, divider[X, Y].colRect.Y + divider[X, Y].colRect.Height, 0));
+                            float? d = ray.Intersects(targetBox);
                             // The second if is nested under the first without braces, so it only
                             // runs when d is not null.
                             if (d != null)
@@ -441,8 +441,8 @@ namespace Garsato
                             }
                             d = null;
 
-                            rcct = new BoundingBox(new Vector3(divider[X, Y].pos.X, divider[X, Y].pos.Y, 0), new Vector3(divider[X, Y].pos.X + 16, divider[X, Y].pos.Y + 32, 0));
-                            d = ray.Intersects(rcct);
+                            targetBox = new BoundingBox(new Vector3(divider[X, Y].pos.X, divider[X, Y].pos.Y, 0), new Vector3(divider[X, Y].pos.X + 16, divider[X, Y].pos.Y + 32, 0));
+                            d = ray.Intersects(targetBox);
                             if (d != null)
                             {
                                 if (d * s.targetDistance < minRayDist)
@@ -460,8 +460,8 @@ namespace Garsato
                         {
                             // The cell's hit box starts 120 pixels below the cell top, so the ray
                             // only meets the lower part of a blocked cell.
-                            rcct = new BoundingBox(new Vector3(cell[X, Y].pos.X, cell[X, Y].pos.Y + 120, 0), new Vector3(cell[X, Y].pos.X + cellSize, cell[X, Y].pos.Y + cellSize, 0));
-                            float? d = ray.Intersects(rcct);
+                            targetBox = new BoundingBox(new Vector3(cell[X, Y].pos.X, cell[X, Y].pos.Y + 120, 0), new Vector3(cell[X, Y].pos.X + cellSize, cell[X, Y].pos.Y + cellSize, 0));
+                            float? d = ray.Intersects(targetBox);
                             if (d != null)
                             {
                                 if (d * s.targetDistance < minRayDist)
@@ -556,7 +556,7 @@ namespace Garsato
             visionRange.Y = s.colRect.Y + 32 - visionRange.Height / 2;
             float minRayDist = 2000;
             int rayDist = 2000;
-            BoundingBox rcct;
+            BoundingBox targetBox;
             Zombie hitZombie = null;
             Divider hitDivider = null;
             bool hitCell = false;
@@ -573,23 +573,23 @@ namespace Garsato
             int rayHit = 0;
             if (s.colRect.X + 16 < s.target.X)
             {
-                rccr.X = s.colRect.X + 16;
-                rccr.Width = rayDist;
+                rayBounds.X = s.colRect.X + 16;
+                rayBounds.Width = rayDist;
             }
             else
             {
-                rccr.X = s.colRect.X + 16 - rayDist;
-                rccr.Width = rayDist;
+                rayBounds.X = s.colRect.X + 16 - rayDist;
+                rayBounds.Width = rayDist;
             }
             if (s.colRect.Y + 16 < s.target.Y)
             {
-                rccr.Y = s.colRect.Y + 16;
-                rccr.Height = rayDist;
+                rayBounds.Y = s.colRect.Y + 16;
+                rayBounds.Height = rayDist;
             }
             else
             {
-                rccr.Y = s.colRect.Y + 16 - rayDist;
-                rccr.Height = rayDist;
+                rayBounds.Y = s.colRect.Y + 16 - rayDist;
+                rayBounds.Height = rayDist;
             }
 
             for (int i = 0; i < zombie.Length; i++)
@@ -597,16 +597,16 @@ namespace Garsato
                 float? d = null;
                 if (zombie[i].isAlive)
                 {
-                    rcct = new BoundingBox(new Vector3(zombie[i].colRect.X, zombie[i].colRect.Y, 0), new Vector3(zombie[i].colRect.X + zombie[i].colRect.Width, zombie[i].colRect.Y + zombie[i].colRect.Height, 0));
+                    targetBox = new BoundingBox(new Vector3(zombie[i].colRect.X, zombie[i].colRect.Y, 0), new Vector3(zombie[i].colRect.X + zombie[i].colRect.Width, zombie[i].colRect.Y + zombie[i].colRect.Height, 0));
 
-                    d = ray.Intersects(rcct);
+                    d = ray.Intersects(targetBox);
                     if (d != null)
                     {
                         if (d * s.targetDistance < minRayDist)
                         {
-                            rcct = new BoundingBox(new Vector3(zombie[i].headRect.X, zombie[i].headRect.Y, 0), new Vector3(zombie[i].headRect.X + zombie[i].headRect.Width, zombie[i].headRect.Y + zombie[i].headRect.Height, 0));
+                            targetBox = new BoundingBox(new Vector3(zombie[i].headRect.X, zombie[i].headRect.Y, 0), new Vector3(zombie[i].headRect.X + zombie[i].headRect.Width, zombie[i].headRect.Y + zombie[i].headRect.Height, 0));
 
-                            d = ray.Intersects(rcct);
+                            d = ray.Intersects(targetBox);
                             if (d != null)
                             {
                                 if (d * s.targetDistance < minRayDist)
@@ -620,8 +620,8 @@ namespace Garsato
                                 }
                             }
 
-                            rcct = new BoundingBox(new Vector3(zombie[i].bodRect.X, zombie[i].bodRect.Y, 0), new Vector3(zombie[i].bodRect.X + zombie[i].bodRect.Width, zombie[i].bodRect.Y + zombie[i].bodRect.Height, 0));
-                            d = ray.Intersects(rcct);
+                            targetBox = new BoundingBox(new Vector3(zombie[i].bodRect.X, zombie[i].bodRect.Y, 0), new Vector3(zombie[i].bodRect.X + zombie[i].bodRect.Width, zombie[i].bodRect.Y + zombie[i].bodRect.Height, 0));
+                            d = ray.Intersects(targetBox);
                             if (d != null)
                             {
                                 if (d * s.targetDistance < minRayDist)
@@ -639,16 +639,16 @@ namespace Garsato
 
                 }
             }
-            for (int X = rccr.X / cellSize; X <= rccr.Right / cellSize; X++)
+            for (int X = rayBounds.X / cellSize; X <= rayBounds.Right / cellSize; X++)
             {
-                for (int Y = rccr.Y / cellSize; Y <= rccr.Bottom / cellSize; Y++)
+                for (int Y = rayBounds.Y / cellSize; Y <= rayBounds.Bottom / cellSize; Y++)
                 {
                     if (X > 0 && Y > 0 && X < worldWidth && Y < worldHeight)
                     {
                         if (divider[X, Y].divType != DivType.None && divider[X, Y].frameMat != Material.Fence)
                         {
-                            rcct = new BoundingBox(new Vector3(divider[X, Y].colRect.X, divider[X, Y].colRect.Y, 0), new Vector3(divider[X, Y].colRect.X + divider[X, Y].colRect.Width, divider[X, Y].colRect.Y + divider[X, Y].colRect.Height, 0));
-                            float? d = ray.Intersects(rcct);
+                            targetBox = new BoundingBox(new Vector3(divider[X, Y].colRect.X, divider[X, Y].colRect.Y, 0), new Vector3(divider[X, Y].colRect.X + divider[X, Y].colRect.Width, divider[X, Y].colRect.Y + divider[X, Y].colRect.Height, 0));
+                            float? d = ray.Intersects(targetBox);
                             if (d != null)
                             if (d * s.targetDistance < minRayDist)
                             {
@@ -661,8 +661,8 @@ namespace Garsato
                             }
                             d = null;
 
-                            rcct = new BoundingBox(new Vector3(divider[X, Y].pos.X, divider[X, Y].pos.Y, 0), new Vector3(divider[X, Y].pos.X + 16, divider[X, Y].pos.Y + 32, 0));
-                            d = ray.Intersects(rcct);
+                            targetBox = new BoundingBox(new Vector3(divider[X, Y].pos.X, divider[X, Y].pos.Y, 0), new Vector3(divider[X, Y].pos.X + 16, divider[X, Y].pos.Y + 32, 0));
+                            d = ray.Intersects(targetBox);
                             if (d != null)
                             {
                                 if (d * s.targetDistance < minRayDist)
@@ -678,8 +678,8 @@ namespace Garsato
                         }
                         if (cell[X, Y].blocked)
                         {
-                            rcct = new BoundingBox(new Vector3(cell[X, Y].pos.X, cell[X, Y].pos.Y + 120, 0), new Vector3(cell[X, Y].pos.X + cellSize, cell[X, Y].pos.Y + cellSize, 0));
-                            float? d = ray.Intersects(rcct);
+                            targetBox = new BoundingBox(new Vector3(cell[X, Y].pos.X, cell[X, Y].pos.Y + 120, 0), new Vector3(cell[X, Y].pos.X + cellSize, cell[X, Y].pos.Y + cellSize, 0));
+                            float? d = ray.Intersects(targetBox);
                             if (d != null)
                             {
                                 if (d * s.targetDistance < minRayDist)

@@ -48,23 +48,23 @@ namespace Garsato
                 // target's quadrant. Only grid cells inside it are tested against the ray.
                 if (s.colRect.X + 16 < s.target.X)
                 {
-                    rccr.X = s.colRect.X + 16;
-                    rccr.Width = range;
+                    rayBounds.X = s.colRect.X + 16;
+                    rayBounds.Width = range;
                 }
                 else
                 {
-                    rccr.X = s.colRect.X + 16 - range;
-                    rccr.Width = range;
+                    rayBounds.X = s.colRect.X + 16 - range;
+                    rayBounds.Width = range;
                 }
                 if (s.colRect.Y + 16 < s.target.Y)
                 {
-                    rccr.Y = s.colRect.Y + 16;
-                    rccr.Height = range;
+                    rayBounds.Y = s.colRect.Y + 16;
+                    rayBounds.Height = range;
                 }
                 else
                 {
-                    rccr.Y = s.colRect.Y + 16 - range;
-                    rccr.Height = range;
+                    rayBounds.Y = s.colRect.Y + 16 - range;
+                    rayBounds.Height = range;
                 }
 
                 int shotType = 0;
@@ -121,9 +121,9 @@ namespace Garsato
 
                 // Both bounds are inclusive grid indices. The check below requires x and y above
                 // 0, so column 0 and row 0 are never tested.
-                for (int x = rccr.X / cellSize; x <= rccr.Right / cellSize; x++)
+                for (int x = rayBounds.X / cellSize; x <= rayBounds.Right / cellSize; x++)
                 {
-                    for (int y = rccr.Y / cellSize; y <= rccr.Bottom / cellSize; y++)
+                    for (int y = rayBounds.Y / cellSize; y <= rayBounds.Bottom / cellSize; y++)
                     {
                         if (x > 0 && y > 0 && x < worldWidth && y < worldHeight)
                         {
@@ -285,23 +285,23 @@ namespace Garsato
             ray = new Ray(new Vector3(s.colRect.X + 16, s.colRect.Y + 16, 0), new Vector3(shot.X * range, shot.Y * range, 0));
             if (s.colRect.X + 16 < s.target.X)
             {
-                rccr.X = s.colRect.X + 16;
-                rccr.Width = range;
+                rayBounds.X = s.colRect.X + 16;
+                rayBounds.Width = range;
             }
             else
             {
-                rccr.X = s.colRect.X + 16 - range;
-                rccr.Width = range;
+                rayBounds.X = s.colRect.X + 16 - range;
+                rayBounds.Width = range;
             }
             if (s.colRect.Y + 16 < s.target.Y)
             {
-                rccr.Y = s.colRect.Y + 16;
-                rccr.Height = range;
+                rayBounds.Y = s.colRect.Y + 16;
+                rayBounds.Height = range;
             }
             else
             {
-                rccr.Y = s.colRect.Y + 16 - range;
-                rccr.Height = range;
+                rayBounds.Y = s.colRect.Y + 16 - range;
+                rayBounds.Height = range;
             }
 
             // Lower bound on scaled hit distance. It is 0 for the first pass, so any hit ahead
@@ -364,9 +364,9 @@ namespace Garsato
                     }
                 }
 
-                for (int x = rccr.X / cellSize; x <= rccr.Right / cellSize; x++)
+                for (int x = rayBounds.X / cellSize; x <= rayBounds.Right / cellSize; x++)
                 {
-                    for (int y = rccr.Y / cellSize; y <= rccr.Bottom / cellSize; y++)
+                    for (int y = rayBounds.Y / cellSize; y <= rayBounds.Bottom / cellSize; y++)
                     {
                         if (x > 0 && y > 0 && x < worldWidth && y < worldHeight)
                         {
@@ -516,23 +516,23 @@ namespace Garsato
             ray = new Ray(new Vector3(s.colRect.X + 16, s.colRect.Y + 16, 0), new Vector3(shot.X * range, shot.Y * range, 0));
             if (s.colRect.X + 16 < s.target.X)
             {
-                rccr.X = s.colRect.X + 16;
-                rccr.Width = range;
+                rayBounds.X = s.colRect.X + 16;
+                rayBounds.Width = range;
             }
             else
             {
-                rccr.X = s.colRect.X + 16 - range;
-                rccr.Width = range;
+                rayBounds.X = s.colRect.X + 16 - range;
+                rayBounds.Width = range;
             }
             if (s.colRect.Y + 16 < s.target.Y)
             {
-                rccr.Y = s.colRect.Y + 16;
-                rccr.Height = range;
+                rayBounds.Y = s.colRect.Y + 16;
+                rayBounds.Height = range;
             }
             else
             {
-                rccr.Y = s.colRect.Y + 16 - range;
-                rccr.Height = range;
+                rayBounds.Y = s.colRect.Y + 16 - range;
+                rayBounds.Height = range;
             }
 
             for (int i = 0; i < zombie.Length; i++) // Zombie check
@@ -571,9 +571,9 @@ namespace Garsato
                 }
             }
 
-            for (int x = rccr.X / cellSize; x <= rccr.Right / cellSize; x++)
+            for (int x = rayBounds.X / cellSize; x <= rayBounds.Right / cellSize; x++)
             {
-                for (int y = rccr.Y / cellSize; y <= rccr.Bottom / cellSize; y++)
+                for (int y = rayBounds.Y / cellSize; y <= rayBounds.Bottom / cellSize; y++)
                 {
                     if (x > 0 && y > 0 && x < worldWidth && y < worldHeight)
                     {

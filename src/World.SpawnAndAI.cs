@@ -17,13 +17,13 @@ namespace Garsato
             if (!cell[x, y].safe && cell[x, y].blocked && cell[x, y].cellType != CellType.Ground &&
                 y != worldHeight - building[cell[x, y].buildingID].H - 1 && x != building[cell[x, y].buildingID].O - 1 && x != building[cell[x, y].buildingID].O + building[cell[x, y].buildingID].W)
             {
-                for (int j = 0; j < zpspawn; j++)
+                for (int j = 0; j < zombiesPerSpawn; j++)
                 {
                     for (int i = 0; i < zombie.Length; i++)
                     {
                         // A slot is reused when its zombie is dead or has been inactive for more
                         // than 10 seconds. The break below means each pass of j fills at most one
-                        // slot, so this spawns at most zpspawn zombies.
+                        // slot, so this spawns at most zombiesPerSpawn zombies.
                         if (zombie[i].inactive > TimeSpan.FromSeconds(10) || !zombie[i].isAlive)
                         {
                             // The Y position puts the zombie's feet 120 px below the cell's top
@@ -40,9 +40,9 @@ namespace Garsato
                         }
                     }
                 }
-                // This rerolls the count used by the next spawn, which falls in 0..zpsmax-1. A
-                // roll of 0 means the next spawn adds nothing.
-                zpspawn = rand.Next(0, zpsmax);
+                // This rerolls the count used by the next spawn, which falls in
+                // 0..maxZombiesPerSpawn-1. A roll of 0 means the next spawn adds nothing.
+                zombiesPerSpawn = rand.Next(0, maxZombiesPerSpawn);
             }
 
             // A column with no building falls through to the bottom row, so street spawns are
@@ -56,7 +56,7 @@ namespace Garsato
                 // timer.
                 if (cell[x, y].spawnTime <= TimeSpan.Zero)
                 {
-                    for (int j = 0; j < zpspawn; j++)
+                    for (int j = 0; j < zombiesPerSpawn; j++)
                     {
                         for (int i = 0; i < zombie.Length; i++)
                         {
@@ -77,7 +77,7 @@ namespace Garsato
                     // This resets the countdown to zSpawnTime plus -10..9 whole seconds, because
                     // the upper bound of rand.Next is exclusive.
                     cell[x, y].spawnTime = zSpawnTime + TimeSpan.FromSeconds(rand.Next(-10, 10));
-                    zpspawn = rand.Next(0, zpsmax);
+                    zombiesPerSpawn = rand.Next(0, maxZombiesPerSpawn);
                 }
                 // The countdown is decremented on every call, including the call that just reset
                 // it.
@@ -210,25 +210,25 @@ namespace Garsato
                         // The row runs from the roof row down to the bottom row, with a fixed 56
                         // px offset inside the cell.
                         int by = rand.Next(worldHeight - building[buildingID].H - 1, worldHeight) * cellSize + 56;
-                        int checker = -1;
-                        // checker stays -1 when every survivor slot is alive, and nothing spawns.
+                        int freeSlot = -1;
+                        // freeSlot stays -1 when every survivor slot is alive, and nothing spawns.
                         for (int j = 0; j < survivor.Length; j++)
                         {
                             if (!survivor[j].isAlive)
                             {
-                                checker = j;
+                                freeSlot = j;
                                 break;
                             }
                         }
-                        if (checker > 0)
+                        if (freeSlot > 0)
                         {
-                            survivor[checker] = new Survivor(bx, by, rand.Next(0, 5), rand.Next(0, 5), rand.Next(0, 2));
+                            survivor[freeSlot] = new Survivor(bx, by, rand.Next(0, 5), rand.Next(0, 5), rand.Next(0, 2));
                             // The fixed starting kit is a gun in the second-to-last slot, a melee
                             // weapon in the last slot and 100 rounds of ammo in slot 0.
-                            survivor[checker].inv[survivor[checker].inv.Length - 2] = new Item(gun[0], 1);
-                            survivor[checker].inv[survivor[checker].inv.Length - 1] = new Item(melee[1], 1);
-                            survivor[checker].inv[0] = new Item(ammo[0], 100);
-                            SetWeapons(survivor[checker]);
+                            survivor[freeSlot].inv[survivor[freeSlot].inv.Length - 2] = new Item(gun[0], 1);
+                            survivor[freeSlot].inv[survivor[freeSlot].inv.Length - 1] = new Item(melee[1], 1);
+                            survivor[freeSlot].inv[0] = new Item(ammo[0], 100);
+                            SetWeapons(survivor[freeSlot]);
                         }
                     }
                 }
@@ -263,39 +263,39 @@ namespace Garsato
                                 (s.colRect.Y + 16 - (zombie[i].colRect.Y + 16)) * (s.colRect.Y + 16 - (zombie[i].colRect.Y + 16)));
                         if (distance < min)
                         {
-                            Vector2 player = new Vector2(zombie[i].colRect.X + Entity.maxWidth / 2 - (s.colRect.X + Entity.maxWidth / 2),
+                            Vector2 dir = new Vector2(zombie[i].colRect.X + Entity.maxWidth / 2 - (s.colRect.X + Entity.maxWidth / 2),
                                     zombie[i].colRect.Y + 16 - (s.colRect.Y + 16));
-                            player.Normalize();
+                            dir.Normalize();
                             // The ray direction is the unit vector scaled to the full distance. An
                             // obstacle hit counts only when the value returned by Intersects is
                             // below 1, which is what the comparison cast * distance < distance
                             // tests.
-                            ray = new Ray(new Vector3(s.colRect.X + Entity.maxWidth / 2, s.colRect.Y + 16, 0), new Vector3(player.X * distance, player.Y * distance, 0));
+                            ray = new Ray(new Vector3(s.colRect.X + Entity.maxWidth / 2, s.colRect.Y + 16, 0), new Vector3(dir.X * distance, dir.Y * distance, 0));
                             if (s.colRect.X + Entity.maxWidth / 2 < zombie[i].colRect.X + Entity.maxWidth / 2)
                             {
-                                rccr.X = s.colRect.X + Entity.maxWidth / 2;
-                                rccr.Width = (zombie[i].colRect.X + Entity.maxWidth / 2) - (s.colRect.X + Entity.maxWidth / 2);
+                                rayBounds.X = s.colRect.X + Entity.maxWidth / 2;
+                                rayBounds.Width = (zombie[i].colRect.X + Entity.maxWidth / 2) - (s.colRect.X + Entity.maxWidth / 2);
                             }
                             else
                             {
-                                rccr.X = zombie[i].colRect.X + Entity.maxWidth / 2;
-                                rccr.Width = s.colRect.X + Entity.maxWidth / 2 - zombie[i].colRect.X + Entity.maxWidth / 2;
+                                rayBounds.X = zombie[i].colRect.X + Entity.maxWidth / 2;
+                                rayBounds.Width = s.colRect.X + Entity.maxWidth / 2 - zombie[i].colRect.X + Entity.maxWidth / 2;
                             }
                             if (s.colRect.Y + 16 < zombie[i].colRect.Y + 16)
                             {
-                                rccr.Y = s.colRect.Y + 16;
-                                rccr.Height = (zombie[i].colRect.Y + 16) - (s.colRect.Y + 16);
+                                rayBounds.Y = s.colRect.Y + 16;
+                                rayBounds.Height = (zombie[i].colRect.Y + 16) - (s.colRect.Y + 16);
                             }
                             else
                             {
-                                rccr.Y = zombie[i].colRect.Y + 16;
-                                rccr.Height = s.colRect.Y + 16 - zombie[i].colRect.Y + 16;
+                                rayBounds.Y = zombie[i].colRect.Y + 16;
+                                rayBounds.Height = s.colRect.Y + 16 - zombie[i].colRect.Y + 16;
                             }
                             // Only cells inside the box spanning the two eye points are tested,
                             // which keeps the check to the cells the ray can cross.
-                            for (int x = rccr.X / cellSize; x <= rccr.Right / cellSize; x++)
+                            for (int x = rayBounds.X / cellSize; x <= rayBounds.Right / cellSize; x++)
                             {
-                                for (int y = rccr.Y / cellSize; y <= rccr.Bottom / cellSize; y++)
+                                for (int y = rayBounds.Y / cellSize; y <= rayBounds.Bottom / cellSize; y++)
                                 {
                                     // Row 0 and column 0 are skipped along with anything outside
                                     // the grid.
@@ -375,33 +375,33 @@ namespace Garsato
                                 (s.colRect.Y + 16 - (zombie[i].colRect.Y + 16)) * (s.colRect.Y + 16 - (zombie[i].colRect.Y + 16)));
                         if (distance < min)
                         {
-                            Vector2 player = new Vector2(zombie[i].colRect.X + Entity.maxWidth / 2 - (s.colRect.X + Entity.maxWidth / 2),
+                            Vector2 dir = new Vector2(zombie[i].colRect.X + Entity.maxWidth / 2 - (s.colRect.X + Entity.maxWidth / 2),
                                     zombie[i].colRect.Y + 16 - (s.colRect.Y + 16));
-                            player.Normalize();
-                            ray = new Ray(new Vector3(s.colRect.X + Entity.maxWidth / 2, s.colRect.Y + 16, 0), new Vector3(player.X * distance, player.Y * distance, 0));
+                            dir.Normalize();
+                            ray = new Ray(new Vector3(s.colRect.X + Entity.maxWidth / 2, s.colRect.Y + 16, 0), new Vector3(dir.X * distance, dir.Y * distance, 0));
                             if (s.colRect.X + Entity.maxWidth / 2 < zombie[i].colRect.X + Entity.maxWidth / 2)
                             {
-                                rccr.X = s.colRect.X + Entity.maxWidth / 2;
-                                rccr.Width = (zombie[i].colRect.X + Entity.maxWidth / 2) - (s.colRect.X + Entity.maxWidth / 2);
+                                rayBounds.X = s.colRect.X + Entity.maxWidth / 2;
+                                rayBounds.Width = (zombie[i].colRect.X + Entity.maxWidth / 2) - (s.colRect.X + Entity.maxWidth / 2);
                             }
                             else
                             {
-                                rccr.X = zombie[i].colRect.X + Entity.maxWidth / 2;
-                                rccr.Width = s.colRect.X + Entity.maxWidth / 2 - zombie[i].colRect.X + Entity.maxWidth / 2;
+                                rayBounds.X = zombie[i].colRect.X + Entity.maxWidth / 2;
+                                rayBounds.Width = s.colRect.X + Entity.maxWidth / 2 - zombie[i].colRect.X + Entity.maxWidth / 2;
                             }
                             if (s.colRect.Y + 16 < zombie[i].colRect.Y + 16)
                             {
-                                rccr.Y = s.colRect.Y + 16;
-                                rccr.Height = (zombie[i].colRect.Y + 16) - (s.colRect.Y + 16);
+                                rayBounds.Y = s.colRect.Y + 16;
+                                rayBounds.Height = (zombie[i].colRect.Y + 16) - (s.colRect.Y + 16);
                             }
                             else
                             {
-                                rccr.Y = zombie[i].colRect.Y + 16;
-                                rccr.Height = s.colRect.Y + 16 - zombie[i].colRect.Y + 16;
+                                rayBounds.Y = zombie[i].colRect.Y + 16;
+                                rayBounds.Height = s.colRect.Y + 16 - zombie[i].colRect.Y + 16;
                             }
-                            for (int x = rccr.X / cellSize; x <= rccr.Right / cellSize; x++)
+                            for (int x = rayBounds.X / cellSize; x <= rayBounds.Right / cellSize; x++)
                             {
-                                for (int y = rccr.Y / cellSize; y <= rccr.Bottom / cellSize; y++)
+                                for (int y = rayBounds.Y / cellSize; y <= rayBounds.Bottom / cellSize; y++)
                                 {
                                     if (x > 0 && y > 0 && x < worldWidth && y < worldHeight)
                                     {
@@ -540,33 +540,33 @@ namespace Garsato
                                 (s.colRect.Y + 16 - (survivor[i].colRect.Y + 16)) * (s.colRect.Y + 16 - (survivor[i].colRect.Y + 16)));
                         if (distance < min)
                         {
-                            Vector2 player = new Vector2(survivor[i].colRect.X + Entity.maxWidth / 2 - (s.colRect.X + Entity.maxWidth / 2),
+                            Vector2 dir = new Vector2(survivor[i].colRect.X + Entity.maxWidth / 2 - (s.colRect.X + Entity.maxWidth / 2),
                                     survivor[i].colRect.Y + 16 - (s.colRect.Y + 16));
-                            player.Normalize();
-                            ray = new Ray(new Vector3(s.colRect.X + Entity.maxWidth / 2, s.colRect.Y + 16, 0), new Vector3(player.X * distance, player.Y * distance, 0));
+                            dir.Normalize();
+                            ray = new Ray(new Vector3(s.colRect.X + Entity.maxWidth / 2, s.colRect.Y + 16, 0), new Vector3(dir.X * distance, dir.Y * distance, 0));
                             if (s.colRect.X + Entity.maxWidth / 2 < survivor[i].colRect.X + Entity.maxWidth / 2)
                             {
-                                rccr.X = s.colRect.X + Entity.maxWidth / 2;
-                                rccr.Width = (survivor[i].colRect.X + Entity.maxWidth / 2) - (s.colRect.X + Entity.maxWidth / 2);
+                                rayBounds.X = s.colRect.X + Entity.maxWidth / 2;
+                                rayBounds.Width = (survivor[i].colRect.X + Entity.maxWidth / 2) - (s.colRect.X + Entity.maxWidth / 2);
                             }
                             else
                             {
-                                rccr.X = survivor[i].colRect.X + Entity.maxWidth / 2;
-                                rccr.Width = s.colRect.X + Entity.maxWidth / 2 - survivor[i].colRect.X + Entity.maxWidth / 2;
+                                rayBounds.X = survivor[i].colRect.X + Entity.maxWidth / 2;
+                                rayBounds.Width = s.colRect.X + Entity.maxWidth / 2 - survivor[i].colRect.X + Entity.maxWidth / 2;
                             }
                             if (s.colRect.Y + 16 < survivor[i].colRect.Y + 16)
                             {
-                                rccr.Y = s.colRect.Y + 16;
-                                rccr.Height = (survivor[i].colRect.Y + 16) - (s.colRect.Y + 16);
+                                rayBounds.Y = s.colRect.Y + 16;
+                                rayBounds.Height = (survivor[i].colRect.Y + 16) - (s.colRect.Y + 16);
                             }
                             else
                             {
-                                rccr.Y = survivor[i].colRect.Y + 16;
-                                rccr.Height = s.colRect.Y + 16 - survivor[i].colRect.Y + 16;
+                                rayBounds.Y = survivor[i].colRect.Y + 16;
+                                rayBounds.Height = s.colRect.Y + 16 - survivor[i].colRect.Y + 16;
                             }
-                            for (int x = rccr.X / cellSize; x <= rccr.Right / cellSize; x++)
+                            for (int x = rayBounds.X / cellSize; x <= rayBounds.Right / cellSize; x++)
                             {
-                                for (int y = rccr.Y / cellSize; y <= rccr.Bottom / cellSize; y++)
+                                for (int y = rayBounds.Y / cellSize; y <= rayBounds.Bottom / cellSize; y++)
                                 {
                                     if (x > 0 && y > 0 && x < worldWidth && y < worldHeight)
                                     {

@@ -100,14 +100,14 @@ namespace Garsato
                     // Only deep dark (alpha over 100) counts as night. rand.Next excludes its
                     // upper bound, so the factor is 1 to 4. At an alpha of 150 that gives 1.5, 3,
                     // 4.5 or 6, truncated to 1, 3, 4 or 6.
-                    zpsmax = (int)(((float)darkness.A / 100) * rand.Next(1, 5));
+                    maxZombiesPerSpawn = (int)(((float)darkness.A / 100) * rand.Next(1, 5));
                     // A delay of 10 to 29 seconds, picked fresh every in-game minute.
                     zSpawnTime = TimeSpan.FromSeconds(rand.Next(10, 30)); //spawn time is a little faster at night
                 }
                 else
                 {
                     // Zero, one or two zombies. Zero is possible here, unlike at night.
-                    zpsmax = rand.Next(0, 3);
+                    maxZombiesPerSpawn = rand.Next(0, 3);
                     // A delay of 10 to 59 seconds.
                     zSpawnTime = TimeSpan.FromSeconds(rand.Next(10, 60)); //spawn time is a little slower not at night
                 }

@@ -306,14 +306,14 @@ namespace Garsato
         public int[] squad = new int[5];
         private Vector2 squadOrigin = Vector2.Zero;
         public Ray ray;
-        public Rectangle rccr;
+        public Rectangle rayBounds;
 
         public Rectangle visionRange = new Rectangle(0, 0, 1000, 1000);
 
         Random rand = new Random();
         
-        public int zpspawn = 0;
-        public int zpsmax = 0;
+        public int zombiesPerSpawn = 0;
+        public int maxZombiesPerSpawn = 0;
         public int zAlive = 0;
         public int zKills = 0;
         public TimeSpan zSpawnTime = TimeSpan.FromSeconds(120);

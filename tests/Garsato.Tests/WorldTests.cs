@@ -190,7 +190,7 @@ namespace Garsato.Tests
             var world = new World();
             Survivor s = world.survivor[0];
             int col = Street(world);
-            world.zpspawn = 1;
+            world.zombiesPerSpawn = 1;
             world.spawnZombies(s, col, 49, GameRun.Time(0.016));
             Assert.Equal(1, world.zombie.Count(z => z.isAlive));
             Assert.True(world.cell[col, 49].spawnTime > TimeSpan.Zero);
