@@ -150,15 +150,15 @@ namespace Garsato
                 }
 
             }
-            Color testColor = new Color(150,100,0,opac);
+            Color hpColor = new Color(150,100,0,opac);
             float percent;
 
             // HP ratio drives both bar width and colour: full health is green and zero is red. At
             // 50 HP of 100, percent is 0.5, R = 127 and G = 127, and the fill is 100 of 200 px.
             // maxHP of zero gives a non-finite ratio.
             percent = (float)world.survivor[world.pcSurvivor].HP / (float)world.survivor[world.pcSurvivor].maxHP;
-            testColor.R = (byte)(255 - (percent * 255));
-            testColor.G = (byte)(percent * 255);
+            hpColor.R = (byte)(255 - (percent * 255));
+            hpColor.G = (byte)(percent * 255);
             spriteBatch.Draw(
             pixel,
             new Rectangle(20, viewport.Bounds.Height - 50, 204, 20),
@@ -168,7 +168,7 @@ namespace Garsato
             pixel,
             new Rectangle(22, viewport.Bounds.Height - 48, (int)(percent * 200), 16),
             null,
-            testColor);
+            hpColor);
 
             int squadY = 0;
 
@@ -601,7 +601,7 @@ namespace Garsato
             }
             else
             {
-                Rectangle msrect = new Rectangle(ms.X, ms.Y, 1, 1);
+                Rectangle mouseRect = new Rectangle(ms.X, ms.Y, 1, 1);
 
                 // While dragging, the menu follows the mouse with the grab offset kept, so it does
                 // not jump to the cursor.
@@ -610,7 +610,7 @@ namespace Garsato
                     buiMenuRect.X = (int)(ms.X - MenuDragOffset.X);
                     buiMenuRect.Y = (int)(ms.Y - MenuDragOffset.Y);
                 }
-                if (msrect.Intersects(buiMenuRect))
+                if (mouseRect.Intersects(buiMenuRect))
                 {
                     mouseOnMenu = true;
                     if (!leftPressed)
@@ -619,7 +619,7 @@ namespace Garsato
                     }
                 }
                 //header
-                if (msrect.Intersects(new Rectangle(buiMenuRect.X + 5, buiMenuRect.Y + 4, buiMenuRect.Width - 26, 16)))
+                if (mouseRect.Intersects(new Rectangle(buiMenuRect.X + 5, buiMenuRect.Y + 4, buiMenuRect.Width - 26, 16)))
                 {
                     buttonHighlight = new Rectangle(buiMenuRect.X + 5, buiMenuRect.Y + 4, buiMenuRect.Width - 26, 16);
                     if (ms.LeftButton == ButtonState.Pressed && !leftPressed)
@@ -632,7 +632,7 @@ namespace Garsato
                     }
                 }
                 //x
-                else if (msrect.Intersects(new Rectangle(buiMenuRect.X + buiMenuRect.Width - 21, buiMenuRect.Y + 4, 16, 16)))
+                else if (mouseRect.Intersects(new Rectangle(buiMenuRect.X + buiMenuRect.Width - 21, buiMenuRect.Y + 4, 16, 16)))
                 {
                     buttonHighlight = new Rectangle(buiMenuRect.X + buiMenuRect.Width - 21, buiMenuRect.Y + 4, 16, 16);
                     if (ms.LeftButton == ButtonState.Pressed && !leftPressed)
@@ -642,7 +642,7 @@ namespace Garsato
                         ChangeState(lastGameState);
                     }
                 }
-                else if (msrect.Intersects(new Rectangle(buiMenuRect.X + 20, buiMenuRect.Y + 40, 32, 32)))
+                else if (mouseRect.Intersects(new Rectangle(buiMenuRect.X + 20, buiMenuRect.Y + 40, 32, 32)))
                 {
                     buttonHighlight = new Rectangle(buiMenuRect.X + 20, buiMenuRect.Y + 40, 32, 32);
                     if (ms.LeftButton == ButtonState.Pressed && !leftPressed)

@@ -27,7 +27,7 @@ namespace Garsato
             // check below sets it this frame.
             buttonHighlight = new Microsoft.Xna.Framework.Rectangle(0, 0, 0, 0);
             mouseOnMenu = false;
-            Microsoft.Xna.Framework.Rectangle temp = new Microsoft.Xna.Framework.Rectangle(ms.X, ms.Y, 1, 1);
+            Rectangle mouseRect = new Rectangle(ms.X, ms.Y, 1, 1);
 
             // A command that is already clicked owns the input, and none of the menus are checked
             // while it runs.
@@ -136,7 +136,7 @@ namespace Garsato
                             {
                                 // Count the occupied squad entries. The layout offsets below
                                 // depend on this count.
-                                mems = 0;
+                                squadCount = 0;
 
                                 hoverSlot = new invSlot();
 
@@ -144,7 +144,7 @@ namespace Garsato
                                 {
                                     if (world.squad[k] != -1)
                                     {
-                                        mems++;
+                                        squadCount++;
                                     }
                                 }
 
@@ -158,7 +158,7 @@ namespace Garsato
 
                                 // Focus changes only while the button is up, so dragging across a
                                 // second menu does not steal the drag.
-                                if (temp.Intersects(invRect))
+                                if (mouseRect.Intersects(invRect))
                                 {
                                     mouseOnMenu = true;
                                     if (!leftPressed)
@@ -169,7 +169,7 @@ namespace Garsato
 
                                 // The title bar spans the window width minus the close box. The
                                 // close box is the 16x16 square at the right.
-                                if (temp.Intersects(new Rectangle(invRect.X + 5, invRect.Y + 4, invRect.Width - 26, 16)))
+                                if (mouseRect.Intersects(new Rectangle(invRect.X + 5, invRect.Y + 4, invRect.Width - 26, 16)))
                                 {
                                     buttonHighlight = new Rectangle(invRect.X + 5, invRect.Y + 4, invRect.Width - 26, 16);
                                     if (ms.LeftButton == ButtonState.Pressed && !leftPressed)
@@ -181,7 +181,7 @@ namespace Garsato
                                         leftPressed = true;
                                     }
                                 }
-                                else if (temp.Intersects(new Rectangle(invRect.X + invRect.Width - 21, invRect.Y + 4, 16, 16)))
+                                else if (mouseRect.Intersects(new Rectangle(invRect.X + invRect.Width - 21, invRect.Y + 4, 16, 16)))
                                 {
                                     buttonHighlight = new Rectangle(invRect.X + invRect.Width - 21, invRect.Y + 4, 16, 16);
                                     if (ms.LeftButton == ButtonState.Pressed && !leftPressed)
@@ -193,12 +193,12 @@ namespace Garsato
                                     }
                                 }
 
-                                int backHeight = 4, frontHeight = 20;
+                                int panelX = 4, panelY = 20;
 
                                 // With more than one member, the shared grid sits lower, below the
                                 // member panels.
-                                if (mems > 1)
-                                    frontHeight = 283;
+                                if (squadCount > 1)
+                                    panelY = 283;
 
                                 for (int k = 0; k < world.sharedItems.Length; k++)
                                 {
@@ -206,7 +206,7 @@ namespace Garsato
                                     // pitch, with a new row every 5 slots. For example, k = 6
                                     // gives an x offset of -124 + 300 - 200 = -24 from the window
                                     // centre and a y offset of 50.
-                                    if (temp.Intersects(new Rectangle((invRect.X + invRect.Width / 2) - 124 + k * 50 - (k / 5) * 200, (invRect.Y + frontHeight + 2) + (50 * (k / 5)), 48, 48)))
+                                    if (mouseRect.Intersects(new Rectangle((invRect.X + invRect.Width / 2) - 124 + k * 50 - (k / 5) * 200, (invRect.Y + panelY + 2) + (50 * (k / 5)), 48, 48)))
                                     {
                                         hoverSlot.surv = -2;
                                         hoverSlot.slotNum = k;
@@ -214,9 +214,9 @@ namespace Garsato
                                     }
                                 }
 
-                                // backMems counts the members laid out so far, other than survivor
-                                // 0, to give each one its own column.
-                                int backMems = 0;
+                                // membersPlaced counts the members laid out so far, other than
+                                // survivor 0, to give each one its own column.
+                                int membersPlaced = 0;
 
                                 for (int k = 0; k < world.squad.Length; k++)
                                 {
@@ -227,27 +227,27 @@ namespace Garsato
                                         // members (337).
                                         if (world.squad[k] == 0)
                                         {
-                                            if (mems == 1)
+                                            if (squadCount == 1)
                                             {
-                                                backHeight = -104;
-                                                frontHeight = 74;
+                                                panelX = -104;
+                                                panelY = 74;
                                             }
                                             else
                                             {
-                                                backHeight = -104;
-                                                frontHeight = 337;
+                                                panelX = -104;
+                                                panelY = 337;
                                             }
                                         }
                                         else
                                         {
                                             // Other members are spread across 211-pixel columns
-                                            // centred on the window. With mems = 3, the first is
-                                            // at -210 and the second at +1.
-                                            backHeight = ((mems - 1) * -105) + (backMems * 211);
-                                            frontHeight = 20;
+                                            // centred on the window. With squadCount = 3, the
+                                            // first is at -210 and the second at +1.
+                                            panelX = ((squadCount - 1) * -105) + (membersPlaced * 211);
+                                            panelY = 20;
                                         }
 
-                                        if (world.squad[k] == 0 && mems > 1)
+                                        if (world.squad[k] == 0 && squadCount > 1)
                                         {
                                             for (int j = 0; j < world.survivor[world.squad[k]].inv.Length; j++)
                                             {
@@ -257,7 +257,7 @@ namespace Garsato
                                                 // pixels down, at x offsets 4 and 154.
                                                 if (j == world.survivor[world.squad[k]].inv.Length - 2)
                                                 {
-                                                    if (temp.Intersects(new Rectangle((invRect.X + invRect.Width / 2) + backHeight + 4, (invRect.Y + 51) + frontHeight + (50 * (j / 4)) - 20, 48, 48)))
+                                                    if (mouseRect.Intersects(new Rectangle((invRect.X + invRect.Width / 2) + panelX + 4, (invRect.Y + 51) + panelY + (50 * (j / 4)) - 20, 48, 48)))
                                                     {
                                                         hoverSlot.surv = world.squad[k];
                                                         hoverSlot.slotNum = j;
@@ -268,7 +268,7 @@ namespace Garsato
                                                 else
                                                     if (j == world.survivor[world.squad[k]].inv.Length - 1)
                                                     {
-                                                        if (temp.Intersects(new Rectangle((invRect.X + invRect.Width / 2) + backHeight + 154, (invRect.Y + 51) + frontHeight + (50 * (j / 4)) - 20, 48, 48)))
+                                                        if (mouseRect.Intersects(new Rectangle((invRect.X + invRect.Width / 2) + panelX + 154, (invRect.Y + 51) + panelY + (50 * (j / 4)) - 20, 48, 48)))
                                                         {
                                                             hoverSlot.surv = world.squad[k];
                                                             hoverSlot.slotNum = j;
@@ -281,7 +281,7 @@ namespace Garsato
                                                         // Ordinary slots use a 4-wide grid on a 50-pixel
                                                         // pitch. For example, j = 5 gives x = 250 - 200 + 5
                                                         // = 55 and a row offset of 50.
-                                                        if (temp.Intersects(new Rectangle((invRect.X + invRect.Width / 2) + backHeight + (j * 50) - (j / 4) * 200 + 5, invRect.Y + frontHeight + (50 * (j / 4)) + 4, 48, 48)))
+                                                        if (mouseRect.Intersects(new Rectangle((invRect.X + invRect.Width / 2) + panelX + (j * 50) - (j / 4) * 200 + 5, invRect.Y + panelY + (50 * (j / 4)) + 4, 48, 48)))
                                                         {
                                                             hoverSlot.surv = world.squad[k];
                                                             hoverSlot.slotNum = j;
@@ -301,7 +301,7 @@ namespace Garsato
                                                 {
                                                     if (j == world.survivor[world.squad[k]].inv.Length - 2)
                                                     {
-                                                        if (temp.Intersects(new Rectangle((invRect.X + invRect.Width / 2) + backHeight + 4, (invRect.Y + 51) + frontHeight + (50 * (j / 4)) - 20, 48, 48)))
+                                                        if (mouseRect.Intersects(new Rectangle((invRect.X + invRect.Width / 2) + panelX + 4, (invRect.Y + 51) + panelY + (50 * (j / 4)) - 20, 48, 48)))
                                                         {
                                                             hoverSlot.surv = world.squad[k];
                                                             hoverSlot.slotNum = j;
@@ -312,7 +312,7 @@ namespace Garsato
                                                     else
                                                         if (j == world.survivor[world.squad[k]].inv.Length - 1)
                                                         {
-                                                            if (temp.Intersects(new Rectangle((invRect.X + invRect.Width / 2) + backHeight + 154, (invRect.Y + 51) + frontHeight + (50 * (j / 4)) - 20, 48, 48)))
+                                                            if (mouseRect.Intersects(new Rectangle((invRect.X + invRect.Width / 2) + panelX + 154, (invRect.Y + 51) + panelY + (50 * (j / 4)) - 20, 48, 48)))
                                                             {
                                                                 hoverSlot.surv = world.squad[k];
                                                                 hoverSlot.slotNum = j;
@@ -322,7 +322,7 @@ namespace Garsato
                                                         }
                                                         else
                                                         {
-                                                            if (temp.Intersects(new Rectangle((invRect.X + invRect.Width / 2) + backHeight + (j * 50) - (j / 4) * 200 + 5, invRect.Y + frontHeight + (50 * (j / 4)) + 4, 48, 48)))
+                                                            if (mouseRect.Intersects(new Rectangle((invRect.X + invRect.Width / 2) + panelX + (j * 50) - (j / 4) * 200 + 5, invRect.Y + panelY + (50 * (j / 4)) + 4, 48, 48)))
                                                             {
                                                                 hoverSlot.surv = world.squad[k];
                                                                 hoverSlot.slotNum = j;
@@ -331,7 +331,7 @@ namespace Garsato
                                                         }
                                                 }
 
-                                            backMems++;
+                                            membersPlaced++;
                                         }
                                     }
 
@@ -500,10 +500,10 @@ namespace Garsato
                                                                     // of 1 always moves whole.
                                                                     if (ctrlDown && dragee.quantity > 1)
                                                                     {
-                                                                        int temp11 = dragee.quantity / 2;
-                                                                        dragee.quantity -= temp11;
+                                                                        int half = dragee.quantity / 2;
+                                                                        dragee.quantity -= half;
                                                                         world.sharedItems[originSlot.slotNum] = new Item(dragee, dragee.quantity);
-                                                                        world.survivor[destinationSlot.surv].inv[destinationSlot.slotNum].quantity += temp11;
+                                                                        world.survivor[destinationSlot.surv].inv[destinationSlot.slotNum].quantity += half;
                                                                     }
                                                                     else
                                                                     {
@@ -527,10 +527,10 @@ namespace Garsato
 
                                                                     // Same halving as the merge: 5 leaves 3 in storage
                                                                     // and puts 2 in the new slot.
-                                                                    int temp11 = dragee.quantity / 2;
-                                                                    dragee.quantity -= temp11;
+                                                                    int half = dragee.quantity / 2;
+                                                                    dragee.quantity -= half;
                                                                     world.sharedItems[originSlot.slotNum].quantity = dragee.quantity;
-                                                                    world.survivor[destinationSlot.surv].inv[destinationSlot.slotNum] = new Item(dragee, temp11);
+                                                                    world.survivor[destinationSlot.surv].inv[destinationSlot.slotNum] = new Item(dragee, half);
 
                                                                 }
                                                                 else
@@ -618,10 +618,10 @@ namespace Garsato
                                                                     {//To a filled one
                                                                         if (ctrlDown && dragee.quantity > 1)
                                                                         {
-                                                                            int temp11 = dragee.quantity / 2;
-                                                                            dragee.quantity -= temp11;
+                                                                            int half = dragee.quantity / 2;
+                                                                            dragee.quantity -= half;
                                                                             world.survivor[originSlot.surv].inv[originSlot.slotNum] = new Item(dragee, dragee.quantity);
-                                                                            world.sharedItems[destinationSlot.slotNum].quantity += temp11;
+                                                                            world.sharedItems[destinationSlot.slotNum].quantity += half;
                                                                         }
                                                                         else
                                                                         {
@@ -638,10 +638,10 @@ namespace Garsato
                                                                     if (ctrlDown && dragee.itemType != World.ItemType.None && dragee.quantity > 1)
                                                                     {
 
-                                                                        int temp11 = dragee.quantity / 2;
-                                                                        dragee.quantity -= temp11;
+                                                                        int half = dragee.quantity / 2;
+                                                                        dragee.quantity -= half;
                                                                         world.survivor[originSlot.surv].inv[originSlot.slotNum].quantity = dragee.quantity;
-                                                                        world.sharedItems[destinationSlot.slotNum] = new Item(dragee, temp11);
+                                                                        world.sharedItems[destinationSlot.slotNum] = new Item(dragee, half);
 
                                                                     }
                                                                     else
@@ -684,10 +684,10 @@ namespace Garsato
                                                             {
                                                                 if (world.sharedItems[destinationSlot.slotNum].itemType != World.ItemType.None && ctrlDown)
                                                                 {
-                                                                    int temp11 = dragee.quantity / 2;
-                                                                    dragee.quantity -= temp11;
+                                                                    int half = dragee.quantity / 2;
+                                                                    dragee.quantity -= half;
                                                                     world.sharedItems[originSlot.slotNum] = new Item(dragee, dragee.quantity);
-                                                                    world.sharedItems[destinationSlot.slotNum].quantity += temp11;
+                                                                    world.sharedItems[destinationSlot.slotNum].quantity += half;
                                                                 }
                                                             }
                                                             else
@@ -695,10 +695,10 @@ namespace Garsato
                                                                 {//To a filled one
                                                                     if (ctrlDown && dragee.quantity > 1)
                                                                     {
-                                                                        int temp11 = dragee.quantity / 2;
-                                                                        dragee.quantity -= temp11;
+                                                                        int half = dragee.quantity / 2;
+                                                                        dragee.quantity -= half;
                                                                         world.sharedItems[originSlot.slotNum] = new Item(dragee, dragee.quantity);
-                                                                        world.sharedItems[destinationSlot.slotNum].quantity += temp11;
+                                                                        world.sharedItems[destinationSlot.slotNum].quantity += half;
                                                                     }
                                                                     else
                                                                     {
@@ -715,10 +715,10 @@ namespace Garsato
                                                                 if (ctrlDown && dragee.itemType != World.ItemType.None && dragee.quantity > 1)
                                                                 {
 
-                                                                    int temp11 = dragee.quantity / 2;
-                                                                    dragee.quantity -= temp11;
+                                                                    int half = dragee.quantity / 2;
+                                                                    dragee.quantity -= half;
                                                                     world.sharedItems[originSlot.slotNum].quantity = dragee.quantity;
-                                                                    world.sharedItems[destinationSlot.slotNum] = new Item(dragee, temp11);
+                                                                    world.sharedItems[destinationSlot.slotNum] = new Item(dragee, half);
 
                                                                 }
                                                                 else
@@ -785,10 +785,10 @@ namespace Garsato
                                                                         {
                                                                             if (world.survivor[destinationSlot.surv].inv[destinationSlot.slotNum].itemType != World.ItemType.None && ctrlDown)
                                                                             {
-                                                                                int temp11 = dragee.quantity / 2;
-                                                                                dragee.quantity -= temp11;
+                                                                                int half = dragee.quantity / 2;
+                                                                                dragee.quantity -= half;
                                                                                 world.survivor[originSlot.surv].inv[originSlot.slotNum] = new Item(dragee, dragee.quantity);
-                                                                                world.survivor[destinationSlot.surv].inv[destinationSlot.slotNum].quantity += temp11;
+                                                                                world.survivor[destinationSlot.surv].inv[destinationSlot.slotNum].quantity += half;
                                                                             }
                                                                         }
                                                                         else
@@ -796,10 +796,10 @@ namespace Garsato
                                                                             {//To a filled one
                                                                                 if (ctrlDown && dragee.quantity > 1)
                                                                                 {
-                                                                                    int temp11 = dragee.quantity / 2;
-                                                                                    dragee.quantity -= temp11;
+                                                                                    int half = dragee.quantity / 2;
+                                                                                    dragee.quantity -= half;
                                                                                     world.survivor[originSlot.surv].inv[originSlot.slotNum] = new Item(dragee, dragee.quantity);
-                                                                                    world.survivor[destinationSlot.surv].inv[destinationSlot.slotNum].quantity += temp11;
+                                                                                    world.survivor[destinationSlot.surv].inv[destinationSlot.slotNum].quantity += half;
                                                                                 }
                                                                                 else
                                                                                 {
@@ -816,10 +816,10 @@ namespace Garsato
                                                                             if (ctrlDown && dragee.itemType != World.ItemType.None && dragee.quantity > 1)
                                                                             {
 
-                                                                                int temp11 = dragee.quantity / 2;
-                                                                                dragee.quantity -= temp11;
+                                                                                int half = dragee.quantity / 2;
+                                                                                dragee.quantity -= half;
                                                                                 world.survivor[originSlot.surv].inv[originSlot.slotNum].quantity = dragee.quantity;
-                                                                                world.survivor[destinationSlot.surv].inv[destinationSlot.slotNum] = new Item(dragee, temp11);
+                                                                                world.survivor[destinationSlot.surv].inv[destinationSlot.slotNum] = new Item(dragee, half);
 
                                                                             }
                                                                             else
@@ -952,7 +952,7 @@ namespace Garsato
                             sqMenuRect.Y = (int)(ms.Y - MenuDragOffset.Y);
                         }
 
-                        if (temp.Intersects(sqMenuRect) && showSqMenu)
+                        if (mouseRect.Intersects(sqMenuRect) && showSqMenu)
                         {
                             mouseOnMenu = true;
                             if (!leftPressed)
@@ -962,7 +962,7 @@ namespace Garsato
 
                             // The squad menu buttons are tested in order and only the first hit
                             // counts, so their rectangles never fire together.
-                            if (temp.Intersects(new Rectangle(sqMenuRect.X + 10, sqMenuRect.Y + 4, 480, 16)))
+                            if (mouseRect.Intersects(new Rectangle(sqMenuRect.X + 10, sqMenuRect.Y + 4, 480, 16)))
                             {
                                 buttonHighlight = new Rectangle(sqMenuRect.X + 10, sqMenuRect.Y + 4, 480, 16);
                                 if (ms.LeftButton == ButtonState.Pressed && !leftPressed)
@@ -974,7 +974,7 @@ namespace Garsato
                                     leftPressed = true;
                                 }
                             }
-                            else if (temp.Intersects(new Rectangle(sqMenuRect.X + 489, sqMenuRect.Y + 4, 16, 16)))
+                            else if (mouseRect.Intersects(new Rectangle(sqMenuRect.X + 489, sqMenuRect.Y + 4, 16, 16)))
                             {
                                 buttonHighlight = new Rectangle(sqMenuRect.X + 489, sqMenuRect.Y + 4, 16, 16);
                                 if (ms.LeftButton == ButtonState.Pressed && !leftPressed)
@@ -985,7 +985,7 @@ namespace Garsato
                                     ChangeState(lastGameState);
                                 }
                             }
-                            else if (temp.Intersects(new Rectangle(sqMenuRect.X + 82, sqMenuRect.Y + 229, 148, 22)))
+                            else if (mouseRect.Intersects(new Rectangle(sqMenuRect.X + 82, sqMenuRect.Y + 229, 148, 22)))
                             {
                                 buttonHighlight = new Rectangle(sqMenuRect.X + 82, sqMenuRect.Y + 229, 148, 22);
                                 if (ms.LeftButton == ButtonState.Pressed && !leftPressed)
@@ -997,7 +997,7 @@ namespace Garsato
                                     leftPressed = true;
                                 }
                             }
-                            else if (temp.Intersects(new Rectangle(sqMenuRect.X + 282, sqMenuRect.Y + 229, 149, 22)))
+                            else if (mouseRect.Intersects(new Rectangle(sqMenuRect.X + 282, sqMenuRect.Y + 229, 149, 22)))
                             {
                                 buttonHighlight = new Rectangle(sqMenuRect.X + 282, sqMenuRect.Y + 229, 149, 22);
                                 if (ms.LeftButton == ButtonState.Pressed && !leftPressed)
@@ -1011,7 +1011,7 @@ namespace Garsato
                                     leftPressed = true;
                                 }
                             }
-                            else if (temp.Intersects(new Rectangle(sqMenuRect.X + 81, sqMenuRect.Y + 130, 98, 19)))
+                            else if (mouseRect.Intersects(new Rectangle(sqMenuRect.X + 81, sqMenuRect.Y + 130, 98, 19)))
                             {
                                 buttonHighlight = new Rectangle(sqMenuRect.X + 81, sqMenuRect.Y + 130, 98, 19);
                                 if (ms.LeftButton == ButtonState.Pressed && !leftPressed)
@@ -1020,7 +1020,7 @@ namespace Garsato
                                     leftPressed = true;
                                 }
                             }
-                            else if (temp.Intersects(new Rectangle(sqMenuRect.X + 181, sqMenuRect.Y + 130, 98, 19)))
+                            else if (mouseRect.Intersects(new Rectangle(sqMenuRect.X + 181, sqMenuRect.Y + 130, 98, 19)))
                             {
                                 buttonHighlight = new Rectangle(sqMenuRect.X + 181, sqMenuRect.Y + 130, 98, 19);
                                 if (ms.LeftButton == ButtonState.Pressed && !leftPressed)
@@ -1029,7 +1029,7 @@ namespace Garsato
                                     leftPressed = true;
                                 }
                             }
-                            else if (temp.Intersects(new Rectangle(sqMenuRect.X + 281, sqMenuRect.Y + 130, 98, 19)))
+                            else if (mouseRect.Intersects(new Rectangle(sqMenuRect.X + 281, sqMenuRect.Y + 130, 98, 19)))
                             {
                                 buttonHighlight = new Rectangle(sqMenuRect.X + 281, sqMenuRect.Y + 130, 98, 19);
                                 if (ms.LeftButton == ButtonState.Pressed && !leftPressed)
@@ -1038,7 +1038,7 @@ namespace Garsato
                                     leftPressed = true;
                                 }
                             }
-                            else if (temp.Intersects(new Rectangle(sqMenuRect.X + 381, sqMenuRect.Y + 130, 98, 19)))
+                            else if (mouseRect.Intersects(new Rectangle(sqMenuRect.X + 381, sqMenuRect.Y + 130, 98, 19)))
                             {
                                 buttonHighlight = new Rectangle(sqMenuRect.X + 381, sqMenuRect.Y + 130, 98, 19);
                                 if (ms.LeftButton == ButtonState.Pressed && !leftPressed)
@@ -1050,7 +1050,7 @@ namespace Garsato
                             else
                                 for (int j = 0; j < 9; j++)
                                 {
-                                    if (temp.Intersects(new Rectangle(sqMenuRect.X + 32 + (j * 50), sqMenuRect.Y + 155, 48, 68)))
+                                    if (mouseRect.Intersects(new Rectangle(sqMenuRect.X + 32 + (j * 50), sqMenuRect.Y + 155, 48, 68)))
                                     {
                                         buttonHighlight = new Rectangle(sqMenuRect.X + 32 + (j * 50), sqMenuRect.Y + 155, 48, 68);
                                         if (squadDrag)
@@ -1159,12 +1159,12 @@ namespace Garsato
                                     {
                                         CancelCommands();
                                         showInventory = true;
-                                        mems = 0;
+                                        squadCount = 0;
                                         for (int k = 0; k < world.squad.Length; k++)
                                         {
                                             if (world.squad[k] != -1)
                                             {
-                                                mems++;
+                                                squadCount++;
                                             }
                                         }
 
@@ -1172,16 +1172,16 @@ namespace Garsato
                                         // more members it is 214 wide per member beyond the first,
                                         // for example 3 members give 428 by 604. One member gives
                                         // 265x340 and two give 265x604.
-                                        if (mems > 2)
+                                        if (squadCount > 2)
                                         {
-                                            invRect.Width = 214 * (mems - 1);
+                                            invRect.Width = 214 * (squadCount - 1);
                                             invRect.Height = 604;
                                         }
                                         else
                                         {
                                             invRect.Width = 265;
                                             invRect.Height = 340;
-                                            if (mems == 2)
+                                            if (squadCount == 2)
                                                 invRect.Height = 604;
                                         }
 

@@ -89,28 +89,28 @@ namespace Garsato
                     ChangeState(GameState.CommandMode);
 
                     // Count squad members
-                    mems = 0;
+                    squadCount = 0;
                     for (int i = 0; i < world.squad.Length; i++)
                     {
                         if (world.squad[i] == -1) continue;
-                        mems++;
+                        squadCount++;
                     }
 
 
                     // See if we have enough room for everyone
-                    if (mems > 2)
+                    if (squadCount > 2)
                     {
                         // Each member past the first adds a 214-wide column, so 4 members give a
                         // 642-wide panel. Two members keep the single-column width but use the
                         // taller layout.
-                        invRect.Width = 214 * (mems - 1);
+                        invRect.Width = 214 * (squadCount - 1);
                         invRect.Height = 604;
                     }
                     else
                     {
                         invRect.Width = 265;
                         invRect.Height = 340;
-                        if (mems == 2) invRect.Height = 604;
+                        if (squadCount == 2) invRect.Height = 604;
                     }
 
                     // Centres the panel using the width and height of the world view, not screen
@@ -237,13 +237,13 @@ namespace Garsato
             // Offset of the mouse within its 128-unit tile. Below 32 it picks the divider on the
             // tile's own left edge, above 96 it picks the divider of the next tile to the right,
             // and anything between targets the cell itself.
-            int mosTilePosX = mousePos.X % 128;
+            int mouseInCellX = mousePos.X % 128;
             // Bounds guard for every world.divider and world.cell index below. 63968 is 32 short
             // of 500 tiles of 128, so the "+ 1" lookup for the right edge only happens when the
             // offset is above 96, and the tile index plus one stays inside 500 columns.
             if (mousePos.X > 0 && mousePos.Y > 0 && mousePos.X < 63968 && mousePos.Y < 6400)
             {
-                if (mosTilePosX < 32)
+                if (mouseInCellX < 32)
                 {
                     if (world.divider[mousePos.X / 128, mousePos.Y / 128].divType == World.DivType.Door ||
                         world.divider[mousePos.X / 128, mousePos.Y / 128].divType == World.DivType.Window)
@@ -267,7 +267,7 @@ namespace Garsato
                         }
                     }
                 }
-                else if (mosTilePosX > 96)
+                else if (mouseInCellX > 96)
                 {
                     // Right-edge hit: the divider belongs to the next tile, so the index is
                     // shifted by one column for the check, the highlight and the interaction.
@@ -484,24 +484,24 @@ namespace Garsato
                 {
                     CancelCommands();
                     // Count squad members
-                    mems = 0;
+                    squadCount = 0;
                     for (int i = 0; i < world.squad.Length; i++)
                     {
                         if (world.squad[i] == -1) continue;
-                        mems++;
+                        squadCount++;
                     }
 
                     // See if we have enough room for everyone
-                    if (mems > 2)
+                    if (squadCount > 2)
                     {
-                        invRect.Width = 214 * (mems - 1);
+                        invRect.Width = 214 * (squadCount - 1);
                         invRect.Height = 604;
                     }
                     else
                     {
                         invRect.Width = 265;
                         invRect.Height = 340;
-                        if (mems == 2) invRect.Height = 604;
+                        if (squadCount == 2) invRect.Height = 604;
                     }
 
                     invRect.X = screenBounds.Width / 2 - invRect.Width / 2;

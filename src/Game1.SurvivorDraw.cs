@@ -170,17 +170,17 @@ namespace Garsato
 
 
                         //Write Coordinates and Targets
-                        string temp = string.Format("({0},{1}) \r\n {3}/{4} \r\n \r\n \r\n \r\n \r\n {2},{5}", 
+                        string debugText = string.Format("({0},{1}) \r\n {3}/{4} \r\n \r\n \r\n \r\n \r\n {2},{5}", 
                         world.survivor[i].colRect.X / 128, world.survivor[i].colRect.Y / 128, world.survivor[i].squadPosition, world.survivor[i].gun != null ? world.survivor[i].gun.clip : 0, world.survivor[i].pistolAmmo, i);
                         // The text is drawn four times in black, offset one pixel left, right, up
                         // and down, then once in green on top, which gives it a one-pixel outline
                         // against any background.
-                        spriteBatch.DrawString(segoeFont, temp, new Vector2(world.survivor[i].colRect.X + 1, world.survivor[i].colRect.Y - 15), Color.Black);
-                        spriteBatch.DrawString(segoeFont, temp, new Vector2(world.survivor[i].colRect.X - 1, world.survivor[i].colRect.Y - 15), Color.Black);
+                        spriteBatch.DrawString(segoeFont, debugText, new Vector2(world.survivor[i].colRect.X + 1, world.survivor[i].colRect.Y - 15), Color.Black);
+                        spriteBatch.DrawString(segoeFont, debugText, new Vector2(world.survivor[i].colRect.X - 1, world.survivor[i].colRect.Y - 15), Color.Black);
                         // Coordinates are shown divided by 128, so a box at X 640 reads as 5.
-                        spriteBatch.DrawString(segoeFont, temp, new Vector2(world.survivor[i].colRect.X, world.survivor[i].colRect.Y - 14), Color.Black);
-                        spriteBatch.DrawString(segoeFont, temp, new Vector2(world.survivor[i].colRect.X, world.survivor[i].colRect.Y - 16), Color.Black);
-                        spriteBatch.DrawString(segoeFont, temp, new Vector2(world.survivor[i].colRect.X, world.survivor[i].colRect.Y - 15), Color.LimeGreen);
+                        spriteBatch.DrawString(segoeFont, debugText, new Vector2(world.survivor[i].colRect.X, world.survivor[i].colRect.Y - 14), Color.Black);
+                        spriteBatch.DrawString(segoeFont, debugText, new Vector2(world.survivor[i].colRect.X, world.survivor[i].colRect.Y - 16), Color.Black);
+                        spriteBatch.DrawString(segoeFont, debugText, new Vector2(world.survivor[i].colRect.X, world.survivor[i].colRect.Y - 15), Color.LimeGreen);
 
                         // Like the laser, the target line is a stretched pixel rotated by
                         // armRotation from the shoulder, with targetDistance as its length.
@@ -202,101 +202,101 @@ namespace Garsato
                 if (world.survivorHighlight(mousePos))
                 {
                     // Index into world.survivor for the survivor under the mouse.
-                    int temp = world.highlightedSurvivor;
+                    int hovered = world.highlightedSurvivor;
                     // The highlight is skipped when that survivor is off screen, just as in the
                     // main loop.
-                    if (world.survivor[temp].colRect.Intersects(screenBounds))
+                    if (world.survivor[hovered].colRect.Intersects(screenBounds))
                     {
                         //Facing Left? Draw the survivor facing that way
-                        if (world.survivor[temp].facingLeft)
+                        if (world.survivor[hovered].facingLeft)
                         {
                             //Draw Survivor   
-                            spriteBatch.Draw(charSprite, new Rectangle(world.survivor[temp].colRect.X, world.survivor[temp].colRect.Y + 4, 32, 32), world.survivor[temp].spriteBody, white, 0f, new Vector2(0, 0), SpriteEffects.FlipHorizontally, 0f);
+                            spriteBatch.Draw(charSprite, new Rectangle(world.survivor[hovered].colRect.X, world.survivor[hovered].colRect.Y + 4, 32, 32), world.survivor[hovered].spriteBody, white, 0f, new Vector2(0, 0), SpriteEffects.FlipHorizontally, 0f);
                             // Redraws the same parts with white at alpha 100, which layers a
                             // translucent pale copy over the survivor already drawn.
-                            spriteBatch.Draw(charSprite, new Rectangle(world.survivor[temp].colRect.X, world.survivor[temp].colRect.Y + 33, 32, 32), world.survivor[temp].spriteLegs, white, 0f, new Vector2(0, 0), SpriteEffects.FlipHorizontally, 0f);
+                            spriteBatch.Draw(charSprite, new Rectangle(world.survivor[hovered].colRect.X, world.survivor[hovered].colRect.Y + 33, 32, 32), world.survivor[hovered].spriteLegs, white, 0f, new Vector2(0, 0), SpriteEffects.FlipHorizontally, 0f);
                             // Head pivot matches the main left-facing draw so the highlight lines
                             // up exactly.
-                            spriteBatch.Draw(charSprite, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 12, 16, 16), world.survivor[temp].spriteHead, white, world.survivor[temp].headRotation, new Vector2(14, 4), SpriteEffects.FlipVertically, 0f);
+                            spriteBatch.Draw(charSprite, new Rectangle(world.survivor[hovered].colRect.X + 16, world.survivor[hovered].colRect.Y + 12, 16, 16), world.survivor[hovered].spriteHead, white, world.survivor[hovered].headRotation, new Vector2(14, 4), SpriteEffects.FlipVertically, 0f);
 
                             //Show Laser Sight
-                            if (world.survivor[temp].gun != null && !(world.survivor[temp].meleeTime > TimeSpan.Zero && world.survivor[temp].meleeTime <= TimeSpan.FromSeconds(world.survivor[temp].melee.attackTime)))
+                            if (world.survivor[hovered].gun != null && !(world.survivor[hovered].meleeTime > TimeSpan.Zero && world.survivor[hovered].meleeTime <= TimeSpan.FromSeconds(world.survivor[hovered].melee.attackTime)))
                             {
                                 // Laser keeps its solid red color rather than the translucent
                                 // white, so it draws again at full strength.
-                                if (world.survivor[temp].gun.laserSight)
-                                    spriteBatch.Draw(pixel, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 16, (int)world.survivor[temp].laserDistance, 1),
-                                        null, Color.Red, world.survivor[temp].armRotation, new Vector2(0, 0), SpriteEffects.None, 0);
+                                if (world.survivor[hovered].gun.laserSight)
+                                    spriteBatch.Draw(pixel, new Rectangle(world.survivor[hovered].colRect.X + 16, world.survivor[hovered].colRect.Y + 16, (int)world.survivor[hovered].laserDistance, 1),
+                                        null, Color.Red, world.survivor[hovered].armRotation, new Vector2(0, 0), SpriteEffects.None, 0);
                                 // The flash uses the same 64x64 cell below the icon frame as the
                                 // main loop.
-                                if (world.survivor[temp].mfFrames > 0)
-                                    spriteBatch.Draw(gunTextures, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 16, 40, 40), new Rectangle(world.survivor[temp].gun.iconFrame.X, world.survivor[temp].gun.iconFrame.Y + 64, 64, 64), white, world.survivor[temp].armRotation, new Vector2(-24, 32), SpriteEffects.FlipVertically, 0f);
+                                if (world.survivor[hovered].mfFrames > 0)
+                                    spriteBatch.Draw(gunTextures, new Rectangle(world.survivor[hovered].colRect.X + 16, world.survivor[hovered].colRect.Y + 16, 40, 40), new Rectangle(world.survivor[hovered].gun.iconFrame.X, world.survivor[hovered].gun.iconFrame.Y + 64, 64, 64), white, world.survivor[hovered].armRotation, new Vector2(-24, 32), SpriteEffects.FlipVertically, 0f);
                                 // Gun overlay uses the same origin as the main draw so it stays
                                 // aligned.
-                                spriteBatch.Draw(gunTextures, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 16, 40, 40), world.survivor[temp].gun.iconFrame, white, world.survivor[temp].armRotation, new Vector2(-3, 32), SpriteEffects.FlipVertically, 0f);
+                                spriteBatch.Draw(gunTextures, new Rectangle(world.survivor[hovered].colRect.X + 16, world.survivor[hovered].colRect.Y + 16, 40, 40), world.survivor[hovered].gun.iconFrame, white, world.survivor[hovered].armRotation, new Vector2(-3, 32), SpriteEffects.FlipVertically, 0f);
                             }
 
                             //Draw Melee Weapon
-                            if (world.survivor[temp].melee != null)
+                            if (world.survivor[hovered].melee != null)
                             {
 
                                 // Hand-held and slung positions, the Hammer's included, match the
                                 // main loop.
-                                if ((world.survivor[temp].meleeTime > TimeSpan.Zero && world.survivor[temp].meleeTime < TimeSpan.FromSeconds(world.survivor[temp].melee.attackTime)) || world.survivor[temp].gun == null)
-                                    spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 20, 32, 32), world.survivor[temp].melee.iconFrame, white, world.survivor[temp].armRotation + 1.6f, world.survivor[temp].melee.offset, SpriteEffects.FlipVertically, 0f);
-                                else if (world.survivor[temp].melee.name == "Hammer")
-                                    spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[temp].colRect.X + 22, world.survivor[temp].colRect.Y + 45, 32, 32), world.survivor[temp].melee.iconFrame, white, 1.5f, new Vector2(32, 32), SpriteEffects.FlipVertically, 0f);
+                                if ((world.survivor[hovered].meleeTime > TimeSpan.Zero && world.survivor[hovered].meleeTime < TimeSpan.FromSeconds(world.survivor[hovered].melee.attackTime)) || world.survivor[hovered].gun == null)
+                                    spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[hovered].colRect.X + 16, world.survivor[hovered].colRect.Y + 20, 32, 32), world.survivor[hovered].melee.iconFrame, white, world.survivor[hovered].armRotation + 1.6f, world.survivor[hovered].melee.offset, SpriteEffects.FlipVertically, 0f);
+                                else if (world.survivor[hovered].melee.name == "Hammer")
+                                    spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[hovered].colRect.X + 22, world.survivor[hovered].colRect.Y + 45, 32, 32), world.survivor[hovered].melee.iconFrame, white, 1.5f, new Vector2(32, 32), SpriteEffects.FlipVertically, 0f);
                                 else
-                                    spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[temp].colRect.X + 24, world.survivor[temp].colRect.Y + 20, 32, 32), world.survivor[temp].melee.iconFrame, white, 1.5f, new Vector2(32, 32), SpriteEffects.FlipVertically, 0f);
+                                    spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[hovered].colRect.X + 24, world.survivor[hovered].colRect.Y + 20, 32, 32), world.survivor[hovered].melee.iconFrame, white, 1.5f, new Vector2(32, 32), SpriteEffects.FlipVertically, 0f);
                             }
 
                             //Draw Arms
-                            spriteBatch.Draw(charSprite, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 16, 32, 32),
-                                new Rectangle(world.survivor[temp].spriteBody.X + 32 + 32 * world.survivor[temp].armFrame, world.survivor[temp].spriteBody.Y, 32, 32),
-                                white, world.survivor[temp].armRotation, new Vector2(3, 16), SpriteEffects.FlipVertically, 0f);
+                            spriteBatch.Draw(charSprite, new Rectangle(world.survivor[hovered].colRect.X + 16, world.survivor[hovered].colRect.Y + 16, 32, 32),
+                                new Rectangle(world.survivor[hovered].spriteBody.X + 32 + 32 * world.survivor[hovered].armFrame, world.survivor[hovered].spriteBody.Y, 32, 32),
+                                white, world.survivor[hovered].armRotation, new Vector2(3, 16), SpriteEffects.FlipVertically, 0f);
                         }
                         else
                         //draw sprite normally
                         {
                             // Right-facing highlight, same offsets as the main right-facing draw.
-                            spriteBatch.Draw(charSprite, new Rectangle(world.survivor[temp].colRect.X, world.survivor[temp].colRect.Y + 4, 32, 32), world.survivor[temp].spriteBody, white, 0f, new Vector2(0, 0), SpriteEffects.None, 0f);
-                            spriteBatch.Draw(charSprite, new Rectangle(world.survivor[temp].colRect.X, world.survivor[temp].colRect.Y + 33, 32, 32), world.survivor[temp].spriteLegs, white, 0f, new Vector2(0, 0), SpriteEffects.None, 0f);
+                            spriteBatch.Draw(charSprite, new Rectangle(world.survivor[hovered].colRect.X, world.survivor[hovered].colRect.Y + 4, 32, 32), world.survivor[hovered].spriteBody, white, 0f, new Vector2(0, 0), SpriteEffects.None, 0f);
+                            spriteBatch.Draw(charSprite, new Rectangle(world.survivor[hovered].colRect.X, world.survivor[hovered].colRect.Y + 33, 32, 32), world.survivor[hovered].spriteLegs, white, 0f, new Vector2(0, 0), SpriteEffects.None, 0f);
                             // Head origin (14, 28) as in the unflipped main draw.
-                            spriteBatch.Draw(charSprite, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 12, 16, 16), world.survivor[temp].spriteHead, white, world.survivor[temp].headRotation, new Vector2(14, 28), SpriteEffects.None, 0f);
+                            spriteBatch.Draw(charSprite, new Rectangle(world.survivor[hovered].colRect.X + 16, world.survivor[hovered].colRect.Y + 12, 16, 16), world.survivor[hovered].spriteHead, white, world.survivor[hovered].headRotation, new Vector2(14, 28), SpriteEffects.None, 0f);
 
 
                             //Show Laser Sight
-                            if (world.survivor[temp].gun != null && !(world.survivor[temp].meleeTime > TimeSpan.Zero && world.survivor[temp].meleeTime <= TimeSpan.FromSeconds(world.survivor[temp].melee.attackTime)))
+                            if (world.survivor[hovered].gun != null && !(world.survivor[hovered].meleeTime > TimeSpan.Zero && world.survivor[hovered].meleeTime <= TimeSpan.FromSeconds(world.survivor[hovered].melee.attackTime)))
                             {
                                 // Laser again in solid red, as in the left-facing highlight.
-                                if (world.survivor[temp].gun.laserSight)
-                                    spriteBatch.Draw(pixel, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 16, (int)world.survivor[temp].laserDistance, 1),
-                                        null, Color.Red, world.survivor[temp].armRotation, new Vector2(0, 0), SpriteEffects.None, 0);
+                                if (world.survivor[hovered].gun.laserSight)
+                                    spriteBatch.Draw(pixel, new Rectangle(world.survivor[hovered].colRect.X + 16, world.survivor[hovered].colRect.Y + 16, (int)world.survivor[hovered].laserDistance, 1),
+                                        null, Color.Red, world.survivor[hovered].armRotation, new Vector2(0, 0), SpriteEffects.None, 0);
                                 // Flash cell 64 below the icon frame, sized 64x64, as in the
                                 // left-facing highlight.
-                                if (world.survivor[temp].mfFrames > 0)
-                                    spriteBatch.Draw(gunTextures, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 16, 40, 40), new Rectangle(world.survivor[temp].gun.iconFrame.X, world.survivor[temp].gun.iconFrame.Y + 64, 64, 64), white, world.survivor[temp].armRotation, new Vector2(-24, 32), SpriteEffects.None, 0f);
+                                if (world.survivor[hovered].mfFrames > 0)
+                                    spriteBatch.Draw(gunTextures, new Rectangle(world.survivor[hovered].colRect.X + 16, world.survivor[hovered].colRect.Y + 16, 40, 40), new Rectangle(world.survivor[hovered].gun.iconFrame.X, world.survivor[hovered].gun.iconFrame.Y + 64, 64, 64), white, world.survivor[hovered].armRotation, new Vector2(-24, 32), SpriteEffects.None, 0f);
                                 // Gun drawn after the flash, as in the main loop.
-                                spriteBatch.Draw(gunTextures, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 16, 40, 40), world.survivor[temp].gun.iconFrame, white, world.survivor[temp].armRotation, new Vector2(-3, 32), SpriteEffects.None, 0f);
+                                spriteBatch.Draw(gunTextures, new Rectangle(world.survivor[hovered].colRect.X + 16, world.survivor[hovered].colRect.Y + 16, 40, 40), world.survivor[hovered].gun.iconFrame, white, world.survivor[hovered].armRotation, new Vector2(-3, 32), SpriteEffects.None, 0f);
                             }
 
                             //Draw Melee Weapon
-                            if (world.survivor[temp].melee != null)
+                            if (world.survivor[hovered].melee != null)
                             {
                                 // Melee angle is armRotation minus 1.6 for right-facing, mirroring
                                 // the left-facing plus 1.6.
-                                if ((world.survivor[temp].meleeTime > TimeSpan.Zero && world.survivor[temp].meleeTime < TimeSpan.FromSeconds(world.survivor[temp].melee.attackTime)) || world.survivor[temp].gun == null)
-                                    spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 20, 32, 32), world.survivor[temp].melee.iconFrame, white, world.survivor[temp].armRotation - 1.6f, world.survivor[temp].melee.offset, SpriteEffects.None, 0f);
-                                else if (world.survivor[temp].melee.name == "Hammer")
-                                    spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[temp].colRect.X + 10, world.survivor[temp].colRect.Y + 45, 32, 32), world.survivor[temp].melee.iconFrame, white, 1.65f, new Vector2(32, 32), SpriteEffects.None, 0f);
+                                if ((world.survivor[hovered].meleeTime > TimeSpan.Zero && world.survivor[hovered].meleeTime < TimeSpan.FromSeconds(world.survivor[hovered].melee.attackTime)) || world.survivor[hovered].gun == null)
+                                    spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[hovered].colRect.X + 16, world.survivor[hovered].colRect.Y + 20, 32, 32), world.survivor[hovered].melee.iconFrame, white, world.survivor[hovered].armRotation - 1.6f, world.survivor[hovered].melee.offset, SpriteEffects.None, 0f);
+                                else if (world.survivor[hovered].melee.name == "Hammer")
+                                    spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[hovered].colRect.X + 10, world.survivor[hovered].colRect.Y + 45, 32, 32), world.survivor[hovered].melee.iconFrame, white, 1.65f, new Vector2(32, 32), SpriteEffects.None, 0f);
                                 else
-                                    spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[temp].colRect.X + 8, world.survivor[temp].colRect.Y + 20, 32, 32), world.survivor[temp].melee.iconFrame, white, 1.65f, new Vector2(32, 32), SpriteEffects.None, 0f);
+                                    spriteBatch.Draw(meleeTextures, new Rectangle(world.survivor[hovered].colRect.X + 8, world.survivor[hovered].colRect.Y + 20, 32, 32), world.survivor[hovered].melee.iconFrame, white, 1.65f, new Vector2(32, 32), SpriteEffects.None, 0f);
                             }
 
                             //Draw Arms
-                            spriteBatch.Draw(charSprite, new Rectangle(world.survivor[temp].colRect.X + 16, world.survivor[temp].colRect.Y + 16, 32, 32),
-                                new Rectangle(world.survivor[temp].spriteBody.X + 32 + 32 * world.survivor[temp].armFrame, world.survivor[temp].spriteBody.Y, 32, 32),
-                                white, world.survivor[temp].armRotation, new Vector2(3, 16), SpriteEffects.None, 0f);
+                            spriteBatch.Draw(charSprite, new Rectangle(world.survivor[hovered].colRect.X + 16, world.survivor[hovered].colRect.Y + 16, 32, 32),
+                                new Rectangle(world.survivor[hovered].spriteBody.X + 32 + 32 * world.survivor[hovered].armFrame, world.survivor[hovered].spriteBody.Y, 32, 32),
+                                white, world.survivor[hovered].armRotation, new Vector2(3, 16), SpriteEffects.None, 0f);
                         }
                     }
                 }

@@ -61,14 +61,14 @@ namespace Garsato
                         // Tile coordinates are the collision position divided by 128, so X 300
                         // gives column 2. Arguments {2} and {3} are deliberately out of order:
                         // following prints on the second line, charType after the blank lines.
-                        string key = String.Format("  ({0},{1}) \r\n{3} \r\n \r\n \r\n \r\n \r\n {2}", zomb.colRect.X / 128, zomb.colRect.Y / 128, zomb.charType, zomb.following);
+                        string label = String.Format("  ({0},{1}) \r\n{3} \r\n \r\n \r\n \r\n \r\n {2}", zomb.colRect.X / 128, zomb.colRect.Y / 128, zomb.charType, zomb.following);
                         // Four black copies offset by one pixel up, down, left and right form an
                         // outline before the red text is drawn on top at the centre position.
-                        spriteBatch.DrawString(segoeFont, key, new Vector2(zomb.colRect.X - 19, zomb.colRect.Y - 15), Color.Black);
-                        spriteBatch.DrawString(segoeFont, key, new Vector2(zomb.colRect.X - 21, zomb.colRect.Y - 15), Color.Black);
-                        spriteBatch.DrawString(segoeFont, key, new Vector2(zomb.colRect.X - 20, zomb.colRect.Y - 14), Color.Black);
-                        spriteBatch.DrawString(segoeFont, key, new Vector2(zomb.colRect.X - 20, zomb.colRect.Y - 16), Color.Black);
-                        spriteBatch.DrawString(segoeFont, key, new Vector2(zomb.colRect.X - 20, zomb.colRect.Y - 15), Color.Red);
+                        spriteBatch.DrawString(segoeFont, label, new Vector2(zomb.colRect.X - 19, zomb.colRect.Y - 15), Color.Black);
+                        spriteBatch.DrawString(segoeFont, label, new Vector2(zomb.colRect.X - 21, zomb.colRect.Y - 15), Color.Black);
+                        spriteBatch.DrawString(segoeFont, label, new Vector2(zomb.colRect.X - 20, zomb.colRect.Y - 14), Color.Black);
+                        spriteBatch.DrawString(segoeFont, label, new Vector2(zomb.colRect.X - 20, zomb.colRect.Y - 16), Color.Black);
+                        spriteBatch.DrawString(segoeFont, label, new Vector2(zomb.colRect.X - 20, zomb.colRect.Y - 15), Color.Red);
                     }
                 }
             }
@@ -105,17 +105,17 @@ namespace Garsato
                 if (world.item[i].quantity > 1)
                 {
 
-                    string key = "(" + world.item[i].quantity + ")";
+                    string label = "(" + world.item[i].quantity + ")";
                     // Centres the label by about 7 pixels per digit around 23; for "(12)", 23 -
                     // (2*7)/2 = 16.
-                    int centerOffset = 23 - ((key.Length - 2) * 7) / 2;
+                    int centerOffset = 23 - ((label.Length - 2) * 7) / 2;
                     // Same four-offset black outline as the debug text, with the white label drawn
                     // last at the middle offset.
-                    spriteBatch.DrawString(segoeFont, key, new Vector2(world.item[i].pos.X + centerOffset - 7, world.item[i].pos.Y - 11), Color.Black);
-                    spriteBatch.DrawString(segoeFont, key, new Vector2(world.item[i].pos.X + centerOffset - 9, world.item[i].pos.Y - 11), Color.Black);
-                    spriteBatch.DrawString(segoeFont, key, new Vector2(world.item[i].pos.X + centerOffset - 7, world.item[i].pos.Y - 9), Color.Black);
-                    spriteBatch.DrawString(segoeFont, key, new Vector2(world.item[i].pos.X + centerOffset - 9, world.item[i].pos.Y - 9), Color.Black);
-                    spriteBatch.DrawString(segoeFont, key, new Vector2(world.item[i].pos.X + centerOffset - 8, world.item[i].pos.Y - 10), Color.White);
+                    spriteBatch.DrawString(segoeFont, label, new Vector2(world.item[i].pos.X + centerOffset - 7, world.item[i].pos.Y - 11), Color.Black);
+                    spriteBatch.DrawString(segoeFont, label, new Vector2(world.item[i].pos.X + centerOffset - 9, world.item[i].pos.Y - 11), Color.Black);
+                    spriteBatch.DrawString(segoeFont, label, new Vector2(world.item[i].pos.X + centerOffset - 7, world.item[i].pos.Y - 9), Color.Black);
+                    spriteBatch.DrawString(segoeFont, label, new Vector2(world.item[i].pos.X + centerOffset - 9, world.item[i].pos.Y - 9), Color.Black);
+                    spriteBatch.DrawString(segoeFont, label, new Vector2(world.item[i].pos.X + centerOffset - 8, world.item[i].pos.Y - 10), Color.White);
                 }
             }
         }

@@ -123,7 +123,7 @@ namespace Garsato
         Rectangle buttonHighlight;
 
         DisplayMode[] screenResOption; //list of viable resolutions
-        int mems = 0;
+        int squadCount = 0;
         int dispModes = 0;
         int currentRes = 0;
 
