@@ -93,14 +93,14 @@ namespace Garsato
 
         public override bool Damage(int dam)
         {
-            int perBefore = (int)(((double)HP / (double)maxHP) * 100);
+            int perBefore = (int)(((double)HP / maxHP) * 100);
             if (divMat != World.Material.Fence)
                 HP -= dam;
 
             if (HP < 0)
                 HP = 0;
 
-            int perAfter = (int)(((double)HP / (double)maxHP) * 100);
+            int perAfter = (int)(((double)HP / maxHP) * 100);
             // Stages by percent: above 75 whole, above 50 damaged, above 0 broken, 0 destroyed,
             // each with its own sprite row.
             if (perAfter > 75)
@@ -168,14 +168,14 @@ namespace Garsato
         /// </summary>
         public override void Repair(int rep)
         {
-            int perBefore = (int)(((double)HP / (double)maxHP) * 100);
+            int perBefore = (int)(((double)HP / maxHP) * 100);
             if (divMat != World.Material.Fence)
                 HP += rep;
 
             if (HP > maxHP)
                 HP = maxHP;
 
-            int perAfter = (int)(((double)HP / (double)maxHP) * 100);
+            int perAfter = (int)(((double)HP / maxHP) * 100);
             if (perAfter > 75)
             {
                 if (!open)

@@ -231,7 +231,7 @@ namespace Garsato
 
             if (colRect.Intersects(cell.pos))
             {
-                if ((int)cell.cellType != 0 && cell.blocked)
+                if (cell.cellType != World.CellType.None && cell.blocked)
                 {
                     //when on ladder
                     if (cell.ladder && colRect.X > cell.pos.X + 16 && colRect.X < cell.pos.X + 80)
@@ -289,7 +289,7 @@ namespace Garsato
             //hurt from fall damage
             if (jumpHeight > 200 && onGround)
             {
-                HP -= (int)((double)maxHP * ((jumpHeight - 200)/1000));
+                HP -= (int)(maxHP * ((jumpHeight - 200)/1000));
             }
 
             colRect.X = (int)pos.X;
@@ -397,7 +397,7 @@ namespace Garsato
                                 break;
                             case 2:
                                 spriteLegs.X = 160;
-                                spriteBody.X = (int)bodyType * 32;
+                                spriteBody.X = bodyType * 32;
                                 headRect.X = colRect.X + 12;
                                 headRect.Y = colRect.Y + 32;
                                 bodRect.X = colRect.X + 8;

@@ -131,7 +131,7 @@ namespace Garsato
                 spriteBatch.Draw(menuExit, new Rectangle(buiMenuRect.X + buiMenuRect.Width - 21, buiMenuRect.Y + 4, 16, 16), Color.White);//exit button
                 // DivSelected holds grid indices into world.divider stored as floats, so they are
                 // cast to int. A maxHP of zero would make the ratio non-finite.
-                float dashHP = (float)world.divider[(int)DivSelected.X, (int)DivSelected.Y].HP / (float)world.divider[(int)DivSelected.X, (int)DivSelected.Y].maxHP;
+                float dashHP = (float)world.divider[(int)DivSelected.X, (int)DivSelected.Y].HP / world.divider[(int)DivSelected.X, (int)DivSelected.Y].maxHP;
 
                 // Black bar 1 pixel larger on each side than the fill, giving a border around the
                 // health bar.

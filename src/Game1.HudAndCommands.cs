@@ -156,7 +156,7 @@ namespace Garsato
             // HP ratio drives both bar width and colour: full health is green and zero is red. At
             // 50 HP of 100, percent is 0.5, R = 127 and G = 127, and the fill is 100 of 200 px.
             // maxHP of zero gives a non-finite ratio.
-            percent = (float)world.survivor[world.pcSurvivor].HP / (float)world.survivor[world.pcSurvivor].maxHP;
+            percent = (float)world.survivor[world.pcSurvivor].HP / world.survivor[world.pcSurvivor].maxHP;
             hpColor.R = (byte)(255 - (percent * 255));
             hpColor.G = (byte)(percent * 255);
             spriteBatch.Draw(
@@ -192,7 +192,7 @@ namespace Garsato
                         new Color(255, 255, 255, (int)(opac * 1.5)));      // for blending stuff
 
                     //HP
-                    percent = (float)world.survivor[world.squad[a]].HP / (float)world.survivor[world.squad[a]].maxHP;
+                    percent = (float)world.survivor[world.squad[a]].HP / world.survivor[world.squad[a]].maxHP;
                     spriteBatch.Draw(
                         pixel,                                   // picture to draw
                         new Rectangle(50, 194 + squadY, 102, 5),         // where it goes exactly
@@ -209,7 +209,7 @@ namespace Garsato
                     {
                         // Gun bar shows clip / clipSize for this member, 100 px at full. A
                         // clipSize of zero gives a non-finite ratio.
-                        percent = (float)world.survivor[world.squad[a]].gun.clip / (float)world.survivor[world.squad[a]].gun.clipSize;
+                        percent = (float)world.survivor[world.squad[a]].gun.clip / world.survivor[world.squad[a]].gun.clipSize;
                         spriteBatch.Draw(
                         gunTextures,                                // picture to draw
                         new Rectangle(50, 196 + squadY, 32, 32),    // where it goes exactly
@@ -560,7 +560,7 @@ namespace Garsato
                     // columns, which keeps X / 128 ± 1 inside the array.
                     int divX = mousePos.X % 128;
 
-                    if ((divX < 64 && (world.cell[(int)(mousePos.X / 128), (int)(mousePos.Y / 128)].blocked || world.cell[(int)(mousePos.X / 128 - 1), (int)(mousePos.Y / 128)].blocked)) || (divX >= 64 && (world.cell[(int)(mousePos.X / 128 + 1), (int)(mousePos.Y / 128)].blocked || world.cell[(int)(mousePos.X / 128), (int)(mousePos.Y / 128)].blocked)))
+                    if ((divX < 64 && (world.cell[mousePos.X / 128, mousePos.Y / 128].blocked || world.cell[mousePos.X / 128 - 1, mousePos.Y / 128].blocked)) || (divX >= 64 && (world.cell[mousePos.X / 128 + 1, mousePos.Y / 128].blocked || world.cell[mousePos.X / 128, mousePos.Y / 128].blocked)))
                     {
                         // Adding 64 before dividing rounds to the nearest edge. At x = 300, (364)
                         // / 128 = 2, so the edge is at x = 256.

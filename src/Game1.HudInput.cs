@@ -61,7 +61,7 @@ namespace Garsato
                             if (world.survivor[world.selectedSurvivor].squadPosition != -1)
                             {
                                 conCom.pos.X = world.survivor[world.selectedSurvivor].colRect.X + 4;
-                                conCom.pos.Y = (int)world.survivor[world.selectedSurvivor].colRect.Y + 70;
+                                conCom.pos.Y = world.survivor[world.selectedSurvivor].colRect.Y + 70;
                                 conCom.pos.Width = 24;
                                 conCom.pos.Height = 24;
 
@@ -890,8 +890,8 @@ namespace Garsato
                                                                 // 0's position. Items from a member's slot start at
                                                                 // that member.
                                                                 world.item[k] = new Item(dragee);
-                                                                world.item[k].pos.X = (int)world.survivor[0].colRect.X;
-                                                                world.item[k].pos.Y = (int)world.survivor[0].colRect.Y;
+                                                                world.item[k].pos.X = world.survivor[0].colRect.X;
+                                                                world.item[k].pos.Y = world.survivor[0].colRect.Y;
                                                                 world.item[k].velocity.X = t.X * (dist / 50);
                                                                 world.item[k].velocity.Y = t.Y * (dist / 50);
 
@@ -901,8 +901,8 @@ namespace Garsato
                                                             {
 
                                                                 world.item[k] = new Item(dragee);
-                                                                world.item[k].pos.X = (int)world.survivor[originSlot.surv].colRect.X;
-                                                                world.item[k].pos.Y = (int)world.survivor[originSlot.surv].colRect.Y;
+                                                                world.item[k].pos.X = world.survivor[originSlot.surv].colRect.X;
+                                                                world.item[k].pos.Y = world.survivor[originSlot.surv].colRect.Y;
                                                                 world.item[k].velocity.X = t.X * (dist / 50);
                                                                 world.item[k].velocity.Y = t.Y * (dist / 50);
 
@@ -1127,7 +1127,7 @@ namespace Garsato
                                     if (world.survivor[world.selectedSurvivor].squadPosition != -1)
                                     {
                                         conCom.pos.X = world.survivor[world.selectedSurvivor].colRect.X + 4;
-                                        conCom.pos.Y = (int)world.survivor[world.selectedSurvivor].colRect.Y + 70;
+                                        conCom.pos.Y = world.survivor[world.selectedSurvivor].colRect.Y + 70;
                                         conCom.pos.Width = 24;
                                         conCom.pos.Height = 24;
 

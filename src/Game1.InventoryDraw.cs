@@ -340,7 +340,7 @@ namespace Garsato{
 						}
 						// The bar width is the health fraction times 100 pixels inside a 102-wide
 						// frame. For example, 30 of 60 HP draws a 50-pixel bar.
-						float hp = ((float)world.survivor[world.squad[numr]].HP / (float)world.survivor[world.squad[numr]].maxHP);
+						float hp = (float)world.survivor[world.squad[numr]].HP / world.survivor[world.squad[numr]].maxHP;
 						spriteBatch.Draw(pixel, new Rectangle(invRect.X + (invRect.Width / 2) + 54 + panelX, invRect.Y + panelY - 7 + 247, 102, 5), new Color(0, 0, 0, 100));
 						spriteBatch.Draw(pixel, new Rectangle(invRect.X + (invRect.Width / 2) + 55 + panelX, invRect.Y + panelY - 6 + 247, (int)(hp*100), 3), new Color(0, 255, 0, 50));
 						// Nine marker cells spaced 12 pixels apart show squadPosition values 0 to

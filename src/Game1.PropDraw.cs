@@ -29,21 +29,21 @@ namespace Garsato
                                 // A searched container's sprite sits 128 px to the right of its
                                 // unsearched frame in the same sheet. For example, a frame at X=32
                                 // is read from X=160, with the same Y, width and height.
-                                spriteBatch.Draw(houseContainers, world.container[i].pos, new Rectangle((int)world.container[i].spriteFrame.X + 128, (int)world.container[i].spriteFrame.Y, (int)world.container[i].spriteFrame.Width, (int)world.container[i].spriteFrame.Height), Color.White);
+                                spriteBatch.Draw(houseContainers, world.container[i].pos, new Rectangle(world.container[i].spriteFrame.X + 128, world.container[i].spriteFrame.Y, world.container[i].spriteFrame.Width, world.container[i].spriteFrame.Height), Color.White);
                             }
                             else
                             {
-                                spriteBatch.Draw(houseContainers, world.container[i].pos, new Rectangle((int)world.container[i].spriteFrame.X, (int)world.container[i].spriteFrame.Y, (int)world.container[i].spriteFrame.Width, (int)world.container[i].spriteFrame.Height), Color.White);
+                                spriteBatch.Draw(houseContainers, world.container[i].pos, world.container[i].spriteFrame, Color.White);
                             }
                             break;
                         case World.BuildingTheme.Office:
                             if (world.container[i].isEmpty)
                             {
-                                spriteBatch.Draw(officeContainers, world.container[i].pos, new Rectangle((int)world.container[i].spriteFrame.X + 128, (int)world.container[i].spriteFrame.Y, (int)world.container[i].spriteFrame.Width, (int)world.container[i].spriteFrame.Height), Color.White);
+                                spriteBatch.Draw(officeContainers, world.container[i].pos, new Rectangle(world.container[i].spriteFrame.X + 128, world.container[i].spriteFrame.Y, world.container[i].spriteFrame.Width, world.container[i].spriteFrame.Height), Color.White);
                             }
                             else
                             {
-                                spriteBatch.Draw(officeContainers, world.container[i].pos, new Rectangle((int)world.container[i].spriteFrame.X, (int)world.container[i].spriteFrame.Y, (int)world.container[i].spriteFrame.Width, (int)world.container[i].spriteFrame.Height), Color.White);
+                                spriteBatch.Draw(officeContainers, world.container[i].pos, world.container[i].spriteFrame, Color.White);
                             }
                             break;
 
@@ -60,11 +60,11 @@ namespace Garsato
                     switch (world.prop[i].bType)
                     {
                         case World.BuildingTheme.House:
-                            spriteBatch.Draw(houseProps, world.prop[i].pos, new Rectangle((int)world.prop[i].spriteFrame.X, (int)world.prop[i].spriteFrame.Y, (int)world.prop[i].spriteFrame.Width, (int)world.prop[i].spriteFrame.Height), Color.White);
+                            spriteBatch.Draw(houseProps, world.prop[i].pos, world.prop[i].spriteFrame, Color.White);
                             break;
 
                         case World.BuildingTheme.Office:
-                            spriteBatch.Draw(officeProps, world.prop[i].pos, new Rectangle((int)world.prop[i].spriteFrame.X, (int)world.prop[i].spriteFrame.Y, (int)world.prop[i].spriteFrame.Width, (int)world.prop[i].spriteFrame.Height), Color.White);
+                            spriteBatch.Draw(officeProps, world.prop[i].pos, world.prop[i].spriteFrame, Color.White);
                             break;
                     }
                 }
@@ -86,13 +86,13 @@ namespace Garsato
                             // only because isEmpty is false here.
                             if (!world.container[world.highlightContainer].isEmpty)
                             {
-                                spriteBatch.Draw(houseContainers, world.container[world.highlightContainer].pos, new Rectangle((int)world.container[world.highlightContainer].spriteFrame.X, (int)world.container[world.highlightContainer].spriteFrame.Y, (int)world.container[world.highlightContainer].spriteFrame.Width, (int)world.container[world.highlightContainer].spriteFrame.Height), world.hlObjCol);
+                                spriteBatch.Draw(houseContainers, world.container[world.highlightContainer].pos, world.container[world.highlightContainer].spriteFrame, world.hlObjCol);
                             }
                             break;
                         case World.BuildingTheme.Office:
                             if (!world.container[world.highlightContainer].isEmpty)
                             {
-                                spriteBatch.Draw(officeContainers, world.container[world.highlightContainer].pos, new Rectangle((int)world.container[world.highlightContainer].spriteFrame.X, (int)world.container[world.highlightContainer].spriteFrame.Y, (int)world.container[world.highlightContainer].spriteFrame.Width, (int)world.container[world.highlightContainer].spriteFrame.Height), world.hlObjCol);
+                                spriteBatch.Draw(officeContainers, world.container[world.highlightContainer].pos, world.container[world.highlightContainer].spriteFrame, world.hlObjCol);
                             }
                             break;
 
@@ -112,11 +112,11 @@ namespace Garsato
                         switch (world.prop[world.highlightProp].bType)
                         {
                             case World.BuildingTheme.House:
-                                spriteBatch.Draw(houseProps, world.prop[world.highlightProp].pos, new Rectangle((int)world.prop[world.highlightProp].spriteFrame.X, (int)world.prop[world.highlightProp].spriteFrame.Y, (int)world.prop[world.highlightProp].spriteFrame.Width, (int)world.prop[world.highlightProp].spriteFrame.Height), world.hlObjCol);
+                                spriteBatch.Draw(houseProps, world.prop[world.highlightProp].pos, world.prop[world.highlightProp].spriteFrame, world.hlObjCol);
                                 break;
 
                             case World.BuildingTheme.Office:
-                                spriteBatch.Draw(officeProps, world.prop[world.highlightProp].pos, new Rectangle((int)world.prop[world.highlightProp].spriteFrame.X, (int)world.prop[world.highlightProp].spriteFrame.Y, (int)world.prop[world.highlightProp].spriteFrame.Width, (int)world.prop[world.highlightProp].spriteFrame.Height), world.hlObjCol);
+                                spriteBatch.Draw(officeProps, world.prop[world.highlightProp].pos, world.prop[world.highlightProp].spriteFrame, world.hlObjCol);
                                 break;
                         }
                     }

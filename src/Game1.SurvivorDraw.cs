@@ -129,7 +129,7 @@ namespace Garsato
                     } 
                     // Health fraction of maxHP, used to size the green fill. For example, HP 50 of
                     // maxHP 100 gives 0.5, so the fill is 15 of 30 pixels.
-                    float ratio = (float)(world.survivor[i].HP) / (float)(world.survivor[i].maxHP);
+                    float ratio = (float)world.survivor[i].HP / world.survivor[i].maxHP;
                     //Health Bar
                     spriteBatch.Draw(pixel, new Rectangle(world.survivor[i].colRect.X, world.survivor[i].colRect.Y - 10, 32, 5), new Color(0, 0, 0, 150));
                     // The fill is inset by 1 pixel inside the 32x5 black backing, so a full bar is
@@ -141,7 +141,7 @@ namespace Garsato
                     if (world.survivor[i].gun != null)
                     {
                         //Ammo Bar
-                        ratio = (float)(world.survivor[i].gun.clip) / (float)(world.survivor[i].gun.clipSize);
+                        ratio = (float)world.survivor[i].gun.clip / world.survivor[i].gun.clipSize;
                         // The ammo bar sits 5 pixels below the health bar, directly above the box,
                         // and reuses ratio as clip over clipSize. For example, 6 of 12 gives 15
                         // pixels.

@@ -327,7 +327,7 @@ namespace Garsato
                         case  "FULLSCREEN":
                             // Only the exact text True turns fullscreen on; any other value,
                             // including true in lower case, gives a window.
-                            bool full = reader.ReadLine() == "True" ? true : false;
+                            bool full = reader.ReadLine() == "True";
                             if (full) graphics.IsFullScreen = true; // fullscreen
                             else graphics.IsFullScreen = false; // window
                             break;

@@ -271,7 +271,7 @@ namespace Garsato
             // If the target sits exactly on that point dir is zero and Normalize gives NaN, which
             // then reaches armRotation.
             dir.Normalize();
-            armRotation = (float)Math.Atan2((double)dir.Y, (double)dir.X);
+            armRotation = (float)Math.Atan2(dir.Y, dir.X);
             if (tg != Vector2.Zero)
                 headRotation = armRotation;
 

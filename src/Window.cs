@@ -80,14 +80,14 @@ namespace Garsato
         /// </summary>
         public override bool Damage(int dam)
         {
-            int perBefore = (int)(((double)HP / (double)maxHP) * 100);
+            int perBefore = (int)(((double)HP / maxHP) * 100);
             if (divMat != World.Material.Fence)
                 HP -= dam;
 
             if (HP < 0)
                 HP = 0;
 
-            int perAfter = (int)(((double)HP / (double)maxHP) * 100);
+            int perAfter = (int)(((double)HP / maxHP) * 100);
             // Any damaged percent above zero still looks whole; only 0 HP shows the broken art.
             if (perAfter <= 0)
             {
@@ -113,14 +113,14 @@ namespace Garsato
         /// </summary>
         public override void Repair(int rep)
         {
-            int perBefore = (int)(((double)HP / (double)maxHP) * 100);
+            int perBefore = (int)(((double)HP / maxHP) * 100);
             if (divMat != World.Material.Fence)
                 HP += rep;
 
             if (HP > maxHP)
                 HP = maxHP;
 
-            int perAfter = (int)(((double)HP / (double)maxHP) * 100);
+            int perAfter = (int)(((double)HP / maxHP) * 100);
             if (perAfter <= 0)
             {
                 insideFrame.Y = 1 * (128);

@@ -256,8 +256,7 @@ namespace Garsato
                     {
                         if ((s.inv[i].itemType == ItemType.Ammo) && (s.inv[i].itemID == ammoNum)) //if we have ammo in it, add the rest on it
                         {
-                            // The clip is cast to short to match quantity.
-                            s.inv[i].quantity += (short)s.gun.clip;
+                            s.inv[i].quantity += s.gun.clip;
                             moved = true;
                             break;
                         }
@@ -272,7 +271,7 @@ namespace Garsato
                             {
                                 // A new ammo item is built from the ammo template with the clip as
                                 // its quantity.
-                                s.inv[i] = new Item((Item)ammo[ammoNum], (short)(s.gun.clip));
+                                s.inv[i] = new Item(ammo[ammoNum], s.gun.clip);
                                 break;
                             }
                         }

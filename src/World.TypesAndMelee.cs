@@ -262,30 +262,30 @@ namespace Garsato
         /// </summary>
         public void genBullet(Vector2 origin, Vector2 destination)
         {
-            Bullet gen = new Bullet();
-            gen.col = new Color(255, 255, 100);
-            gen.isAlive = true;
+            Bullet newBullet = new Bullet();
+            newBullet.col = new Color(255, 255, 100);
+            newBullet.isAlive = true;
             Vector2 dir = new Vector2(destination.X - origin.X, destination.Y - origin.Y);
             // If origin equals destination, the zero vector normalizes to NaN components, and NaN
             // then spreads into pos, velocity and rot.
             dir.Normalize();
             // The start is 70 pixels behind the origin, against the travel direction. The 100x3
             // rect starts at the origin itself.
-            gen.pos.X = origin.X - dir.X * 70;
-            gen.pos.Y = origin.Y - dir.Y * 70;
-            gen.rect = new Rectangle((int)origin.X, (int)origin.Y, 100, 3);
+            newBullet.pos.X = origin.X - dir.X * 70;
+            newBullet.pos.Y = origin.Y - dir.Y * 70;
+            newBullet.rect = new Rectangle((int)origin.X, (int)origin.Y, 100, 3);
             // Speed is 100 pixels per update in any direction.
-            gen.velocity.X = dir.X * 100;
-            gen.velocity.Y = dir.Y * 100;
-            gen.destination = destination;
+            newBullet.velocity.X = dir.X * 100;
+            newBullet.velocity.Y = dir.Y * 100;
+            newBullet.destination = destination;
             // rot is in radians, measured from +X, with screen Y pointing down.
-            gen.rot = (float)Math.Atan2(dir.Y, dir.X);
+            newBullet.rot = (float)Math.Atan2(dir.Y, dir.X);
 
             for (int i = 0; i < bullet.Length; i++)
             {
                 if (!bullet[i].isAlive)
                 {
-                    bullet[i] = gen;
+                    bullet[i] = newBullet;
                     break;
                 }
             }

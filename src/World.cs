@@ -60,9 +60,9 @@ namespace Garsato
                         // Each ground cell randomly gets one of two tile frames so the street does
                         // not repeat visibly.
                         if (rand.Next(0, 2) == 0)
-                            cell[x, y].insideFrame = new Rectangle(Garsato.World.cellSize, 0, Garsato.World.cellSize, Garsato.World.cellSize);
+                            cell[x, y].insideFrame = new Rectangle(cellSize, 0, cellSize, cellSize);
                         else
-                            cell[x, y].insideFrame = new Rectangle(384, 384, Garsato.World.cellSize, Garsato.World.cellSize);
+                            cell[x, y].insideFrame = new Rectangle(384, 384, cellSize, cellSize);
                     }
                     divider[x, y] = new Divider(x, y, Material.None);
                 }
@@ -96,8 +96,8 @@ namespace Garsato
             // Concrete walls at columns 1 and 499 close both ends of the street on the ground row.
             divider[1, 49] = new Wall(1, 49, Material.Concrete);
             divider[499, 49] = new Wall(499, 49, Material.Concrete);
-            cell[0, 49].insideFrame = new Rectangle(Garsato.World.cellSize, Garsato.World.cellSize, Garsato.World.cellSize, Garsato.World.cellSize);
-            cell[499, 49].insideFrame = new Rectangle(Garsato.World.cellSize, Garsato.World.cellSize, Garsato.World.cellSize, Garsato.World.cellSize);
+            cell[0, 49].insideFrame = new Rectangle(cellSize, cellSize, cellSize, cellSize);
+            cell[499, 49].insideFrame = new Rectangle(cellSize, cellSize, cellSize, cellSize);
             bool isSurvHouse = false;
             // Building index starts at 2 and stops at 99, so slots 0 and 1 of building are never
             // laid out here.
@@ -129,7 +129,7 @@ namespace Garsato
             }
 
             // Item bar
-            this.sharedItems[0] = new Item((Item)ammo[0], 250);
+            this.sharedItems[0] = new Item(ammo[0], 250);
             // Actual player
             survivor[0] = new Player((int)spawnPoint.X, (int)spawnPoint.Y);
             // The last two inventory slots hold the gun and melee weapon, which SetWeapons then

@@ -320,7 +320,7 @@ namespace Garsato
                                 break;
                             case 2:
                                 spriteLegs.X = 160;
-                                spriteBody.X = (int)bodyType * 32;
+                                spriteBody.X = bodyType * 32;
                                 headRect.X = colRect.X + 12;
                                 headRect.Y = colRect.Y + 32;
                                 bodRect.X = colRect.X + 8;
