@@ -778,15 +778,15 @@ namespace Garsato
             squadOrigin = Vector2.Zero;
             squadOrigin.Y = survivor[pcSurvivor].colRect.Y;
             // The squad is anchored behind the controlled survivor, offset by squadPosition times
-            // worldHeight.
-            squadOrigin.X = survivor[pcSurvivor].colRect.X -survivor[pcSurvivor].squadPosition * worldHeight;
+            // 50 px.
+            squadOrigin.X = survivor[pcSurvivor].colRect.X -survivor[pcSurvivor].squadPosition * 50;
             
             // Any movement input gives control back to the player. pControl is never cleared here.
             if (change != Vector2.Zero)
             {
                 pControl = true;
             }
-            hlObjCol = new Color(worldHeight, 0, 0, worldHeight);
+            hlObjCol = new Color(50, 0, 0, 50);
             for (int i = 0; i < survivor.Length; i++)
             {
                 //if not destroyed

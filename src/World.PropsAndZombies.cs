@@ -334,16 +334,16 @@ namespace Garsato
 
                 // Tints the highlighted container green when it is in the cell under the
                 // survivor's offset centre or in the cell to either side.
-                if ((cell[(s.colRect.X + 16) / cellSize, s.colRect.Y / cellSize].contNum == highlightContainer || cell[(s.colRect.X + 16) / cellSize + 1, s.colRect.Y / cellSize].contNum == highlightContainer || cell[(s.colRect.X + 16) / cellSize - 1, s.colRect.Y / cellSize].contNum == highlightContainer) && highlightContainer != -1) hlObjCol = new Color(0, worldHeight, 0, worldHeight);
+                if ((cell[(s.colRect.X + 16) / cellSize, s.colRect.Y / cellSize].contNum == highlightContainer || cell[(s.colRect.X + 16) / cellSize + 1, s.colRect.Y / cellSize].contNum == highlightContainer || cell[(s.colRect.X + 16) / cellSize - 1, s.colRect.Y / cellSize].contNum == highlightContainer) && highlightContainer != -1) hlObjCol = new Color(0, 50, 0, 50);
                 if (cell[(s.colRect.X + 16) / cellSize, s.colRect.Y / cellSize].propNum == highlightProp && highlightProp != -1)
                 {
                     // A bed is highlighted only in a secured building while the survivor is not in
                     // combat.
-                    if (prop[cell[(s.colRect.X + 16) / cellSize, s.colRect.Y / cellSize].propNum].pType == PropType.Bed && building[cell[(s.colRect.X + 16) / cellSize, s.colRect.Y / cellSize].buildingID].secured && !s.inCombat) hlObjCol = new Color(0, worldHeight, 0, worldHeight);
+                    if (prop[cell[(s.colRect.X + 16) / cellSize, s.colRect.Y / cellSize].propNum].pType == PropType.Bed && building[cell[(s.colRect.X + 16) / cellSize, s.colRect.Y / cellSize].buildingID].secured && !s.inCombat) hlObjCol = new Color(0, 50, 0, 50);
                 }
                 // The survivor's column plus one must stay inside the divider array, or this
                 // lookup throws.
-                if (divider[(s.colRect.X + 16) / cellSize, s.colRect.Y / cellSize] == divider[(int)highlightDivider.X, (int)highlightDivider.Y] || divider[(s.colRect.X + 16) / cellSize + 1, s.colRect.Y / cellSize] == divider[(int)highlightDivider.X, (int)highlightDivider.Y]) hlObjCol = new Color(0, worldHeight, 0, worldHeight);
+                if (divider[(s.colRect.X + 16) / cellSize, s.colRect.Y / cellSize] == divider[(int)highlightDivider.X, (int)highlightDivider.Y] || divider[(s.colRect.X + 16) / cellSize + 1, s.colRect.Y / cellSize] == divider[(int)highlightDivider.X, (int)highlightDivider.Y]) hlObjCol = new Color(0, 50, 0, 50);
 
                 //These variables will be used to determine if the current row/column is blocked or not
                 bool blockedV = false;

@@ -495,9 +495,9 @@ namespace Garsato
 
             if (s.inFormation)
             {
-                // Formation slots are spaced squadPosition * worldHeight px to the right of
+                // Formation slots are spaced squadPosition * 50 px to the right of
                 // squadOrigin, on the same Y.
-                s.AI(tgt, ally, new Vector2(squadOrigin.X + s.squadPosition * worldHeight, squadOrigin.Y), blocker);
+                s.AI(tgt, ally, new Vector2(squadOrigin.X + s.squadPosition * 50, squadOrigin.Y), blocker);
             }
             else if (s.following != -1)
             {

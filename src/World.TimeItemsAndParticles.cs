@@ -467,9 +467,8 @@ namespace Garsato
                     switch (spray)
                     {
                         case ParticleSpray.Burst:
-                            // For solid materials the burst count equals worldHeight, so the
-                            // number of particles changes with the world size.
-                            for (int i = 0; i < worldHeight; i++)  //worldHeight is an arbritary number
+                            // Solid materials other than glass burst into 50 particles.
+                            for (int i = 0; i < 50; i++)  //50 is an arbritary number
                             {
                                 particle[particleCount] = new Solid(oriX, oriY, veloX + rand.Next(-10, 10) + (float)rand.NextDouble(), veloY + rand.Next(-10, 10) + (float)rand.NextDouble());
                                 particle[particleCount].colRect.Width = rand.Next(2, 7); particle[particleCount].colRect.Height = rand.Next(2, 7);
@@ -496,7 +495,7 @@ namespace Garsato
                     switch (spray)
                     {
                         case ParticleSpray.Burst:
-                            for (int i = 0; i < worldHeight; i++)
+                            for (int i = 0; i < 50; i++)
                             {
                                 particle[particleCount] = new Solid(oriX, oriY, veloX + rand.Next(-10, 10) + (float)rand.NextDouble(), veloY + rand.Next(-10, 10) + (float)rand.NextDouble());
                                 particle[particleCount].colRect.Width = rand.Next(2, 8); particle[particleCount].colRect.Height = rand.Next(2, 8);
@@ -526,7 +525,7 @@ namespace Garsato
                     switch (spray)
                     {
                         case ParticleSpray.Burst:
-                            for (int i = 0; i < worldHeight; i++)
+                            for (int i = 0; i < 50; i++)
                             {
                                 particle[particleCount] = new Solid(oriX, oriY, veloX + rand.Next(-10, 10) + (float)rand.NextDouble(), veloY + rand.Next(-10, 10) + (float)rand.NextDouble());
                                 particle[particleCount].colRect.Width = rand.Next(2, 7); particle[particleCount].colRect.Height = rand.Next(2, 7);
@@ -553,7 +552,7 @@ namespace Garsato
                     switch (spray)
                     {
                         case ParticleSpray.Burst:
-                            for (int i = 0; i < worldHeight; i++)
+                            for (int i = 0; i < 50; i++)
                             {
                                 particle[particleCount] = new Solid(oriX, oriY, veloX + rand.Next(-10, 10) + (float)rand.NextDouble(), veloY + rand.Next(-10, 10) + (float)rand.NextDouble());
                                 particle[particleCount].colRect.Width = rand.Next(2, 8); particle[particleCount].colRect.Height = rand.Next(2, 8);

@@ -185,15 +185,15 @@ namespace Garsato
 
             // The last argument matches the array index of each gun, so entries must stay in the
             // same order as their slots.
-            gun[0] = new Gun("Basic Pistol", 5, 10, 4, 10, 0.01, 1, false, GunType.Pistol, new Rectangle(0 + 64, 0, 64, 64), 6, 00);
-            gun[1] = new Gun("Basic Rifle", 5, 10, 4, 30, 0.05, 2, false, GunType.ARifle, new Rectangle(0 + 0, 0, 64, 64), 5, 1);
-            gun[2] = new Gun("Basic Shotgun", 1, 9, 10, 2, 0.1, 1, false, GunType.Shotgun, new Rectangle(cellSize + 0, 0, 64, 64), 5, 2);
-            gun[3] = new Gun("Basic Sniper Rifle", 2, 20, 2, 5, 0.001, 2, true, GunType.Sniper, new Rectangle(192 + 0, 0, 64, 64), 4, 3);
+            gun[0] = new Gun("Basic Pistol", 5, 10, 4, 10, 0.01, 1, false, GunType.Pistol, new Rectangle(64, 0, 64, 64), 6, 0);
+            gun[1] = new Gun("Basic Rifle", 5, 10, 4, 30, 0.05, 2, false, GunType.ARifle, new Rectangle(0, 0, 64, 64), 5, 1);
+            gun[2] = new Gun("Basic Shotgun", 1, 9, 10, 2, 0.1, 1, false, GunType.Shotgun, new Rectangle(128, 0, 64, 64), 5, 2);
+            gun[3] = new Gun("Basic Sniper Rifle", 2, 20, 2, 5, 0.001, 2, true, GunType.Sniper, new Rectangle(192, 0, 64, 64), 4, 3);
 
-            gun[4] = new Gun("Forest Pistol", 5, 15, 4, 10, 0.01, 1, false, GunType.Pistol, new Rectangle(0 + 64, 0 + cellSize, 64, 64), 5, 4);
-            gun[5] = new Gun("Forest Rifle", 10, 10, 2, worldHeight, 0.05, 2, false, GunType.ARifle, new Rectangle(0 + 0, 0 + cellSize, 64, 64), 4, 5);
-            gun[6] = new Gun("Forest Shotgun", 2, 6, 10, 2, 0.1, 1, false, GunType.Shotgun, new Rectangle(cellSize + 0, 0 + cellSize, 64, 64), 4, 6);
-            gun[7] = new Gun("Forest Sniper Rifle", 5, 20, 2, 5, 0.001, 2, true, GunType.Sniper, new Rectangle(192 + 0, 0 + cellSize, 64, 64), 3, 7);
+            gun[4] = new Gun("Forest Pistol", 5, 15, 4, 10, 0.01, 1, false, GunType.Pistol, new Rectangle(64, 128, 64, 64), 5, 4);
+            gun[5] = new Gun("Forest Rifle", 10, 10, 2, 50, 0.05, 2, false, GunType.ARifle, new Rectangle(0, 128, 64, 64), 4, 5);
+            gun[6] = new Gun("Forest Shotgun", 2, 6, 10, 2, 0.1, 1, false, GunType.Shotgun, new Rectangle(128, 128, 64, 64), 4, 6);
+            gun[7] = new Gun("Forest Sniper Rifle", 5, 20, 2, 5, 0.001, 2, true, GunType.Sniper, new Rectangle(192, 128, 64, 64), 3, 7);
         }
         /// <summary>
         /// Slots 4..9 remain default Melee instances; the trailing argument again matches the slot
@@ -205,10 +205,10 @@ namespace Garsato
             for (int i = 0; i < melee.Length; i++)
                 melee[i] = new Melee();
 
-            melee[0] = new Melee("Baseball Bat", 25, 0.2f, 0.6f, 10, new Rectangle(0, 0, 32, 64), new Rectangle(0 + 0, 0, 64, 64), 10, 0);
-            melee[1] = new Melee("Axe", 25, 0.2f, 0.4f, 5, new Rectangle(0, 0, 32, 64), new Rectangle(0 + 64, 0, 64, 64), 10, 1);
-            melee[2] = new Melee("Golf Club", 25, 0.15f, 0.2f, 2, new Rectangle(0, 0, 32, 64), new Rectangle(cellSize + 0, 0, 64, 64), 10, 2);
-            melee[3] = new Melee("Hammer", 25, 0.2f, 0.2f, 2, new Rectangle(0, 0, 32, 64), new Rectangle(192 + 0, 0, 64, 64), 10, 3);
+            melee[0] = new Melee("Baseball Bat", 25, 0.2f, 0.6f, 10, new Rectangle(0, 0, 32, 64), new Rectangle(0, 0, 64, 64), 10, 0);
+            melee[1] = new Melee("Axe", 25, 0.2f, 0.4f, 5, new Rectangle(0, 0, 32, 64), new Rectangle(64, 0, 64, 64), 10, 1);
+            melee[2] = new Melee("Golf Club", 25, 0.15f, 0.2f, 2, new Rectangle(0, 0, 32, 64), new Rectangle(128, 0, 64, 64), 10, 2);
+            melee[3] = new Melee("Hammer", 25, 0.2f, 0.2f, 2, new Rectangle(0, 0, 32, 64), new Rectangle(192, 0, 64, 64), 10, 3);
         }
         public void CreateAmmo()
         {
