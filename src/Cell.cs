@@ -57,8 +57,8 @@ namespace Garsato
             cellMat = World.Material.None;
             buildingID = 0;
             // x and y are pixel coordinates, unlike Divider, which takes grid indices.
-            pos = new Rectangle(x, y, 128, 128);
-            insideFrame = new Rectangle(0, 0, 128, 128);
+            pos = new Rectangle(x, y, World.cellSize, World.cellSize);
+            insideFrame = new Rectangle(0, 0, World.cellSize, World.cellSize);
             outsideFrame = insideFrame;
 
             cpt = World.PropType.None;

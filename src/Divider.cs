@@ -41,9 +41,9 @@ namespace Garsato
 
             divType = World.DivType.None;
 
-            pos = new Rectangle((x * 128) - 8, (y * 128), 16, 128);
+            pos = new Rectangle((x * World.cellSize) - 8, (y * World.cellSize), 16, World.cellSize);
             colRect = pos;
-            insideFrame = new Rectangle(0, 0, 16, 128);
+            insideFrame = new Rectangle(0, 0, 16, World.cellSize);
             outsideFrame = insideFrame;
 
             // New dividers start open with type None, which Item collision skips entirely.

@@ -25,12 +25,12 @@ namespace Garsato
                     frameMat = walMat;
                     divMat = walMat;
                     divType = World.DivType.Door;
-                    pos = new Rectangle(x * 128 - (128 / 16), y * 128, 128 / 8, 128);
+                    pos = new Rectangle(x * World.cellSize - (World.cellSize / 16), y * World.cellSize, World.cellSize / 8, World.cellSize);
                     // The solid part covers only the lower three quarters, from Y + 32 and 96
                     // pixels high.
-                    colRect = new Rectangle(pos.X, pos.Y + (128 / 4), 128 / 8, 3 * (128 / 4));
-                    insideFrame = new Rectangle(3 * (128 / 8), 0, 128 / 8, 128);
-                    outsideFrame = new Rectangle(3 * (128 / 8), 256, 128 / 8, 128);
+                    colRect = new Rectangle(pos.X, pos.Y + (World.cellSize / 4), World.cellSize / 8, 3 * (World.cellSize / 4));
+                    insideFrame = new Rectangle(3 * (World.cellSize / 8), 0, World.cellSize / 8, World.cellSize);
+                    outsideFrame = new Rectangle(3 * (World.cellSize / 8), 256, World.cellSize / 8, World.cellSize);
                     open = false;
                     maxHP = 300;
                     HP = 300;
@@ -41,10 +41,10 @@ namespace Garsato
                     // A concrete frame holds a metal door with 500 HP; a wood door has 300.
                     divMat = World.Material.Metal;
                     divType = World.DivType.Door;
-                    pos = new Rectangle(x * 128 - (128 / 16), y * 128, 128 / 8, 128);
-                    colRect = new Rectangle(pos.X, pos.Y + (128 / 4), 128 / 8, 3 * (128 / 4));
-                    insideFrame = new Rectangle(22 * (128 / 8), 0, 128 / 8, 128);
-                    outsideFrame = new Rectangle(22 * (128 / 8), 256, 128 / 8, 128);
+                    pos = new Rectangle(x * World.cellSize - (World.cellSize / 16), y * World.cellSize, World.cellSize / 8, World.cellSize);
+                    colRect = new Rectangle(pos.X, pos.Y + (World.cellSize / 4), World.cellSize / 8, 3 * (World.cellSize / 4));
+                    insideFrame = new Rectangle(22 * (World.cellSize / 8), 0, World.cellSize / 8, World.cellSize);
+                    outsideFrame = new Rectangle(22 * (World.cellSize / 8), 256, World.cellSize / 8, World.cellSize);
                     open = false;
                     maxHP = 500;
                     HP = 500;
@@ -55,10 +55,10 @@ namespace Garsato
                     // the HP change for Fence.
                     divMat = walMat;
                     divType = World.DivType.Door;
-                    pos = new Rectangle(x * 128 - (128 / 16), y * 128, 128 / 8, 128);
-                    colRect = new Rectangle(pos.X, pos.Y + (128 / 4), 128 / 8, 3 * (128 / 4));
-                    insideFrame = new Rectangle(54 * (128 / 8), 0, 128 / 8, 128);
-                    outsideFrame = new Rectangle(54 * (128 / 8), 256, 128 / 8, 128);
+                    pos = new Rectangle(x * World.cellSize - (World.cellSize / 16), y * World.cellSize, World.cellSize / 8, World.cellSize);
+                    colRect = new Rectangle(pos.X, pos.Y + (World.cellSize / 4), World.cellSize / 8, 3 * (World.cellSize / 4));
+                    insideFrame = new Rectangle(54 * (World.cellSize / 8), 0, World.cellSize / 8, World.cellSize);
+                    outsideFrame = new Rectangle(54 * (World.cellSize / 8), 256, World.cellSize / 8, World.cellSize);
                     open = false;
                     maxHP = 500;
                     HP = 500;
@@ -75,15 +75,15 @@ namespace Garsato
             if (open == true)
             {
                 open = false;
-                insideFrame.X -= (128 / 8);
-                insideFrame.Width = 128 / 8;
-                pos.Width = 128 / 8;
+                insideFrame.X -= (World.cellSize / 8);
+                insideFrame.Width = World.cellSize / 8;
+                pos.Width = World.cellSize / 8;
                 Damage(0);
             }
             else
             {
                 open = true;
-                insideFrame.X += (128 / 8);
+                insideFrame.X += (World.cellSize / 8);
                 insideFrame.Width = 50;
                 pos.Width = 50;
                 colRect.Height = 0;
@@ -107,18 +107,18 @@ namespace Garsato
             {
                 if (!open)
                 {
-                    colRect.Y = pos.Y + (128 / 4);
-                    colRect.Height = 3 * (128 / 4);
+                    colRect.Y = pos.Y + (World.cellSize / 4);
+                    colRect.Height = 3 * (World.cellSize / 4);
                 }
                 insideFrame.Y = (0);
             }
             else if (perAfter > 50)
             {
-                insideFrame.Y = 1 * (128);
+                insideFrame.Y = 1 * (World.cellSize);
                 if (!open)
                 {
-                    colRect.Y = pos.Y + (128 / 4);
-                    colRect.Height =  3 * (128 / 4);
+                    colRect.Y = pos.Y + (World.cellSize / 4);
+                    colRect.Height =  3 * (World.cellSize / 4);
                 }
                 // Returns true when a hit crosses into a lower stage, e.g. 300 HP at 80% down to
                 // 60% returns true once.
@@ -129,7 +129,7 @@ namespace Garsato
             }
             else if (perAfter > 0)
             {
-                insideFrame.Y = 2 * (128);
+                insideFrame.Y = 2 * (World.cellSize);
                 if (!open)
                 {
                     // Past half damage only 56 pixels from Y + 75 stay solid.
@@ -145,7 +145,7 @@ namespace Garsato
             }
             else if (perAfter <= 0)
             {
-                insideFrame.Y = 3 * (128);
+                insideFrame.Y = 3 * (World.cellSize);
                 if (!open)
                 {
                     // At 0 HP the door stops blocking.
@@ -180,25 +180,25 @@ namespace Garsato
             {
                 if (!open)
                 {
-                    colRect.Y = pos.Y + (128 / 4);
-                    colRect.Height = 3 * (128 / 4);
+                    colRect.Y = pos.Y + (World.cellSize / 4);
+                    colRect.Height = 3 * (World.cellSize / 4);
                 }
                 insideFrame.Y = (0);
                 broken = false;
             }
             else if (perAfter > 50)
             {
-                insideFrame.Y = 1 * (128);
+                insideFrame.Y = 1 * (World.cellSize);
                 if (!open)
                 {
-                    colRect.Y = pos.Y + (128 / 4);
-                    colRect.Height = 3 * (128 / 4);
+                    colRect.Y = pos.Y + (World.cellSize / 4);
+                    colRect.Height = 3 * (World.cellSize / 4);
                 }
                 broken = false;
             }
             else if (perAfter > 0)
             {
-                insideFrame.Y = 2 * (128);
+                insideFrame.Y = 2 * (World.cellSize);
                 if (!open)
                 {
                     colRect.Y = pos.Y + 75;
@@ -209,7 +209,7 @@ namespace Garsato
             }
             else if (perAfter <= 0)
             {
-                insideFrame.Y = 3 * (128);
+                insideFrame.Y = 3 * (World.cellSize);
                 if (!open)
                 {
                     colRect.Y = pos.Y;

@@ -23,11 +23,11 @@ namespace Garsato
             // Tiles are 128 pixels square. Width / 128 rounds down, and the +2 adds one column for
             // that remainder and one for the partly scrolled tile at the edge; with a width of
             // 1280 and drawOffsetX of 10 this visits columns 10 to 21.
-            for (int iColumn = drawOffsetX; iColumn < screenBounds.Width / 128 + drawOffsetX + 2; iColumn++)
+            for (int iColumn = drawOffsetX; iColumn < screenBounds.Width / World.cellSize + drawOffsetX + 2; iColumn++)
             {
                 // Rows use the same 128-pixel rule and +2 margin as columns, starting at
                 // drawOffsetY.
-                for (int iRow = drawOffsetY; iRow < screenBounds.Height / 128 + drawOffsetY + 2; iRow++)
+                for (int iRow = drawOffsetY; iRow < screenBounds.Height / World.cellSize + drawOffsetY + 2; iRow++)
                 {
                     // The view can run past the map edge, or start at a negative offset, so
                     // indices outside the cell array are skipped rather than read.

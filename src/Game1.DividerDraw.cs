@@ -20,9 +20,9 @@ namespace Garsato
         {
             // Cells are 128 pixels, so this covers the screen width in cells plus two extra
             // columns, so partly visible cells at the edges are still drawn.
-            for (int x = drawOffsetX; x < screenBounds.Width / 128 + drawOffsetX + 2; x++)
+            for (int x = drawOffsetX; x < screenBounds.Width / World.cellSize + drawOffsetX + 2; x++)
             {
-                for (int y = drawOffsetY; y < screenBounds.Height / 128 + drawOffsetY + 2; y++)
+                for (int y = drawOffsetY; y < screenBounds.Height / World.cellSize + drawOffsetY + 2; y++)
                 {
                     // x stops one column short of the last column of cell, while y runs through
                     // every row.
@@ -157,7 +157,7 @@ namespace Garsato
                     // Where there is no divider, a 16-pixel-wide bar marks the cell edge at highX
                     // * 128. It is shifted left by 8 so it is centred on that line. For example,
                     // highX = 3 gives a bar from x 376 to 392.
-                    spriteBatch.Draw(pixel, new Rectangle(highX * 128 - 8, highY * 128, 16, 128), world.hlObjCol);
+                    spriteBatch.Draw(pixel, new Rectangle(highX * World.cellSize - 8, highY * World.cellSize, 16, 128), world.hlObjCol);
                 }
             }
         }

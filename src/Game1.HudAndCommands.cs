@@ -328,7 +328,7 @@ namespace Garsato
             
             // Ground is drawn as 128 px columns, five rows deep, starting at cell row 50. Only
             // columns 0 to 499 are drawn, matching the cell array's width.
-            for (int a = screenBounds.X / 128; a < screenBounds.X + screenBounds.Width + 1; a++)
+            for (int a = screenBounds.X / World.cellSize; a < screenBounds.X + screenBounds.Width + 1; a++)
             {
                 for (int s = 0; s < 5; s++)
                 {
@@ -502,22 +502,22 @@ namespace Garsato
             {
                 // Marker moves only while the mouse is inside the world's 500 x 50 cell area. It
                 // is shifted 16 px left so that marker + 16 is the point tested.
-                if (mousePos.X > 0 && (mousePos.X < (500 * 128)))
+                if (mousePos.X > 0 && (mousePos.X < (World.worldWidth * World.cellSize)))
                 {
                     defMarker.X = mousePos.X - 16;
                 }
-                if (mousePos.Y > 0 && (mousePos.Y < (50 * 128 - 1)))
+                if (mousePos.Y > 0 && (mousePos.Y < (World.worldHeight * World.cellSize - 1)))
                 {
                     // Y snaps to the cell row plus 56 px, the same offset used for a standing
                     // height.
-                    defMarker.Y = (mousePos.Y / 128) * 128 + 56;
+                    defMarker.Y = (mousePos.Y / World.cellSize) * World.cellSize + 56;
                 }
                 // Marker drops one cell at a time until the cell under it is blocked, so a
                 // destination always lands on something solid. The loop stops before row 99 in
                 // case there is no floor.
-                while (world.cell[(defMarker.X + 16) / 128, defMarker.Y / 128].blocked == false && defMarker.Y < (99 * 128))
+                while (world.cell[(defMarker.X + 16) / World.cellSize, defMarker.Y / World.cellSize].blocked == false && defMarker.Y < (99 * World.cellSize))
                 {
-                    defMarker.Y += 128;
+                    defMarker.Y += World.cellSize;
                 }
             }
 
@@ -551,27 +551,27 @@ namespace Garsato
             {
                 world.highlightDivider = Vector2.Zero;
 
-                if (mousePos.X >= 64 && mousePos.Y > 0 && mousePos.X < (500 * 128 - 64) && mousePos.Y < (50 * 128))
+                if (mousePos.X >= 64 && mousePos.Y > 0 && mousePos.X < (World.worldWidth * World.cellSize - 64) && mousePos.Y < (World.worldHeight * World.cellSize))
                 {
                     // Clicks snap to the nearest cell edge. The left half of a cell looks at that
                     // cell and the one to its left, and the right half looks at that cell and the
                     // one to its right, so a divider is highlighted only next to a blocked cell.
                     // The bounds check above leaves out the outer halves of the first and last
                     // columns, which keeps X / 128 ± 1 inside the array.
-                    int divX = mousePos.X % 128;
+                    int divX = mousePos.X % World.cellSize;
 
-                    if ((divX < 64 && (world.cell[mousePos.X / 128, mousePos.Y / 128].blocked || world.cell[mousePos.X / 128 - 1, mousePos.Y / 128].blocked)) || (divX >= 64 && (world.cell[mousePos.X / 128 + 1, mousePos.Y / 128].blocked || world.cell[mousePos.X / 128, mousePos.Y / 128].blocked)))
+                    if ((divX < 64 && (world.cell[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].blocked || world.cell[mousePos.X / World.cellSize - 1, mousePos.Y / World.cellSize].blocked)) || (divX >= 64 && (world.cell[mousePos.X / World.cellSize + 1, mousePos.Y / World.cellSize].blocked || world.cell[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].blocked)))
                     {
                         // Adding 64 before dividing rounds to the nearest edge. At x = 300, (364)
                         // / 128 = 2, so the edge is at x = 256.
-                        world.highlightDivider.X = (mousePos.X + 64) / 128;
-                        world.highlightDivider.Y = (mousePos.Y) / 128;
+                        world.highlightDivider.X = (mousePos.X + 64) / World.cellSize;
+                        world.highlightDivider.Y = (mousePos.Y) / World.cellSize;
                         world.hlObjCol = new Color(200, 200, 200, 100);
 
                         if (world.highlightDivider.X != 0)
-                            defMarker.X = (int)world.highlightDivider.X * 128 - 16;
+                            defMarker.X = (int)world.highlightDivider.X * World.cellSize - 16;
                         if (world.highlightDivider.Y != 0)
-                            defMarker.Y = (int)world.highlightDivider.Y * 128 + 56;
+                            defMarker.Y = (int)world.highlightDivider.Y * World.cellSize + 56;
 
                         if (ms.LeftButton == ButtonState.Pressed && !leftPressed)
                         {

@@ -412,8 +412,8 @@ namespace Garsato
         {
             // Converts the camera position into a 128-unit tile index. For example, X = 300 gives
             // column 2.
-            drawOffsetX = screenBounds.X / 128;
-            drawOffsetY = screenBounds.Y / 128;
+            drawOffsetX = screenBounds.X / World.cellSize;
+            drawOffsetY = screenBounds.Y / World.cellSize;
 
             // The world is drawn in three batches that all use the camera transform. The middle
             // batch uses non-premultiplied blending for particles, so they must stay in their own

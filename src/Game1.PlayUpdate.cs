@@ -237,7 +237,7 @@ namespace Garsato
             // Offset of the mouse within its 128-unit tile. Below 32 it picks the divider on the
             // tile's own left edge, above 96 it picks the divider of the next tile to the right,
             // and anything between targets the cell itself.
-            int mouseInCellX = mousePos.X % 128;
+            int mouseInCellX = mousePos.X % World.cellSize;
             // Bounds guard for every world.divider and world.cell index below. 63968 is 32 short
             // of 500 tiles of 128, so the "+ 1" lookup for the right edge only happens when the
             // offset is above 96, and the tile index plus one stays inside 500 columns.
@@ -245,11 +245,11 @@ namespace Garsato
             {
                 if (mouseInCellX < 32)
                 {
-                    if (world.divider[mousePos.X / 128, mousePos.Y / 128].divType == World.DivType.Door ||
-                        world.divider[mousePos.X / 128, mousePos.Y / 128].divType == World.DivType.Window)
+                    if (world.divider[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].divType == World.DivType.Door ||
+                        world.divider[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].divType == World.DivType.Window)
                     {
-                        world.highlightDivider.X = (mousePos.X / 128);
-                        world.highlightDivider.Y = (mousePos.Y / 128);
+                        world.highlightDivider.X = (mousePos.X / World.cellSize);
+                        world.highlightDivider.Y = (mousePos.Y / World.cellSize);
 
                         if (keyboard.IsKeyDown(Keys.E) && !lastKeys.IsKeyDown(Keys.E))
                         {
@@ -258,7 +258,7 @@ namespace Garsato
                             // same test guards doors, windows, containers and beds.
                             if (world.hlObjCol.R < world.hlObjCol.G)
                             {
-                                world.divider[mousePos.X / 128, mousePos.Y / 128].Interact();
+                                world.divider[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].Interact();
                             }
                             else
                             {
@@ -271,17 +271,17 @@ namespace Garsato
                 {
                     // Right-edge hit: the divider belongs to the next tile, so the index is
                     // shifted by one column for the check, the highlight and the interaction.
-                    if (world.divider[mousePos.X / 128 + 1, mousePos.Y / 128].divType == World.DivType.Door ||
-                        world.divider[mousePos.X / 128 + 1, mousePos.Y / 128].divType == World.DivType.Window)
+                    if (world.divider[mousePos.X / World.cellSize + 1, mousePos.Y / World.cellSize].divType == World.DivType.Door ||
+                        world.divider[mousePos.X / World.cellSize + 1, mousePos.Y / World.cellSize].divType == World.DivType.Window)
                     {
-                        world.highlightDivider.X = (mousePos.X / 128 + 1);
-                        world.highlightDivider.Y = (mousePos.Y / 128);
+                        world.highlightDivider.X = (mousePos.X / World.cellSize + 1);
+                        world.highlightDivider.Y = (mousePos.Y / World.cellSize);
 
                         if (keyboard.IsKeyDown(Keys.E) && !lastKeys.IsKeyDown(Keys.E))
                         {
                             if (world.hlObjCol.R < world.hlObjCol.G)
                             {
-                                world.divider[mousePos.X / 128 + 1, mousePos.Y / 128].Interact();
+                                world.divider[mousePos.X / World.cellSize + 1, mousePos.Y / World.cellSize].Interact();
                             }
                             else
                             {
@@ -293,18 +293,18 @@ namespace Garsato
                 else
                 {
                     // Highlight Container / Prop
-                    if (world.cell[mousePos.X / 128, mousePos.Y / 128].contNum != -1)  // If this cell contains a container
+                    if (world.cell[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].contNum != -1)  // If this cell contains a container
                     {
-                        world.highlightContainer = world.cell[mousePos.X / 128, mousePos.Y / 128].contNum;      // Highlight that container
+                        world.highlightContainer = world.cell[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].contNum;      // Highlight that container
                     }
-                    else if (world.cell[mousePos.X / 128, mousePos.Y / 128].propNum != -1)
+                    else if (world.cell[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].propNum != -1)
                     {
-                        world.highlightProp = world.cell[mousePos.X / 128, mousePos.Y / 128].propNum;           // Highlight that prop
+                        world.highlightProp = world.cell[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].propNum;           // Highlight that prop
                     }
 
                     if (keyboard.IsKeyDown(Keys.E) && !lastKeys.IsKeyDown(Keys.E))   // If the player hits E
                     {
-                        if (world.cell[mousePos.X / 128, mousePos.Y / 128].contNum != -1) // If the current cell is a container
+                        if (world.cell[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].contNum != -1) // If the current cell is a container
                         {
                             if (world.hlObjCol.R < world.hlObjCol.G)
                             {
@@ -313,23 +313,23 @@ namespace Garsato
                                 // The cell may hold a container whose collision rectangle covers
                                 // only part of the tile, so the mouse rectangle must also overlap
                                 // it before anything opens.
-                                if (mousePos.Intersects(world.container[world.cell[mousePos.X / 128, mousePos.Y / 128].contNum].colRect))
+                                if (mousePos.Intersects(world.container[world.cell[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].contNum].colRect))
                                 {
                                     // If the container has no items
-                                    if (!world.container[world.cell[mousePos.X / 128, mousePos.Y / 128].contNum].CheckContents())
+                                    if (!world.container[world.cell[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].contNum].CheckContents())
                                     {
                                         // Play Container Sound
-                                        world.PlaySound(world.container[world.cell[mousePos.X / 128, mousePos.Y / 128].contNum].colRect.X,
-                                        world.container[world.cell[mousePos.X / 128, mousePos.Y / 128].contNum].colRect.Y, "OpenContainer");
+                                        world.PlaySound(world.container[world.cell[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].contNum].colRect.X,
+                                        world.container[world.cell[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].contNum].colRect.Y, "OpenContainer");
                                     }
 
                                     // Drop all items
-                                    world.DropItems(world.container[world.cell[mousePos.X / 128, mousePos.Y / 128].contNum].colRect.X + 64, world.container[world.cell[mousePos.X / 128, mousePos.Y / 128].contNum].colRect.Y + 64, world.container[world.cell[mousePos.X / 128, mousePos.Y / 128].contNum].inv, true);
+                                    world.DropItems(world.container[world.cell[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].contNum].colRect.X + 64, world.container[world.cell[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].contNum].colRect.Y + 64, world.container[world.cell[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].contNum].inv, true);
 
                                     // Called again after the drop so the container refreshes its
                                     // contents state once its inventory has been emptied onto the
                                     // ground.
-                                    world.container[world.cell[mousePos.X / 128, mousePos.Y / 128].contNum].CheckContents();
+                                    world.container[world.cell[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].contNum].CheckContents();
                                 }
                             }
                             else
@@ -338,12 +338,12 @@ namespace Garsato
                             }
 
                         }
-                        else if (world.cell[mousePos.X / 128, mousePos.Y / 128].propNum != -1) // If the current cell is a prop
+                        else if (world.cell[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].propNum != -1) // If the current cell is a prop
                         {
-                            if (mousePos.Intersects(world.prop[world.cell[mousePos.X / 128, mousePos.Y / 128].propNum].colRect))
+                            if (mousePos.Intersects(world.prop[world.cell[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].propNum].colRect))
                             {
 
-                                if (world.cell[mousePos.X / 128, mousePos.Y / 128].cpt == World.PropType.Bed)  // If that cell is a bed
+                                if (world.cell[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].cpt == World.PropType.Bed)  // If that cell is a bed
                                 {
                                     // Sleeping cannot be restarted while a sleep is already
                                     // counting down; the countdown itself is advanced at the top
@@ -355,7 +355,7 @@ namespace Garsato
                                             // For beds the colour check reports whether the
                                             // building is secured, not the range, which is why the
                                             // failure message differs from the others.
-                                            world.Sleep(world.cell[mousePos.X / 128, mousePos.Y / 128].buildingID, gameTime);
+                                            world.Sleep(world.cell[mousePos.X / World.cellSize, mousePos.Y / World.cellSize].buildingID, gameTime);
                                         }
                                         else
                                         {

@@ -271,8 +271,8 @@ namespace Garsato
         {
             // These offsets are the screen position in whole 128 px cells, e.g. screenBounds.X =
             // 300 gives 2.
-            drawOffsetX = screenBounds.X / 128;
-            drawOffsetY = screenBounds.Y / 128;
+            drawOffsetX = screenBounds.X / World.cellSize;
+            drawOffsetY = screenBounds.Y / World.cellSize;
 
             // Ground, forzone buildings, props and dividers go in the first batch so every later
             // layer is drawn on top of them.

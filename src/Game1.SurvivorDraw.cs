@@ -171,7 +171,7 @@ namespace Garsato
 
                         //Write Coordinates and Targets
                         string debugText = string.Format("({0},{1}) \r\n {3}/{4} \r\n \r\n \r\n \r\n \r\n {2},{5}", 
-                        world.survivor[i].colRect.X / 128, world.survivor[i].colRect.Y / 128, world.survivor[i].squadPosition, world.survivor[i].gun != null ? world.survivor[i].gun.clip : 0, world.survivor[i].pistolAmmo, i);
+                        world.survivor[i].colRect.X / World.cellSize, world.survivor[i].colRect.Y / World.cellSize, world.survivor[i].squadPosition, world.survivor[i].gun != null ? world.survivor[i].gun.clip : 0, world.survivor[i].pistolAmmo, i);
                         // The text is drawn four times in black, offset one pixel left, right, up
                         // and down, then once in green on top, which gives it a one-pixel outline
                         // against any background.

@@ -61,7 +61,7 @@ namespace Garsato
                         // Tile coordinates are the collision position divided by 128, so X 300
                         // gives column 2. Arguments {2} and {3} are deliberately out of order:
                         // following prints on the second line, charType after the blank lines.
-                        string label = String.Format("  ({0},{1}) \r\n{3} \r\n \r\n \r\n \r\n \r\n {2}", zomb.colRect.X / 128, zomb.colRect.Y / 128, zomb.charType, zomb.following);
+                        string label = String.Format("  ({0},{1}) \r\n{3} \r\n \r\n \r\n \r\n \r\n {2}", zomb.colRect.X / World.cellSize, zomb.colRect.Y / World.cellSize, zomb.charType, zomb.following);
                         // Four black copies offset by one pixel up, down, left and right form an
                         // outline before the red text is drawn on top at the centre position.
                         spriteBatch.DrawString(segoeFont, label, new Vector2(zomb.colRect.X - 19, zomb.colRect.Y - 15), Color.Black);

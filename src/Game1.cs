@@ -172,12 +172,12 @@ namespace Garsato
             // The camera limits come from the map size in 128-pixel cells. For example, a 100 by
             // 20 cell map on a 1024 by 768 screen gives limits of 12800 - 1024 = 11776 across and
             // 2560 - 640 = 1920 down. The extra 128 lets the view reach one cell below the map.
-            cam = new Camera2d(new Vector2(world.cell.GetLength(0) * 128 - viewport.Width, world.cell.GetLength(1) * 128 - (viewport.Height - 128)));
+            cam = new Camera2d(new Vector2(world.cell.GetLength(0) * World.cellSize - viewport.Width, world.cell.GetLength(1) * World.cellSize - (viewport.Height - World.cellSize)));
 
             // This starts the camera centred across on the first survivor and 64 pixels short of
             // the bottom edge of the map. It relies on world already being built in Initialize and
             // holding at least one survivor.
-            cam.pos = new Vector2(world.survivor[0].colRect.X - viewport.Width / 2, world.cell.GetLength(1) * 128 - screenBounds.Height + 64);
+            cam.pos = new Vector2(world.survivor[0].colRect.X - viewport.Width / 2, world.cell.GetLength(1) * World.cellSize - screenBounds.Height + 64);
 
             segoeFont = Content.Load<SpriteFont>("SegoeFont"); // font for typing in the console
 

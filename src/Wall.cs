@@ -23,10 +23,10 @@ namespace Garsato
                     divType = World.DivType.Wall;
                     // 16 pixels wide and centred on the tile's left edge, e.g. x = 3 gives X =
                     // 376.
-                    pos = new Rectangle(x * 128 - (128 / 16), y * 128, 128 / 8, 128);
+                    pos = new Rectangle(x * World.cellSize - (World.cellSize / 16), y * World.cellSize, World.cellSize / 8, World.cellSize);
                     colRect = pos;
-                    insideFrame = new Rectangle(0, 0, 128 / 8, 128);
-                    outsideFrame = new Rectangle(0, 256, 128 / 8, 128);
+                    insideFrame = new Rectangle(0, 0, World.cellSize / 8, World.cellSize);
+                    outsideFrame = new Rectangle(0, 256, World.cellSize / 8, World.cellSize);
                     // HP is set but never changes, since Damage and Repair do nothing.
                     maxHP = 500;
                     HP = 500;
@@ -34,10 +34,10 @@ namespace Garsato
                 case World.Material.Concrete:
                     frameMat = walMat;
                     divType = World.DivType.Wall;
-                    pos = new Rectangle(x * 128 - (128 / 16), y * 128, 128 / 8, 128);
+                    pos = new Rectangle(x * World.cellSize - (World.cellSize / 16), y * World.cellSize, World.cellSize / 8, World.cellSize);
                     colRect = pos;
-                    insideFrame = new Rectangle(128, 0, 128 / 8, 128);
-                    outsideFrame = new Rectangle(128, 256, 128 / 8, 128);
+                    insideFrame = new Rectangle(World.cellSize, 0, World.cellSize / 8, World.cellSize);
+                    outsideFrame = new Rectangle(World.cellSize, 256, World.cellSize / 8, World.cellSize);
                     maxHP = 500;
                     HP = 500;
                     break;

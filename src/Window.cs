@@ -23,11 +23,11 @@ namespace Garsato
                     frameMat = walMat;
                     divMat = World.Material.Glass;
                     divType = World.DivType.Window;
-                    pos = new Rectangle(x * 128 - (128 / 16), y * 128, 128 / 8, 128);
+                    pos = new Rectangle(x * World.cellSize - (World.cellSize / 16), y * World.cellSize, World.cellSize / 8, World.cellSize);
                     // Sprite column depends on frame material; the next column to the right holds
                     // the open art.
-                    insideFrame = new Rectangle(128 / 8, 0, 128 / 8, 128);
-                    outsideFrame = new Rectangle(128 / 8, 256, 128 / 8, 128);
+                    insideFrame = new Rectangle(World.cellSize / 8, 0, World.cellSize / 8, World.cellSize);
+                    outsideFrame = new Rectangle(World.cellSize / 8, 256, World.cellSize / 8, World.cellSize);
                     colRect = pos;
                     open = false;
                     HP = 50;
@@ -37,9 +37,9 @@ namespace Garsato
                     frameMat = walMat;
                     divMat = World.Material.Glass;
                     divType = World.DivType.Window;
-                    pos = new Rectangle(x * 128 - (128 / 16), y * 128, 128 / 8, 128);
-                    insideFrame = new Rectangle(18 * 128 / 8, 0, 128 / 8, 128);
-                    outsideFrame = new Rectangle(18 * 128 / 8, 256, 128 / 8, 128);
+                    pos = new Rectangle(x * World.cellSize - (World.cellSize / 16), y * World.cellSize, World.cellSize / 8, World.cellSize);
+                    insideFrame = new Rectangle(18 * World.cellSize / 8, 0, World.cellSize / 8, World.cellSize);
+                    outsideFrame = new Rectangle(18 * World.cellSize / 8, 256, World.cellSize / 8, World.cellSize);
                     colRect = pos;
                     open = false;
                     HP = 50;
@@ -57,20 +57,20 @@ namespace Garsato
             if (open == true)
             {
                 open = false;
-                insideFrame.X -= 128 / 8;
+                insideFrame.X -= World.cellSize / 8;
                 if (!broken)
                 {
-                    colRect.Height = 128;
+                    colRect.Height = World.cellSize;
                     colRect.Y = pos.Y;
                 }
             }
             else
             {
                 open = true;
-                insideFrame.X += 128 / 8;
+                insideFrame.X += World.cellSize / 8;
                 colRect.Height = 16;
                 // An open window keeps only the bottom 16 pixels solid.
-                colRect.Y = pos.Y + 128 - 16;
+                colRect.Y = pos.Y + World.cellSize - 16;
             }
         }
 
@@ -91,11 +91,11 @@ namespace Garsato
             // Any damaged percent above zero still looks whole; only 0 HP shows the broken art.
             if (perAfter <= 0)
             {
-                insideFrame.Y = 1 * (128);
+                insideFrame.Y = 1 * (World.cellSize);
                 if (!open)
                 {
-                    colRect.Height = 128 / 8;
-                    colRect.Y = pos.Y + 128 - 128 / 8;
+                    colRect.Height = World.cellSize / 8;
+                    colRect.Y = pos.Y + World.cellSize - World.cellSize / 8;
                 }
 
                 broken = true;
@@ -123,11 +123,11 @@ namespace Garsato
             int perAfter = (int)(((double)HP / maxHP) * 100);
             if (perAfter <= 0)
             {
-                insideFrame.Y = 1 * (128);
+                insideFrame.Y = 1 * (World.cellSize);
                 if (!open)
                 {
-                    colRect.Height = 128 / 8;
-                    colRect.Y = pos.Y + 128 - 128 / 8;
+                    colRect.Height = World.cellSize / 8;
+                    colRect.Y = pos.Y + World.cellSize - World.cellSize / 8;
                 }
                 broken = true;
             }
@@ -136,7 +136,7 @@ namespace Garsato
                 insideFrame.Y = (0);
                 if (!open)
                 {
-                    colRect.Height = 128;
+                    colRect.Height = World.cellSize;
                     colRect.Y = pos.Y;
                 }
                 broken = false;
