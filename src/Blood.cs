@@ -37,7 +37,7 @@ namespace Garsato
             pos.Y += velocity.Y;
             colRect.X = (int)pos.X;
             colRect.Y = (int)pos.Y;
-            velocity.Y += .5f;
+            velocity.Y += World.Gravity;
 
         }
 

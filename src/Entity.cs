@@ -88,15 +88,15 @@ namespace Garsato
             {
                 if (velocity.X > 0)
                 {
-                    if (velocity.X - 0.5f > 0)
-                        velocity.X -= 0.5f;
+                    if (velocity.X - World.Friction > 0)
+                        velocity.X -= World.Friction;
                     else
                         velocity.X = 0;
                 }
                 else if (velocity.X < 0)
                 {
-                    if (velocity.X + 0.5f < 0)
-                        velocity.X += 0.5f;
+                    if (velocity.X + World.Friction < 0)
+                        velocity.X += World.Friction;
                     else
                         velocity.X = 0;
                 }
@@ -151,7 +151,7 @@ namespace Garsato
 
                 // Gravity is added even when grounded; collision then snaps the entity back, and
                 // the cap above keeps the resting speed at 1.
-                velocity.Y += 0.5f;
+                velocity.Y += World.Gravity;
             }
 
             pos.X += velocity.X;

@@ -120,7 +120,7 @@ namespace Garsato
 
             // Gravity adds 0.5 per call, so the item falls after resting; after 4 calls from rest
             // velocity.Y is 2.
-            velocity.Y += 0.5f;
+            velocity.Y += World.Gravity;
         }
 
         //checks to see if item collides with terrain

@@ -21,7 +21,7 @@ namespace Garsato
             colRect.X = (int)pos.X;
             colRect.Y = (int)pos.Y;
 
-            velocity.Y += 0.5f;
+            velocity.Y += World.Gravity;
         }
 
         public override void CheckCollision(Cell cell, Divider div)
