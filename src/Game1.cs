@@ -467,7 +467,7 @@ namespace Garsato
             {
                 if (File.Exists("Saves/" + loadPath + "/" + loadPath + "_World.sav"))
                 {
-                    SaveFile loadFile = new SaveFile();
+                    SaveFile loadFile;
 
                     XmlSerializer read = new XmlSerializer(typeof(SaveFile),
                                     new Type[] { typeof(Wall), typeof(Window), typeof(Door), typeof(Player) });
@@ -494,7 +494,7 @@ namespace Garsato
                     reader.Close();
 
                     // call load profile
-                    SaveProfile loadProf = new SaveProfile();
+                    SaveProfile loadProf;
 
                     read = new XmlSerializer(typeof(SaveProfile), new Type[] { typeof(Player) });
 
@@ -532,7 +532,7 @@ namespace Garsato
                 }
                 else
                 {
-                    SaveProfile loadProf = new SaveProfile();
+                    SaveProfile loadProf;
 
                     XmlSerializer read = new XmlSerializer(typeof(SaveProfile), new Type[] { typeof(Player) });
 
