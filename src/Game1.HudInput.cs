@@ -874,8 +874,8 @@ namespace Garsato
                                                         {
                                                             // The throw direction runs from the bottom centre of
                                                             // the inventory window to the cursor.
-                                                            Vector2 t = new Vector2(ms.X - (invRect.X + invRect.Width / 2), ms.Y - (invRect.Y + invRect.Height));
-                                                            t.Normalize();
+                                                            Vector2 throwDir = new Vector2(ms.X - (invRect.X + invRect.Width / 2), ms.Y - (invRect.Y + invRect.Height));
+                                                            throwDir.Normalize();
 
                                                             // The distance sets the speed at one unit per 50
                                                             // pixels, using integer division. For example, 149
@@ -892,8 +892,8 @@ namespace Garsato
                                                                 world.item[k] = new Item(dragee);
                                                                 world.item[k].pos.X = world.survivor[0].colRect.X;
                                                                 world.item[k].pos.Y = world.survivor[0].colRect.Y;
-                                                                world.item[k].velocity.X = t.X * (dist / 50);
-                                                                world.item[k].velocity.Y = t.Y * (dist / 50);
+                                                                world.item[k].velocity.X = throwDir.X * (dist / 50);
+                                                                world.item[k].velocity.Y = throwDir.Y * (dist / 50);
 
                                                                 world.sharedItems[originSlot.slotNum] = new Item();
                                                             }
@@ -903,8 +903,8 @@ namespace Garsato
                                                                 world.item[k] = new Item(dragee);
                                                                 world.item[k].pos.X = world.survivor[originSlot.surv].colRect.X;
                                                                 world.item[k].pos.Y = world.survivor[originSlot.surv].colRect.Y;
-                                                                world.item[k].velocity.X = t.X * (dist / 50);
-                                                                world.item[k].velocity.Y = t.Y * (dist / 50);
+                                                                world.item[k].velocity.X = throwDir.X * (dist / 50);
+                                                                world.item[k].velocity.Y = throwDir.Y * (dist / 50);
 
                                                                 world.survivor[originSlot.surv].inv[originSlot.slotNum] = new Item();
 

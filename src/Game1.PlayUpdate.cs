@@ -19,7 +19,7 @@ namespace Garsato
             // Time of day advances every play frame, before sleep is applied.
             world.UpdateTOD(gameTime);
 
-            if (world.sleepTime > TimeSpan.FromSeconds(0))
+            if (world.sleepTime > TimeSpan.Zero)
             {
                 world.Sleep(gameTime);
             }
@@ -37,7 +37,7 @@ namespace Garsato
                     cloud[i].frame = new Rectangle(0, 128 * rand.Next(0,2), 256, 128);
                     // Gives a speed between -0.6 and -0.1, as at the start, so every cloud drifts
                     // left until the check below retires it.
-                    cloud[i].speed = -.6 + ((double)rand.NextDouble() / 2);
+                    cloud[i].speed = -.6 + (rand.NextDouble() / 2);
                     cloud[i].isAlive = true;
                 }
                 else
@@ -348,7 +348,7 @@ namespace Garsato
                                     // Sleeping cannot be restarted while a sleep is already
                                     // counting down; the countdown itself is advanced at the top
                                     // of this method.
-                                    if (world.sleepTime <= TimeSpan.FromSeconds(0))  // And if we're not goin' nightnight
+                                    if (world.sleepTime <= TimeSpan.Zero)  // And if we're not goin' nightnight
                                     {
                                         if (world.hlObjCol.R < world.hlObjCol.G)
                                         {

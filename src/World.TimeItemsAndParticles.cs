@@ -129,7 +129,7 @@ namespace Garsato
                     {
                         if (s.colRect.Intersects(item[i].pos)) //if the colision rectangle intersects with the item position, item is picked up. It can be different but why bother, there's no reason I can see
                         {
-                            bool move = false; //we move this to true if we can't put it in our inventory
+                            bool stacked = false; //set to true once the item has joined a stack
                             // Only survivors with a squad position of zero or more add to the
                             // shared stock.
                             if (s.squadPosition >= 0) //if we're actually a squad (a single mode player is a squad of 1)
@@ -145,12 +145,12 @@ namespace Garsato
                                             // The world slot is cleared as soon as the quantity is
                                             // moved, so the same item cannot be counted again.
                                             item[i] = new Item();
-                                            move = true;
+                                            stacked = true;
                                             break;
                                         }
                                     }
                                 }
-                            if ((item[i].itemType == ItemType.Ammo) || ((item[i].itemType == ItemType.Health) && (!move)))
+                            if ((item[i].itemType == ItemType.Ammo) || ((item[i].itemType == ItemType.Health) && (!stacked)))
                             {
                                 // The last two inventory slots are held for the equipped gun and
                                 // melee weapon (see SetWeapons), so pickups never go into them.
@@ -160,7 +160,7 @@ namespace Garsato
                                     {
                                         s.inv[j].quantity += item[i].quantity;
                                         item[i] = new Item();
-                                        move = true;
+                                        stacked = true;
                                         break;
                                     }
                                 }
@@ -168,7 +168,7 @@ namespace Garsato
 
                             // If no empty slot is found, the item stays in the world and can be
                             // picked up later.
-                            if (move == false)
+                            if (stacked == false)
                             {
                                 for (int j = 0; j < s.inv.Length - 2; j++)
                                 {
