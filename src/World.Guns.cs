@@ -100,7 +100,7 @@ namespace Garsato
                             shootPistol(s);
                             break;
                         case GunType.ARifle:
-                            shootAssualtRifle(s);
+                            shootAssaultRifle(s);
                             break;
                         case GunType.Shotgun:
                             shootShotgun(s);
@@ -549,7 +549,7 @@ namespace Garsato
             s.attack = false;
         }
 
-        public void shootAssualtRifle(Survivor s)
+        public void shootAssaultRifle(Survivor s)
         {
             s.laserDistance = 0;
             visionRange.X = s.colRect.X + 16 - visionRange.Width / 2;
