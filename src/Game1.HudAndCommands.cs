@@ -404,8 +404,8 @@ namespace Garsato
                     if (gameState != GameState.Options)
                         lastGameState = gameState;
                     gameState = gs;
-                    button1 = new Rectangle(viewport.Width / 2 - 100, viewport.Height / 2 - 100, 200, 100);
-                    button2 = new Rectangle(viewport.Width / 2 - 100, viewport.Height / 2 + 100, 200, 100);
+                    startButton = new Rectangle(viewport.Width / 2 - 100, viewport.Height / 2 - 100, 200, 100);
+                    exitButton = new Rectangle(viewport.Width / 2 - 100, viewport.Height / 2 + 100, 200, 100);
                     break;
                 case GameState.CommandMode:
                     // Command mode always returns to Play, whatever state it was entered from.
@@ -419,8 +419,8 @@ namespace Garsato
                     break;
                 case GameState.MainMenu:
                     gameState = gs;
-                    button1 = new Rectangle(viewport.Width / 2 - 100, viewport.Height / 2 - 100, 200, 100);
-                    button2 = new Rectangle(viewport.Width / 2 - 100, viewport.Height / 2 + 100, 200, 100);
+                    startButton = new Rectangle(viewport.Width / 2 - 100, viewport.Height / 2 - 100, 200, 100);
+                    exitButton = new Rectangle(viewport.Width / 2 - 100, viewport.Height / 2 + 100, 200, 100);
                     break;
                 case GameState.LoadSave:
                     gameState = gs;

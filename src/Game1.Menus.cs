@@ -29,9 +29,9 @@ namespace Garsato
             mousePos.X = ms.X;
             mousePos.Y = ms.Y;
 
-            if (mousePos.Intersects(button1))
+            if (mousePos.Intersects(startButton))
             {
-                buttonHighlight = button1;
+                buttonHighlight = startButton;
 
                 // Acts only on the first frame of a press. leftPressed is cleared only once the
                 // button is released, at the bottom of this method.
@@ -42,9 +42,9 @@ namespace Garsato
                 }
 
             }
-            else if (mousePos.Intersects(button2))
+            else if (mousePos.Intersects(exitButton))
             {
-                buttonHighlight = button2;
+                buttonHighlight = exitButton;
 
                 if (ms.LeftButton == ButtonState.Pressed && !leftPressed)
                 {
@@ -177,8 +177,8 @@ namespace Garsato
                 viewport = graphics.GraphicsDevice.Viewport;
                 screenBounds = new Rectangle(0, 0, viewport.Width, viewport.Height);
 
-                button1 = new Rectangle(viewport.Width / 2 - 100, viewport.Height / 2 - 100, 200, 100);
-                button2 = new Rectangle(viewport.Width / 2 - 100, viewport.Height / 2 + 100, 200, 100);
+                startButton = new Rectangle(viewport.Width / 2 - 100, viewport.Height / 2 - 100, 200, 100);
+                exitButton = new Rectangle(viewport.Width / 2 - 100, viewport.Height / 2 + 100, 200, 100);
                 
             }
 
@@ -476,14 +476,14 @@ namespace Garsato
             spriteBatch.DrawString(segoeFont, versionNumber, new Vector2(viewport.Width / 2 - 50, 200), Color.White);
             
             
-            spriteBatch.Draw(pixel, button1, new Color(10, 10, 10, 100));//Start
+            spriteBatch.Draw(pixel, startButton, new Color(10, 10, 10, 100));//Start
             // This backing is inset 2 pixels from the Options hit area (y + 2, height 96).
             spriteBatch.Draw(pixel, new Rectangle(viewport.Width / 2 - 100, viewport.Height / 2 + 2, 200, 96), new Color(10, 10, 10, 100));//Options
-            spriteBatch.Draw(pixel, button2, new Color(10, 10, 10, 100));//Exit
+            spriteBatch.Draw(pixel, exitButton, new Color(10, 10, 10, 100));//Exit
 
-            spriteBatch.Draw(startText, button1, Color.White);
+            spriteBatch.Draw(startText, startButton, Color.White);
             spriteBatch.Draw(optionsText, new Rectangle(viewport.Width / 2 - 100, viewport.Height / 2, 200, 100), Color.White);
-            spriteBatch.Draw(exitText, button2, Color.White);
+            spriteBatch.Draw(exitText, exitButton, Color.White);
             spriteBatch.End();
 
         }

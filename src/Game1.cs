@@ -118,8 +118,8 @@ namespace Garsato
         invSlot destinationSlot; // the inventory slot at which a drag operation stopped
         Rectangle invRect = new Rectangle(512, 200, 220, 400);
 
-        Rectangle button1;
-        Rectangle button2;
+        Rectangle startButton;
+        Rectangle exitButton;
         Rectangle buttonHighlight;
 
         DisplayMode[] screenResOption; //list of viable resolutions
@@ -275,8 +275,8 @@ namespace Garsato
             invRect.Y = screenBounds.Height / 2 - invRect.Height / 2;
 
 
-            button1 = new Rectangle(viewport.Width / 2 - 100, viewport.Height / 2 - 100, 200, 100); // show inventory button main menu
-            button2 = new Rectangle(viewport.Width / 2 - 100, viewport.Height / 2 + 100, 200, 100); // hide button main menu
+            startButton = new Rectangle(viewport.Width / 2 - 100, viewport.Height / 2 - 100, 200, 100); // Start button on the main menu
+            exitButton = new Rectangle(viewport.Width / 2 - 100, viewport.Height / 2 + 100, 200, 100); // Exit button on the main menu
             #endregion
         }
 
